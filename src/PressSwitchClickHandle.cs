@@ -1,0 +1,64 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+public class PressSwitchClickHandle : ClickHandle
+{
+
+    private PressSwitch spriteTouch;
+    public UnityAction<GameObject> onTouchDown;
+    public UnityAction<GameObject> onTouchUp;
+    
+    void Awake()
+    {
+    }
+
+    // Use this for initialization
+    new void Start()
+    {
+        base.Start();
+        spriteTouch = transform.GetComponent<PressSwitch>();
+        if (spriteTouch != null)
+        {
+            spriteTouch.onPress.AddListener(TouchDown);
+            spriteTouch.onRelease.AddListener(TouchUp);
+            spriteTouch.onClick.AddListener(Click);
+        }
+    }
+    void Click()
+    {
+        curClickedType = type;
+        curClickedItemIdx = itemIdx;
+        if (!IapManagerBase.instance.CheckRights(type,itemIdx))
+        {
+            if(popCanvas != null)
+            {
+                UIManager.ShowMiniStoreUI(popCanvas, this, isDecoration);
+            }
+            return;
+        }
+        if (OnClick != null)
+            OnClick(this.gameObject);
+    }
+
+    void TouchUp()
+    {
+        if (onTouchUp != null)
+            onTouchUp(this.gameObject);
+    }
+
+    void TouchDown()
+    {
+        curClickedType = type;
+        curClickedItemIdx = itemIdx;
+        if (!IapManagerBase.instance.CheckRights(type, itemIdx))
+        {
+            if (popCanvas != null)
+            {
+                UIManager.ShowMiniStoreUI(popCanvas, this, isDecoration);
+            }
+            return;
+        }
+        if (onTouchDown != null)
+            onTouchDown(this.gameObject);
+    }
+}
