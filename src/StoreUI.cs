@@ -1,4 +1,3 @@
-using Assets.Scripts.Unity5SpriteDemo;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.Events;

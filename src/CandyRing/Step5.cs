@@ -1,7 +1,6 @@
 using DG.Tweening;
 using DG.Tweening.Plugins.Options;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 namespace CandyRing
 {

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using NorvetraFramework.Util;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

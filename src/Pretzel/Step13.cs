@@ -3,8 +3,6 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using DG.Tweening;
-using Spine.Unity;
-using DG.Tweening.Core;
 
 namespace Pretzel
 {

@@ -1,0 +1,34 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// "Loading": the pop and smog frame animations, the hidden cake, and the nine letters the cake's
+/// swings reveal, driven by the loading component.
+/// </summary>
+public static class LoadingScene
+{
+    public static void Build()
+    {
+        Scenes.MainCamera();
+        RectTransform canvas = Scenes.Canvas();
+        var loading = Scenes.Make("Loading", canvas, Vector3.zero, typeof(RectTransform), typeof(loading)).GetComponent<loading>();
+        loading.animPop = Frames("Pop", canvas, new Vector2(0, 0), "pop", 6, true);
+        loading.animSmog = Frames("Smog", canvas, new Vector2(0, -100), "smog", 10, false);
+        loading.imgCake = Scenes.Ui("Cake", canvas, new Vector2(0, 50), new Vector2(300, 300)).GetComponent<Image>();
+        loading.imgCake.sprite = Resources.Load<Sprite>("image/loading/cake");
+        loading.imgCake.gameObject.SetActive(false);
+        loading.animLetter = Enumerable.Range(0, 9)
+            .Select(i => Frames("Letter" + i, canvas, new Vector2(-320 + 80 * i, -250), "letter" + i + "_", 3, true)).ToArray();
+    }
+
+    /// <summary>A frame animation over count placeholder pictures image/loading/NAME0..</summary>
+    static SerizalFrameAnimation Frames(string name, Transform parent, Vector2 position, string picture, int count, bool loop)
+    {
+        var go = Scenes.Ui(name, parent, position, new Vector2(100, 100), typeof(SerizalFrameAnimation));
+        var anim = go.GetComponent<SerizalFrameAnimation>();
+        anim.isLoop = loop;
+        anim.sprites = Enumerable.Range(0, count).Select(i => Resources.Load<Sprite>("image/loading/" + picture + i)).ToArray();
+        return anim;
+    }
+}

@@ -1,0 +1,532 @@
+// Stand-in for the Unity engine: time, input, camera, textures, sprites, resources, audio, animation,
+// preferences and scene management (UnityEngine, UnityEngine.SceneManagement).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        public static void Log(object message) => Host.Print(message?.ToString() ?? "Null");
+        public static void LogWarning(object message) => Host.Print("Warning: " + message);
+        public static void LogError(object message) => Host.Print("Error: " + message);
+    }
+
+    public static class Time
+    {
+        public static float deltaTime => Host.FrameTime;
+        public static float time => Host.Time;
+        public static float realtimeSinceStartup => Host.Time;
+        public static int frameCount => Host.FrameCount;
+        public static float timeScale = 1;
+    }
+
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+
+    public static class Application
+    {
+        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        public static string streamingAssetsPath => "StreamingAssets";
+        public static string persistentDataPath => "PersistentData";
+    }
+
+    /// <summary>Preferences held in memory for the run.</summary>
+    public static class PlayerPrefs
+    {
+        internal static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
+        public static void SetInt(string key, int value) => values[key] = value;
+        public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
+        public static void SetString(string key, string value) => values[key] = value;
+        public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
+        public static void SetFloat(string key, float value) => values[key] = value;
+        public static bool HasKey(string key) => values.ContainsKey(key);
+        public static void DeleteKey(string key) => values.Remove(key);
+        public static void DeleteAll() => values.Clear();
+        public static void Save() { }
+    }
+
+    public static class Screen
+    {
+        public static int width => 1024;
+        public static int height => 768;
+    }
+
+    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public TouchPhase phase { get; set; }
+    }
+
+    /// <summary>One pointer, pressed, moved and released by the host; touches only when a host sets them.</summary>
+    public static class Input
+    {
+        static bool pressed, held, prevHeld;
+        static Vector2 pointer, position;
+        static Touch[] hostTouches = new Touch[0];
+        static Collider2D mouseTarget;
+
+        /// <summary>Presses the pointer at a screen point; it is seen from the next frame.</summary>
+        public static void HostPress(Vector2 screen) { pointer = screen; pressed = true; }
+        public static void HostMove(Vector2 screen) { pointer = screen; }
+        public static void HostRelease() { pressed = false; }
+        /// <summary>Sets the touches that the next frames report (for multi-touch gestures).</summary>
+        public static void HostTouches(params Touch[] touches) { hostTouches = touches; }
+        public static Vector2 HostPointer => pointer;
+
+        internal static void ResetState() { pressed = held = prevHeld = false; hostTouches = new Touch[0]; mouseTarget = null; }
+        internal static void NextFrame() { prevHeld = held; held = pressed; position = pointer; }
+
+        public static bool GetMouseButton(int button) => button == 0 && held;
+        public static bool GetMouseButtonDown(int button) => button == 0 && held && !prevHeld;
+        public static bool GetMouseButtonUp(int button) => button == 0 && !held && prevHeld;
+        public static Vector3 mousePosition => new Vector3(position.x, position.y, 0);
+        public static int touchCount => hostTouches.Length;
+        public static Touch[] touches => hostTouches.ToArray();
+        public static Touch GetTouch(int index) => hostTouches[index];
+        public static bool multiTouchEnabled = true;
+
+        /// <summary>OnMouseDown, OnMouseDrag, OnMouseUp and OnMouseUpAsButton for the 2D collider under the pointer.</summary>
+        internal static void SendMouseEvents()
+        {
+            Camera cam = Camera.main;
+            if (cam == null) return;
+            Collider2D hit = Physics2D.TopmostAt(cam.ScreenToWorldPoint(mousePosition));
+            if (GetMouseButtonDown(0))
+            {
+                mouseTarget = hit;
+                if (hit != null) Host.SendMessage(hit.gameObject, "OnMouseDown", null, false, false);
+            }
+            else if (held && mouseTarget != null) Host.SendMessage(mouseTarget.gameObject, "OnMouseDrag", null, false, false);
+            if (GetMouseButtonUp(0))
+            {
+                Collider2D target = mouseTarget;
+                mouseTarget = null;
+                if (target != null)
+                {
+                    Host.SendMessage(target.gameObject, "OnMouseUp", null, false, false);
+                    if (hit == target) Host.SendMessage(target.gameObject, "OnMouseUpAsButton", null, false, false);
+                }
+            }
+        }
+    }
+
+    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+    /// <summary>Orthographic camera; Render only writes the alpha coverage of what its layers show.</summary>
+    public sealed class Camera : Behaviour
+    {
+        public bool orthographic = true;
+        public float orthographicSize = 3.84f;
+        public float nearClipPlane { get; set; } = 0.3f;
+        public float farClipPlane { get; set; } = 1000f;
+        public int cullingMask = -1;
+        public float depth;
+        public Color backgroundColor = new Color(0, 0, 0, 0);
+        public CameraClearFlags clearFlags = CameraClearFlags.SolidColor;
+        public RenderTexture targetTexture { get; set; }
+
+        public static Camera main =>
+            Host.sceneObjects.Where(g => g.tag == "MainCamera" && g.activeInHierarchy)
+                .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
+
+        public int pixelWidth => targetTexture != null ? targetTexture.width : Screen.width;
+        public int pixelHeight => targetTexture != null ? targetTexture.height : Screen.height;
+        public float aspect => pixelWidth / (float)pixelHeight;
+
+        public Vector3 ScreenToWorldPoint(Vector3 p)
+        {
+            Vector3 c = transform.position;
+            float h = orthographicSize * 2, w = h * aspect;
+            return new Vector3(c.x + (p.x / pixelWidth - 0.5f) * w, c.y + (p.y / pixelHeight - 0.5f) * h, c.z + p.z);
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            Vector3 c = transform.position;
+            float h = orthographicSize * 2, w = h * aspect;
+            return new Vector3(((p.x - c.x) / w + 0.5f) * pixelWidth, ((p.y - c.y) / h + 0.5f) * pixelHeight, p.z - c.z);
+        }
+
+        /// <summary>Draws the coverage of every visible sprite on the culled layers into the target texture.</summary>
+        public void Render()
+        {
+            RenderTexture rt = targetTexture ?? RenderTexture.active;
+            if (rt == null) return;
+            if (clearFlags == CameraClearFlags.SolidColor || clearFlags == CameraClearFlags.Skybox) rt.Fill(backgroundColor);
+            var drawn = Host.AllComponents().OfType<IDrawable>()
+                .Where(d => d.Visible && (cullingMask & (1 << ((Component)d).gameObject.layer)) != 0)
+                .OrderBy(d => d.SortKey).ToList();
+            if (drawn.Count == 0) return;
+            for (int y = 0; y < rt.height; y++)
+                for (int x = 0; x < rt.width; x++)
+                {
+                    Vector3 world = ScreenToWorldPoint(new Vector3(x + 0.5f, y + 0.5f, 0));
+                    Color dst = rt.pixels[y * rt.width + x];
+                    foreach (var d in drawn)
+                    {
+                        if (!d.Sample(world, out Color src) || src.a <= 0) continue;
+                        float a = src.a + dst.a * (1 - src.a);
+                        dst = new Color(src.r * src.a + dst.r * (1 - src.a), src.g * src.a + dst.g * (1 - src.a), src.b * src.a + dst.b * (1 - src.a), a);
+                    }
+                    rt.pixels[y * rt.width + x] = dst;
+                }
+        }
+    }
+
+    /// <summary>Something Camera.Render can draw: its colour at a world point.</summary>
+    internal interface IDrawable
+    {
+        bool Visible { get; }
+        float SortKey { get; }
+        bool Sample(Vector3 world, out Color color);
+    }
+
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum TextureWrapMode { Repeat, Clamp }
+
+    public class Texture : Object
+    {
+        public virtual int width { get; set; } = 100;
+        public virtual int height { get; set; } = 100;
+        public FilterMode filterMode { get; set; }
+        public TextureWrapMode wrapMode { get; set; }
+        /// <summary>Colour at texture coordinates 0..1; a placeholder picture is opaque white.</summary>
+        internal virtual Color Sample(float u, float v) => Color.white;
+    }
+
+    public sealed class Texture2D : Texture
+    {
+        internal Color[] pixels;
+        public TextureFormat format { get; }
+        public bool isPlaceholder { get; private set; }
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
+        {
+            this.width = width; this.height = height; format = textureFormat;
+            Color fill = textureFormat == TextureFormat.RGB24 ? Color.black : Color.clear;
+            pixels = Enumerable.Repeat(fill, width * height).ToArray();
+        }
+        internal static Texture2D Placeholder(string path)
+        {
+            var t = new Texture2D(100, 100) { name = path, isPlaceholder = true };
+            for (int i = 0; i < t.pixels.Length; i++) t.pixels[i] = Color.white;
+            return t;
+        }
+        internal Texture2D Copy() => new Texture2D(width, height, format, false) { name = name, pixels = (Color[])pixels.Clone() };
+        public Color GetPixel(int x, int y) => pixels[Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)];
+        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
+        public Color[] GetPixels() => (Color[])pixels.Clone();
+        public void SetPixels(Color[] colors) => Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length));
+        public void Apply() { }
+        public void Apply(bool updateMipmaps) { }
+        public void Compress(bool highQuality) { }
+        public void ReadPixels(Rect source, int destX, int destY) => ReadPixels(source, destX, destY, false);
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
+        {
+            RenderTexture rt = RenderTexture.active;
+            if (rt == null) return;
+            for (int y = 0; y < (int)source.height; y++)
+                for (int x = 0; x < (int)source.width; x++)
+                {
+                    int sx = (int)source.x + x, sy = (int)source.y + y;
+                    if (sx < 0 || sy < 0 || sx >= rt.width || sy >= rt.height) continue;
+                    Color c = rt.pixels[sy * rt.width + sx];
+                    if (format == TextureFormat.RGB24) c.a = 1;
+                    SetPixel(destX + x, destY + y, c);
+                }
+        }
+        internal override Color Sample(float u, float v) => GetPixel((int)(u * width), (int)(v * height));
+    }
+
+    public class RenderTexture : Texture
+    {
+        internal Color[] pixels;
+        public static RenderTexture active { get; set; }
+        public RenderTexture(int width, int height, int depth)
+        {
+            this.width = width; this.height = height;
+            pixels = new Color[width * height];
+        }
+        internal void Fill(Color c) { for (int i = 0; i < pixels.Length; i++) pixels[i] = c; }
+        public bool Create() => true;
+        public void Release() { }
+        internal override Color Sample(float u, float v)
+        {
+            int x = Math.Clamp((int)(u * width), 0, width - 1), y = Math.Clamp((int)(v * height), 0, height - 1);
+            return pixels[y * width + x];
+        }
+    }
+
+    public static class GL
+    {
+        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor)
+        {
+            if (clearColor) RenderTexture.active?.Fill(backgroundColor);
+        }
+    }
+
+    public static class Graphics
+    {
+        public static void SetRenderTarget(RenderTexture rt) => RenderTexture.active = rt;
+    }
+
+    public sealed class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+        public Rect textureRect => rect;
+        public Vector2 pivot { get; private set; }
+        public float pixelsPerUnit { get; private set; } = 100;
+        public Bounds bounds => new Bounds(new Vector3((rect.width / 2 - pivot.x) / pixelsPerUnit, (rect.height / 2 - pivot.y) / pixelsPerUnit, 0),
+                                           new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
+
+        /// <summary>pivot is given as a share of the rect, as in Unity.</summary>
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
+            new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture?.name ?? "" };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100);
+
+        internal static Sprite Placeholder(string path)
+        {
+            Sprite s = Create(Texture2D.Placeholder(path), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f), 100);
+            s.name = path;
+            return s;
+        }
+
+        /// <summary>The sprite's colour at a point of its local space (world units of the renderer).</summary>
+        internal bool Sample(Vector3 local, out Color c)
+        {
+            float px = local.x * pixelsPerUnit + pivot.x, py = local.y * pixelsPerUnit + pivot.y;
+            c = default;
+            if (px < 0 || py < 0 || px >= rect.width || py >= rect.height) return false;
+            c = texture == null ? Color.white : texture.Sample((rect.x + px) / texture.width, (rect.y + py) / texture.height);
+            return true;
+        }
+    }
+
+    public struct Bounds
+    {
+        public Vector3 center, size;
+        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+        public Vector3 extents => size / 2;
+        public Vector3 min => center - extents;
+        public Vector3 max => center + extents;
+        public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y;
+    }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, object> props = new Dictionary<string, object>();
+        public Shader shader { get; set; }
+        public Texture mainTexture { get; set; }
+        public Color color { get; set; } = Color.white;
+        public Material() { }
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source)
+        {
+            name = source.name; shader = source.shader; mainTexture = source.mainTexture; color = source.color;
+            foreach (var p in source.props) props[p.Key] = p.Value;
+        }
+        public void SetVector(string name, Vector4 value) => props[name] = value;
+        public Vector4 GetVector(string name) => props.TryGetValue(name, out var v) && v is Vector4 x ? x : default;
+        public void SetFloat(string name, float value) => props[name] = value;
+        public float GetFloat(string name) => props.TryGetValue(name, out var v) && v is float x ? x : 0;
+        public void SetColor(string name, Color value) => props[name] = value;
+        public void SetTexture(string name, Texture value) => props[name] = value;
+        public Texture GetTexture(string name) => props.TryGetValue(name, out var v) ? v as Texture : null;
+    }
+
+    public sealed class Shader : Object
+    {
+        public static Shader Find(string name) => new Shader { name = name };
+    }
+
+    public class Renderer : Component
+    {
+        bool enabledValue = true;
+        public bool enabled { get => enabledValue; set => enabledValue = value; }
+        Material[] mats = { };
+        public Material material
+        {
+            get
+            {
+                if (mats.Length == 0) mats = new[] { new Material { name = "Default" } };
+                return mats[0];
+            }
+            set { if (mats.Length == 0) mats = new[] { value }; else mats[0] = value; }
+        }
+        public Material sharedMaterial { get => material; set => material = value; }
+        public Material[] materials { get => mats; set => mats = value ?? new Material[0]; }
+        public int sortingOrder { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public bool isVisible => enabled && gameObject.activeInHierarchy;
+    }
+
+    public sealed class SpriteRenderer : Renderer, IDrawable
+    {
+        public Sprite sprite { get; set; }
+        public Color color { get; set; } = Color.white;
+        public bool flipX { get; set; }
+        public bool flipY { get; set; }
+        bool IDrawable.Visible => enabled && gameObject.activeInHierarchy && sprite != null && color.a > 0;
+        float IDrawable.SortKey => sortingOrder * 1000f - transform.position.z;
+        bool IDrawable.Sample(Vector3 world, out Color c)
+        {
+            Vector3 local = transform.InverseTransformPoint(world);
+            if (flipX) local.x = -local.x;
+            if (flipY) local.y = -local.y;
+            if (!sprite.Sample(local, out c)) return false;
+            c = new Color(c.r * color.r, c.g * color.g, c.b * color.b, c.a * color.a);
+            return true;
+        }
+    }
+
+    public sealed class AudioClip : Object
+    {
+        /// <summary>Missing sound: every placeholder clip lasts one second.</summary>
+        public float length { get; internal set; } = 1f;
+    }
+
+    /// <summary>Plays nothing: prints the path of the clip it was asked to play.</summary>
+    public sealed class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public bool loop;
+        public float volume = 1;
+        public bool playOnAwake;
+        public bool mute;
+        float endTime = -1;
+        public bool isPlaying => endTime >= 0 && (loop || Host.Time < endTime);
+        public void Play() { if (clip == null) return; Host.Print("[sound] " + clip.name); endTime = Host.Time + clip.length; }
+        public void PlayDelayed(float delay) { if (clip == null) return; Host.Print("[sound] " + clip.name + " (in " + delay + " s)"); endTime = Host.Time + delay + clip.length; }
+        public void PlayOneShot(AudioClip c) { if (c != null) Host.Print("[sound] " + c.name); }
+        public void PlayOneShot(AudioClip c, float volumeScale) => PlayOneShot(c);
+        public void Stop() { endTime = -1; }
+        public void Pause() { endTime = -1; }
+    }
+
+    public sealed class AnimationEvent
+    {
+        public float time;
+        public string functionName;
+    }
+
+    /// <summary>A clip without curves: a length, and events sent by name when their time is reached.</summary>
+    public sealed class AnimationClip : Object
+    {
+        public float length = 1f;
+        public bool loop;
+        internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
+        public AnimationEvent[] animationEvents => events.ToArray();
+        public void AddEvent(AnimationEvent evt) => events.Add(evt);
+    }
+
+    public sealed class Animation : Behaviour
+    {
+        public AnimationClip clip;
+        public bool playAutomatically = true;
+        internal List<AnimationClip> clips = new List<AnimationClip>();
+        [NonSerialized] AnimationClip playing;
+        [NonSerialized] float playTime;
+        [NonSerialized] static readonly List<Animation> active = new List<Animation>();
+
+        public void AddClip(AnimationClip c, string newName) { c.name = newName; clips.Add(c); if (clip == null) clip = c; }
+        public AnimationClip GetClip(string name) => clips.FirstOrDefault(c => c.name == name) ?? (clip != null && clip.name == name ? clip : null);
+        public bool isPlaying => playing != null;
+        public bool IsPlaying(string name) => playing != null && playing.name == name;
+        public bool Play() => Start(clip);
+        public bool Play(string animation) => Start(GetClip(animation));
+        public void Stop() { playing = null; active.Remove(this); }
+
+        bool Start(AnimationClip c)
+        {
+            if (c == null || !gameObject.activeInHierarchy) return false;
+            playing = c;
+            playTime = 0;
+            if (!active.Contains(this)) active.Add(this);
+            Fire(-1, 0);
+            return true;
+        }
+
+        void Fire(float from, float to)
+        {
+            foreach (var e in playing.events.ToList())
+                if (e.time > from && e.time <= to) Host.SendMessage(gameObject, e.functionName, null, false);
+        }
+
+        internal static void Tick()
+        {
+            foreach (var a in active.ToArray())
+            {
+                if (a.destroyed || a.playing == null || !a.enabled || !a.gameObject.activeInHierarchy) { if (a.destroyed || a.playing == null) active.Remove(a); continue; }
+                float from = a.playTime;
+                a.playTime += Time.deltaTime;
+                AnimationClip c = a.playing;
+                a.Fire(from, Math.Min(a.playTime, c.length));
+                if (a.playTime >= c.length && a.playing == c)
+                {
+                    if (c.loop) { a.playTime -= c.length; a.Fire(-1, a.playTime); }
+                    else { a.playing = null; active.Remove(a); }
+                }
+            }
+        }
+    }
+
+    /// <summary>Keeps the triggers it is given; there are no state machines.</summary>
+    public class Animator : Behaviour
+    {
+        public readonly List<string> triggers = new List<string>();
+        public void SetTrigger(string name) => triggers.Add(name);
+        public void SetBool(string name, bool value) { }
+        public void Play(string stateName) { }
+    }
+
+    /// <summary>Emits nothing; tells whether it was played.</summary>
+    public sealed class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+        public void Play() => isPlaying = true;
+        public void Stop() => isPlaying = false;
+    }
+
+    public static class Resources
+    {
+        /// <summary>Prefabs come from the builders registered with Host; art and sound are blank placeholders named by their path.</summary>
+        public static T Load<T>(string path) where T : Object => Host.LoadAsset(path, typeof(T)) as T;
+        public static Object Load(string path) => Host.LoadAsset(path, typeof(Object));
+        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { isDone = true };
+    }
+
+    /// <summary>No Java here: reached only on Android.</summary>
+    public class AndroidJavaObject
+    {
+        public AndroidJavaObject(string className, params object[] args) { throw new PlatformNotSupportedException("No Java VM"); }
+        public T GetStatic<T>(string fieldName) => throw new PlatformNotSupportedException("No Java VM");
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public struct Scene
+    {
+        public string name { get; internal set; }
+    }
+
+    public static class SceneManager
+    {
+        public static Scene GetActiveScene() => new Scene { name = Host.activeScene };
+        public static void LoadScene(string sceneName) => Host.RequestScene(sceneName, null);
+        public static AsyncOperation LoadSceneAsync(string sceneName)
+        {
+            var op = new AsyncOperation();
+            Host.RequestScene(sceneName, op);
+            return op;
+        }
+    }
+}
