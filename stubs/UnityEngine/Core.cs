@@ -366,6 +366,8 @@ namespace UnityEngine
         /// <summary>True when a world point lies inside this rect.</summary>
         internal bool ContainsWorld(Vector3 world)
         {
+            Vector3 s = lossyScale;
+            if (Math.Abs(s.x) < 1e-6f || Math.Abs(s.y) < 1e-6f) return false;
             Vector3 l = InverseTransformPoint(world);
             Rect r = rect;
             return l.x >= r.xMin && l.x <= r.xMax && l.y >= r.yMin && l.y <= r.yMax;
