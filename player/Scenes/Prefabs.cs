@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// The prefabs the scripts load from Resources by path.
@@ -7,5 +8,31 @@ public static class Prefabs
 {
     public static void Register()
     {
+        Host.RegisterPrefab("Prefabs/RateUsPopUp", RateUsPopUp);
+        Host.RegisterPrefab("Prefabs/MainStore", MainStore);
+    }
+
+    /// <summary>The rate-us popup BasePopUp.Show lays over the Canvas; its button closes it.</summary>
+    static GameObject RateUsPopUp()
+    {
+        var popUp = Scenes.Make("RateUsPopUp", null, Vector3.zero, typeof(RectTransform), typeof(RateUsPopUp));
+        var bg = Scenes.Ui("bg", popUp.transform, Vector2.zero, new Vector2(600, 400));
+        var close = Scenes.Ui("BtnClose", bg.transform, new Vector2(260, 160), new Vector2(80, 80), typeof(Button));
+        close.GetComponent<Button>().onClick.AddPersistentCall(popUp.GetComponent<RateUsPopUp>(), "Close");
+        return popUp;
+    }
+
+    /// <summary>The main store: the buttons MainStoreUI and StoreUI find by name, and the Animator.</summary>
+    static GameObject MainStore()
+    {
+        var store = Scenes.Make("MainStore", null, Vector3.zero, typeof(RectTransform), typeof(Animator), typeof(MainStoreUI));
+        Scenes.Ui("bg", store.transform, Vector2.zero, new Vector2(800, 600));
+        Scenes.Ui("BtnClose", store.transform, new Vector2(360, 260), new Vector2(80, 80), typeof(Button));
+        Scenes.Ui("BtnBuyFull", store.transform, new Vector2(0, 140), new Vector2(400, 120), typeof(Button));
+        Scenes.Ui("BtnBuyTools", store.transform, new Vector2(-250, -40), new Vector2(200, 120), typeof(Button));
+        Scenes.Ui("BtnBuyDeco", store.transform, new Vector2(0, -40), new Vector2(200, 120), typeof(Button));
+        Scenes.Ui("BtnNoADs", store.transform, new Vector2(250, -40), new Vector2(200, 120), typeof(Button));
+        Scenes.Ui("BtnRestore", store.transform, new Vector2(0, -220), new Vector2(200, 80), typeof(Button));
+        return store;
     }
 }
