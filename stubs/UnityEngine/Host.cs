@@ -107,7 +107,9 @@ namespace UnityEngine
         /// <summary>Destroys every object and forgets the running state, as a fresh start of the game.</summary>
         public static void Reset()
         {
-            foreach (var go in sceneObjects.Where(g => g.transform.parent == null).ToList()) DestroyNow(go);
+            // A second pass takes what OnDestroy made during the first (a lazy singleton asked for again).
+            for (int pass = 0; pass < 2; pass++)
+                foreach (var go in sceneObjects.Where(g => g.transform.parent == null).ToList()) DestroyNow(go);
             sceneObjects.Clear();
             behaviours.Clear();
             coroutines.Clear();
