@@ -7,5 +7,7 @@ public static class Prefabs
 {
     public static void Register()
     {
+        // The overlay ClickHandle.ShowLock puts on a locked item.
+        Host.RegisterPrefab("Prefabs/Lock", () => Scenes.Ui("Lock", null, Vector2.zero, new Vector2(60, 60)));
     }
 }
