@@ -10,6 +10,8 @@ public static class Prefabs
     {
         Host.RegisterPrefab("Prefabs/RateUsPopUp", RateUsPopUp);
         Host.RegisterPrefab("Prefabs/MainStore", MainStore);
+        // The overlay ClickHandle.ShowLock puts on a locked item.
+        Host.RegisterPrefab("Prefabs/Lock", () => Scenes.Ui("Lock", null, Vector2.zero, new Vector2(60, 60)));
     }
 
     /// <summary>The rate-us popup BasePopUp.Show lays over the Canvas; its button closes it.</summary>
