@@ -30,13 +30,15 @@ public class SpriteTouch : MonoBehaviour
         {
             return;
         }
-        _pressed = false;
         onUp.Invoke();
     }
 
+    /// <summary>
+    /// Sent after OnMouseUp; a press that began while touch was off is no click.
+    /// </summary>
     void OnMouseUpAsButton()
     {
-        if (enabled)
+        if (enabled && _pressed)
         {
             onClick.Invoke();
         }
