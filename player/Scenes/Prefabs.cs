@@ -10,8 +10,7 @@ public static class Prefabs
     {
         Host.RegisterPrefab("Prefabs/RateUsPopUp", RateUsPopUp);
         Host.RegisterPrefab("Prefabs/MainStore", MainStore);
-        // The overlay ClickHandle.ShowLock puts on a locked item.
-        Host.RegisterPrefab("Prefabs/Lock", () => Scenes.Ui("Lock", null, Vector2.zero, new Vector2(60, 60)));
+        Host.RegisterPrefab("Prefabs/Lock", Lock);
     }
 
     /// <summary>The rate-us popup BasePopUp.Show lays over the Canvas; its button closes it.</summary>
@@ -36,5 +35,13 @@ public static class Prefabs
         Scenes.Ui("BtnNoADs", store.transform, new Vector2(250, -40), new Vector2(200, 120), typeof(Button));
         Scenes.Ui("BtnRestore", store.transform, new Vector2(0, -220), new Vector2(200, 80), typeof(Button));
         return store;
+    }
+
+    /// <summary>The lock overlay ClickHandle.ShowLock puts on a locked item.</summary>
+    static GameObject Lock()
+    {
+        var go = Scenes.Ui("Lock", null, Vector2.zero, new Vector2(60, 60));
+        go.GetComponent<Image>().sprite = Resources.Load<Sprite>("image/common/lock");
+        return go;
     }
 }
