@@ -268,7 +268,7 @@ namespace GummyCandies
             Debug.Log("col.transform.parent.parent.name: " + col.transform.parent.parent.name);
 			// Touching a locked item leaves the shovel empty; itemName is still kept so a purchase
 			// or video unlock can target it.
-			if (!IapManagerBase.instance.CheckRights(ItemType.eGummyCandies, int.Parse(itemName) - 1))
+			if (itemName != "belt" && !IapManagerBase.instance.CheckRights(ItemType.eGummyCandies, int.Parse(itemName) - 1))
 			{
 				return;
 			}
