@@ -1,48 +1,42 @@
+using DG.Tweening;
 using UnityEngine;
 
 /// <summary>
-/// The flour spoon: dragged over the flour it scoops, dragged over the griddle it drops what it
-/// holds; after drops scoops it is finished and tells its step DropFinished.
+/// The flour spoon of the sieving step: dragged over the flour it fills, dragged over the griddle
+/// it tips the flour onto it; then it is finished, leaves, and tells its step (two levels up)
+/// DropFinished.
 /// </summary>
 public class FlopSpoon : MonoBehaviour
 {
-    public bool isFinished;
-    public int drops = 1;
+    public Collider2D flour;
+    public Collider2D griddle;
     public GameObject flourOnSpoon;
+    public SpriteRenderer flourOnGriddle;
+
+    public bool isFinished;
 
     private bool _full;
-    private int _dropped;
 
     public void OnHover(Collider2D[] cols)
     {
-        if (isFinished)
-        {
-            return;
-        }
         foreach (Collider2D col in cols)
         {
-            if (!_full && col.name == "flops")
+            if (!_full && col == flour)
             {
                 _full = true;
-                if (flourOnSpoon != null)
-                {
-                    flourOnSpoon.SetActive(true);
-                }
+                flourOnSpoon.SetActive(true);
             }
-            else if (_full && col.name == "griddle")
+            else if (_full && col == griddle)
             {
                 _full = false;
-                _dropped++;
-                if (flourOnSpoon != null)
-                {
-                    flourOnSpoon.SetActive(false);
-                }
-                if (_dropped >= drops)
+                GetComponent<SpriteDrag>().enabled = false;
+                flourOnSpoon.SetActive(false);
+                flourOnGriddle.DOColor(Color.white, 0.5f).OnComplete(() =>
                 {
                     isFinished = true;
-                    GetComponent<SpriteDrag>().enabled = false;
-                    transform.parent.SendMessage("DropFinished", SendMessageOptions.DontRequireReceiver);
-                }
+                    transform.DOMoveX(20f, 0.5f);
+                    transform.parent.parent.gameObject.SendMessage("DropFinished");
+                });
             }
         }
     }

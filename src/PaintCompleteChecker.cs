@@ -2,15 +2,15 @@ using UnityEngine;
 
 /// <summary>
 /// Tells how much of its rect has been drawn over: the rect is split into a grid of cells, a draw
-/// marks the cells under the brush, and Progress is the share marked (0 to 1).
+/// marks the cells whose centre lies under the brush, and Progress is the share marked (0 to 1).
 /// </summary>
 public class PaintCompleteChecker : MonoBehaviour
 {
     public int gridSize = 20;
     /// <summary>
-    /// Brush radius as a share of the rect's width.
+    /// Brush radius in the rect's own units (canvas pixels on a UI rect), as the painter's brush.
     /// </summary>
-    public float brushRadius = 0.08f;
+    public float brushRadius = 30f;
 
     private bool[] _marked;
     private int _count;
@@ -27,32 +27,27 @@ public class PaintCompleteChecker : MonoBehaviour
     }
 
     /// <summary>
-    /// Marks the cells under the brush at screenPos; with isReverse it unmarks them.
+    /// Marks the cells under the brush at screenPos.
     /// </summary>
-    public void ClickDraw(Vector3 screenPos, Camera camera = null, bool isReverse = false)
+    public void ClickDraw(Vector3 screenPos)
     {
         if (_marked == null)
         {
             Reset();
         }
         Rect area = Area();
-        Vector3 world = (camera == null ? Camera.main : camera).ScreenToWorldPoint(screenPos);
-        Vector3 local = transform.InverseTransformPoint(world);
-        float u = (local.x - area.x) / area.width, v = (local.y - area.y) / area.height;
+        Vector3 local = transform.InverseTransformPoint(Camera.main.ScreenToWorldPoint(screenPos));
         for (int y = 0; y < gridSize; y++)
         {
             for (int x = 0; x < gridSize; x++)
             {
-                float cu = (x + 0.5f) / gridSize, cv = (y + 0.5f) / gridSize;
-                if ((cu - u) * (cu - u) + (cv - v) * (cv - v) > brushRadius * brushRadius)
-                {
-                    continue;
-                }
+                float dx = area.x + (x + 0.5f) * area.width / gridSize - local.x;
+                float dy = area.y + (y + 0.5f) * area.height / gridSize - local.y;
                 int i = y * gridSize + x;
-                if (_marked[i] == isReverse)
+                if (!_marked[i] && dx * dx + dy * dy <= brushRadius * brushRadius)
                 {
-                    _marked[i] = !isReverse;
-                    _count += isReverse ? -1 : 1;
+                    _marked[i] = true;
+                    _count++;
                 }
             }
         }

@@ -31,7 +31,8 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
             return;
         }
         isDragging = true;
-        _offset = transform.position - PointerWorld(eventData.position);
+        // Measured from where the press began, so the element keeps its place under the finger.
+        _offset = transform.position - PointerWorld(eventData.pressPosition);
     }
 
     public void OnDrag(PointerEventData eventData)
