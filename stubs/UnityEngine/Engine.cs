@@ -163,19 +163,20 @@ namespace UnityEngine
                 .Where(d => d.Visible && (cullingMask & (1 << ((Component)d).gameObject.layer)) != 0)
                 .OrderBy(d => d.SortKey).ToList();
             if (drawn.Count == 0) return;
-            for (int y = 0; y < rt.height; y++)
-                for (int x = 0; x < rt.width; x++)
-                {
-                    Vector3 world = ScreenToWorldPoint(new Vector3(x + 0.5f, y + 0.5f, 0));
-                    Color dst = rt.pixels[y * rt.width + x];
-                    foreach (var d in drawn)
+            // The sprites are drawn in sort order, each over the pixels of its box only.
+            foreach (var d in drawn)
+            {
+                Bounds box = d.WorldBounds;
+                Vector3 lo = WorldToScreenPoint(box.min), hi = WorldToScreenPoint(box.max);
+                for (int y = Math.Max(0, (int)lo.y); y <= Math.Min(rt.height - 1, (int)hi.y); y++)
+                    for (int x = Math.Max(0, (int)lo.x); x <= Math.Min(rt.width - 1, (int)hi.x); x++)
                     {
-                        if (!d.Sample(world, out Color src) || src.a <= 0) continue;
+                        if (!d.Sample(ScreenToWorldPoint(new Vector3(x + 0.5f, y + 0.5f, 0)), out Color src) || src.a <= 0) continue;
+                        Color dst = rt.pixels[y * rt.width + x];
                         float a = src.a + dst.a * (1 - src.a);
-                        dst = new Color(src.r * src.a + dst.r * (1 - src.a), src.g * src.a + dst.g * (1 - src.a), src.b * src.a + dst.b * (1 - src.a), a);
+                        rt.pixels[y * rt.width + x] = new Color(src.r * src.a + dst.r * (1 - src.a), src.g * src.a + dst.g * (1 - src.a), src.b * src.a + dst.b * (1 - src.a), a);
                     }
-                    rt.pixels[y * rt.width + x] = dst;
-                }
+            }
         }
     }
 
@@ -184,6 +185,8 @@ namespace UnityEngine
     {
         bool Visible { get; }
         float SortKey { get; }
+        /// <summary>A world box holding all it can draw, so pixels outside it are skipped.</summary>
+        Bounds WorldBounds { get; }
         bool Sample(Vector3 world, out Color color);
     }
 
@@ -376,6 +379,19 @@ namespace UnityEngine
         public bool flipY { get; set; }
         bool IDrawable.Visible => enabled && gameObject.activeInHierarchy && sprite != null && color.a > 0;
         float IDrawable.SortKey => sortingOrder * 1000f - transform.position.z;
+        Bounds IDrawable.WorldBounds
+        {
+            get
+            {
+                // Symmetric about the pivot, so it holds the flipped picture too.
+                Bounds b = sprite.bounds;
+                float ex = Math.Max(Math.Abs(b.min.x), Math.Abs(b.max.x)), ey = Math.Max(Math.Abs(b.min.y), Math.Abs(b.max.y));
+                var corners = new[] { new Vector3(-ex, -ey, 0), new Vector3(-ex, ey, 0), new Vector3(ex, ey, 0), new Vector3(ex, -ey, 0) }
+                    .Select(p => transform.TransformPoint(p)).ToList();
+                float x0 = corners.Min(p => p.x), x1 = corners.Max(p => p.x), y0 = corners.Min(p => p.y), y1 = corners.Max(p => p.y);
+                return new Bounds(new Vector3((x0 + x1) / 2, (y0 + y1) / 2, 0), new Vector3(x1 - x0, y1 - y0, 0));
+            }
+        }
         bool IDrawable.Sample(Vector3 world, out Color c)
         {
             Vector3 local = transform.InverseTransformPoint(world);
