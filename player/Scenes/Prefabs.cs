@@ -12,6 +12,15 @@ public static class Prefabs
         Host.RegisterPrefab("Prefabs/MainStore", MainStore);
         // The overlay ClickHandle.ShowLock puts on a locked item.
         Host.RegisterPrefab("Prefabs/Lock", () => Scenes.Ui("Lock", null, Vector2.zero, new Vector2(60, 60)));
+        Host.RegisterPrefab("Particle/Prefab/Bit", Bit);
+    }
+
+    /// <summary>The crumbs of a bite: a particle system that plays when told.</summary>
+    public static GameObject Bit()
+    {
+        var go = Scenes.Make("Bit", null, Vector3.zero, typeof(Particle2DSystem));
+        go.GetComponent<Particle2DSystem>().playOnAwake = false;
+        return go;
     }
 
     /// <summary>The rate-us popup BasePopUp.Show lays over the Canvas; its button closes it.</summary>
