@@ -11,6 +11,15 @@ public static class Prefabs
         Host.RegisterPrefab("Prefabs/RateUsPopUp", RateUsPopUp);
         Host.RegisterPrefab("Prefabs/MainStore", MainStore);
         Host.RegisterPrefab("Prefabs/Lock", Lock);
+        Host.RegisterPrefab("Particle/Prefab/Bit", Bit);
+    }
+
+    /// <summary>The crumbs of a bite: a particle system that plays when told.</summary>
+    static GameObject Bit()
+    {
+        var go = Scenes.Make("Bit", null, Vector3.zero, typeof(Particle2DSystem));
+        go.GetComponent<Particle2DSystem>().playOnAwake = false;
+        return go;
     }
 
     /// <summary>The rate-us popup BasePopUp.Show lays over the Canvas; its button closes it.</summary>
