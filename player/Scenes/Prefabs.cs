@@ -10,6 +10,7 @@ public static class Prefabs
     {
         Host.RegisterPrefab("Prefabs/RateUsPopUp", RateUsPopUp);
         Host.RegisterPrefab("Prefabs/MainStore", MainStore);
+        Host.RegisterPrefab("Prefabs/MiniStore", MiniStore);
         Host.RegisterPrefab("Prefabs/Lock", Lock);
     }
 
@@ -34,6 +35,25 @@ public static class Prefabs
         Scenes.Ui("BtnBuyDeco", store.transform, new Vector2(0, -40), new Vector2(200, 120), typeof(Button));
         Scenes.Ui("BtnNoADs", store.transform, new Vector2(250, -40), new Vector2(200, 120), typeof(Button));
         Scenes.Ui("BtnRestore", store.transform, new Vector2(0, -220), new Vector2(200, 80), typeof(Button));
+        return store;
+    }
+
+    /// <summary>
+    /// The mini store a locked item opens: the buttons StoreUI and MiniStoreUI find by name (BtnBuyDeco
+    /// hidden until ShowDecoBtn) and the Animator. No MiniStoreUI: UIManager adds it and hands it the
+    /// item. Its panel sits low, below the item belts.
+    /// </summary>
+    static GameObject MiniStore()
+    {
+        var store = Scenes.Make("MiniStore", null, Vector3.zero, typeof(RectTransform), typeof(Animator));
+        Scenes.Ui("bg", store.transform, new Vector2(0, -150), new Vector2(640, 400));
+        Scenes.Ui("BtnClose", store.transform, new Vector2(290, 20), new Vector2(60, 60), typeof(Button));
+        Scenes.Ui("BtnBuyFull", store.transform, new Vector2(0, -40), new Vector2(400, 80), typeof(Button));
+        Scenes.Ui("BtnBuyTools", store.transform, new Vector2(-150, -150), new Vector2(240, 100), typeof(Button));
+        Scenes.Ui("BtnBuyDeco", store.transform, new Vector2(-150, -150), new Vector2(240, 100), typeof(Button)).SetActive(false);
+        Scenes.Ui("BtnGetitFree", store.transform, new Vector2(150, -150), new Vector2(240, 100), typeof(Button));
+        Scenes.Ui("BtnMainShop", store.transform, new Vector2(-150, -280), new Vector2(200, 60), typeof(Button));
+        Scenes.Ui("BtnRestore", store.transform, new Vector2(150, -280), new Vector2(200, 60), typeof(Button));
         return store;
     }
 
