@@ -66,6 +66,7 @@ public abstract class ClickHandle : MonoBehaviour
         this.type = type;
         this.itemIdx = itemIdx;
         this.isDecoration = isDeco;
+        this.lockType = lockType;
 
         // These item types always use the interstitial lock, whatever lockType was passed in.
         if (type == ItemType.ePretzelCandy || type == ItemType.ePretzelSprinkle || type == ItemType.eCandyRingRing

@@ -7,15 +7,14 @@ public class MainStoreUI : StoreUI
 {
     private Button noADsBtn;
     /// <summary>
-    /// Only the no-ads and deco buttons are wired here; the remaining buttons are wired by Init in
-    /// Start.
+    /// Only the no-ads button is wired here; the remaining buttons, deco included, are wired by Init
+    /// in Start.
     /// </summary>
     void Awake()
     {
         noADsBtn = transform.Find("BtnNoADs").GetComponent<Button>();
         noADsBtn.onClick.AddListener(OnNoADsBtn);
         buyDecoBtn = transform.Find("BtnBuyDeco").GetComponent<Button>();
-        buyDecoBtn.onClick.AddListener(OnBuyDecoBtn);
     }
     void Start()
     {
