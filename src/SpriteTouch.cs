@@ -16,11 +16,11 @@ public class SpriteTouch : MonoBehaviour
 
     void OnMouseDown()
     {
+        _pressed = enabled;
         if (!enabled)
         {
             return;
         }
-        _pressed = true;
         onDown.Invoke();
     }
 
