@@ -163,10 +163,15 @@ namespace UnityEngine
                 .Where(d => d.Visible && (cullingMask & (1 << ((Component)d).gameObject.layer)) != 0)
                 .OrderBy(d => d.SortKey).ToList();
             if (drawn.Count == 0) return;
-            for (int y = 0; y < rt.height; y++)
-                for (int x = 0; x < rt.width; x++)
+            // Only the pixels inside the drawn things' screen bounds are visited.
+            var screen = drawn.Select(d => d.WorldBounds).SelectMany(b => new[] { WorldToScreenPoint(b.min), WorldToScreenPoint(b.max) }).ToList();
+            int x0 = Math.Max(0, (int)screen.Min(p => p.x)), x1 = Math.Min(rt.width, (int)screen.Max(p => p.x) + 1);
+            int y0 = Math.Max(0, (int)screen.Min(p => p.y)), y1 = Math.Min(rt.height, (int)screen.Max(p => p.y) + 1);
+            Vector3 origin = ScreenToWorldPoint(Vector3.zero), pixel = ScreenToWorldPoint(Vector3.one) - origin;
+            for (int y = y0; y < y1; y++)
+                for (int x = x0; x < x1; x++)
                 {
-                    Vector3 world = ScreenToWorldPoint(new Vector3(x + 0.5f, y + 0.5f, 0));
+                    Vector3 world = new Vector3(origin.x + (x + 0.5f) * pixel.x, origin.y + (y + 0.5f) * pixel.y, origin.z);
                     Color dst = rt.pixels[y * rt.width + x];
                     foreach (var d in drawn)
                     {
@@ -185,6 +190,8 @@ namespace UnityEngine
         bool Visible { get; }
         float SortKey { get; }
         bool Sample(Vector3 world, out Color color);
+        /// <summary>A world box holding everything it can draw.</summary>
+        Bounds WorldBounds { get; }
     }
 
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
@@ -376,6 +383,18 @@ namespace UnityEngine
         public bool flipY { get; set; }
         bool IDrawable.Visible => enabled && gameObject.activeInHierarchy && sprite != null && color.a > 0;
         float IDrawable.SortKey => sortingOrder * 1000f - transform.position.z;
+        Bounds IDrawable.WorldBounds
+        {
+            get
+            {
+                // Flips mirror about the pivot: the box takes the larger side each way.
+                Bounds b = sprite.bounds;
+                float ex = Math.Max(Math.Abs(b.min.x), Math.Abs(b.max.x)), ey = Math.Max(Math.Abs(b.min.y), Math.Abs(b.max.y));
+                var corners = new[] { new Vector3(-ex, -ey), new Vector3(-ex, ey), new Vector3(ex, ey), new Vector3(ex, -ey) }.Select(p => transform.TransformPoint(p)).ToList();
+                Vector3 min = new Vector3(corners.Min(p => p.x), corners.Min(p => p.y)), max = new Vector3(corners.Max(p => p.x), corners.Max(p => p.y));
+                return new Bounds((min + max) / 2, max - min);
+            }
+        }
         bool IDrawable.Sample(Vector3 world, out Color c)
         {
             Vector3 local = transform.InverseTransformPoint(world);
