@@ -186,7 +186,7 @@ namespace ChocolateBar
             // The tapped whole bar is hidden and replaced by the biteable food.
             go.SetActive(false);
             food.SetActive(true);
-            eatItems[0].GetComponent<TapEat>().enableEat = true;
+            ResetTapEat();
             FingerScript.HideFinger(finger);
             AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetSoundPath("BITE.mp3"));
             ShowTapEat();
