@@ -107,6 +107,28 @@ public class ChocolateBarTests : Play
     }
 
     [Fact]
+    public void AFreezeStoppedTooLateStartsOverAndTheNextStepComesOutOnce()
+    {
+        Enter("Step21");
+        Do("wait 1", "tap ChocolateBar/Step21/MachineDoor", "wait 1.5", "tap ChocolateBar/Step21/MachineStartBtn", "wait 10");
+        Assert.True(GameObject.Find("ChocolateBar/Step21/freeze") != null);
+        Do("wait 4");
+        Assert.Null(GameObject.Find("ChocolateBar/Step21/freeze"));
+        Assert.Null(GameObject.Find("ChocolateBar/Step21/statesOk"));
+        Assert.Null(GameObject.Find("Canvas/NextBtn"));
+
+        Do("tap ChocolateBar/Step21/MachineDoor", "wait 1.5", "tap ChocolateBar/Step21/MachineStartBtn", "wait 8.5");
+        Assert.Equal("image/4chocolate_bar_cut/20-23/btn_off", Picture("ChocolateBar/Step21/MachineStartBtn"));
+        Do("tap ChocolateBar/Step21/MachineStartBtn", "wait 2.5");
+        Assert.Equal("image/4chocolate_bar_cut/20-23/btn_on", Picture("ChocolateBar/Step21/MachineStartBtn"));
+        int slides = Host.Lines.Count(l => l.Contains("Tools slide in and out"));
+        Do(Next, "wait 1.5");
+        Assert.Equal(slides + 1, Host.Lines.Count(l => l.Contains("Tools slide in and out")));
+        Assert.Equal(4.5f, GameObject.Find("ChocolateBar/Step22/Knife").transform.position.x, 2);
+        NoErrors();
+    }
+
+    [Fact]
     public void MixingRunsOnlyWhileTheArmHoldsTheBallInThePot()
     {
         Enter("Step4");

@@ -39,8 +39,8 @@ namespace ChocolateBar
             base.Comeout();
             EnableTouchAndCollider(machineDoor);
             progress.GetComponent<Slider>().value = 0;
-            // Comeout runs again on every retry, so this handler is subscribed one more time per
-            // failed attempt.
+            // Comeout runs again on every retry; removing before adding keeps one subscription.
+            _nextButtonClick -= nextButtonClick;
             _nextButtonClick += nextButtonClick;
         }
 
