@@ -107,6 +107,38 @@ public class ChocolateBarTests : Play
     }
 
     [Fact]
+    public void APieceIsDoneOnlyOnceBitesHaveEatenItAndEatingAgainBringsEveryPieceBack()
+    {
+        Enter("StepEat");
+        int[] eaten = CountEatDone();
+        Do("wait 1", "tap ChocolateBar/StepEat/chocalate", "wait 1");
+        var canvases = Pieces.Select(p => Root.Find("StepEat/food/" + p).GetComponent<RenderTexturePainter>().canvas).ToArray();
+        Do(Bites(0, 1));
+        // A bite on the second piece does nothing while the first is being eaten.
+        Do("tap ChocolateBar/StepEat/food/EatLayer_Food2", "wait 1");
+        Assert.Equal(1f, canvases[1].GetPixel(80, 60).a);
+        Do(Bites(0, 5).Skip(2).ToArray());
+        Assert.Equal(new[] { 0, 0, 0 }, eaten);
+        Do(Bites(0, 6).Skip(10).ToArray());
+        Assert.Equal(new[] { 1, 0, 0 }, eaten);
+        Do(Bites(1, 5));
+        Do(Bites(2, 5));
+        Assert.Equal(new[] { 1, 1, 1 }, eaten);
+        Assert.True(GameObject.Find("ChocolateBar/StepEat/UI/eatAgain") != null);
+
+        Do("tap ChocolateBar/StepEat/UI/eatAgain", "wait 1");
+        Assert.All(canvases, c => Assert.Equal(1f, c.GetPixel(80, 60).a));
+        Do("tap ChocolateBar/StepEat/chocalate", "wait 1");
+        Do(Bites(0, 6));
+        Do(Bites(1, 4));
+        Assert.Equal(new[] { 2, 1, 1 }, eaten);
+        Do(Bites(1, 5).Skip(8).ToArray());
+        Do(Bites(2, 5));
+        Assert.Equal(new[] { 2, 2, 2 }, eaten);
+        NoErrors();
+    }
+
+    [Fact]
     public void AFreezeStoppedTooLateStartsOverAndTheNextStepComesOutOnce()
     {
         Enter("Step21");

@@ -161,11 +161,14 @@ namespace ChocolateBar
         public void OnClickEatAgain()
         {
             HideEatAgain();
-            // Erasing is turned off to restore the full first piece, then turned back on so it can
-            // be bitten again.
-            eatItems[0].GetComponent<RenderTexturePainter>().isErase = false;
-            eatItems[0].GetComponent<RenderTexturePainter>().ShowScribbleComplete();
-            eatItems[0].GetComponent<RenderTexturePainter>().isErase = true;
+            // Erasing is turned off to restore every full piece, then turned back on so it can be
+            // bitten again.
+            foreach (var item in eatItems)
+            {
+                item.GetComponent<RenderTexturePainter>().isErase = false;
+                item.GetComponent<RenderTexturePainter>().ShowScribbleComplete();
+                item.GetComponent<RenderTexturePainter>().isErase = true;
+            }
             // Shows the whole bar again; tapping it calls OnClickSingle to start the new round.
             food.SetActive(false);
             chocalate.SetActive(true);
