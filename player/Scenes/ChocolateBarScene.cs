@@ -269,8 +269,8 @@ public static class ChocolateBarScene
 
     /// <summary>
     /// The whole bar to tap, then the food: three pieces side by side, each a canvas the bites erase
-    /// (the first gets the chosen flavour's picture from the step), with a TapEat and a
-    /// ScreenCaptureRect that asks the capture camera how much of the piece is left.
+    /// (the step gives the first the chosen flavour's picture, the others keep their own), with a
+    /// TapEat and a ScreenCaptureRect that asks the capture camera how much of the piece is left.
     /// </summary>
     static void StepEat(Transform root)
     {
@@ -287,7 +287,7 @@ public static class ChocolateBarScene
             painter.canvasWidth = 160;
             painter.canvasHeight = 120;
             painter.brushScale = 1.5f;
-            if (i > 0) painter.sourceTexture = Resources.Load<Texture>("image/" + Art + "24-29/chocolate_bar/chocolate_bar1_1");
+            if (i > 0) painter.sourceTexture = Resources.Load<Texture>("image/" + Art + "24-29/chocolate_bar/piece" + (i + 1));
             var capture = piece.GetComponent<ScreenCaptureRect>();
             capture.captureList = new[] { piece.transform };
             capture.captureSize = new Vector2(1.6f, 1.2f);
