@@ -164,6 +164,7 @@ namespace UnityEngine
                 .OrderBy(d => d.SortKey).ToList();
             if (drawn.Count == 0) return;
             // The sprites are drawn in sort order, each over the pixels of its box only.
+            Vector3 origin = ScreenToWorldPoint(Vector3.zero), pixel = ScreenToWorldPoint(Vector3.one) - origin;
             foreach (var d in drawn)
             {
                 Bounds box = d.WorldBounds;
@@ -171,7 +172,8 @@ namespace UnityEngine
                 for (int y = Math.Max(0, (int)lo.y); y <= Math.Min(rt.height - 1, (int)hi.y); y++)
                     for (int x = Math.Max(0, (int)lo.x); x <= Math.Min(rt.width - 1, (int)hi.x); x++)
                     {
-                        if (!d.Sample(ScreenToWorldPoint(new Vector3(x + 0.5f, y + 0.5f, 0)), out Color src) || src.a <= 0) continue;
+                        Vector3 world = new Vector3(origin.x + (x + 0.5f) * pixel.x, origin.y + (y + 0.5f) * pixel.y, origin.z);
+                        if (!d.Sample(world, out Color src) || src.a <= 0) continue;
                         Color dst = rt.pixels[y * rt.width + x];
                         float a = src.a + dst.a * (1 - src.a);
                         rt.pixels[y * rt.width + x] = new Color(src.r * src.a + dst.r * (1 - src.a), src.g * src.a + dst.g * (1 - src.a), src.b * src.a + dst.b * (1 - src.a), a);
