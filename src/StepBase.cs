@@ -387,23 +387,28 @@ public class StepBase : MonoBehaviour
     #endregion
 
     #region 粒子
-    private void PlayParticles(string name, Transform parent, Vector3 position)
+    /// <summary>
+    /// Each parent has one particle system, its child "Particles"; a Play shows the given kind of
+    /// particle there, and a Stop stops whatever it plays.
+    /// </summary>
+    private void PlayParticles(string kind, Transform parent, Vector3 position)
     {
-        Transform old = parent.Find(name);
+        Transform old = parent.Find("Particles");
         Particle2DSystem ps = old != null ? old.GetComponent<Particle2DSystem>() : null;
         if (ps == null)
         {
-            GameObject go = new GameObject(name);
+            GameObject go = new GameObject("Particles");
             go.transform.SetParent(parent);
             ps = go.AddComponent<Particle2DSystem>();
         }
+        ps.particleSprite = Resources.Load<Sprite>("image/particle/" + kind);
         ps.transform.position = position;
         ps.Play();
     }
 
-    private void StopParticles(string name, Transform parent)
+    private void StopParticles(Transform parent)
     {
-        Transform tf = parent.Find(name);
+        Transform tf = parent.Find("Particles");
         if (tf != null)
         {
             tf.GetComponent<Particle2DSystem>().Stop(false);
@@ -412,37 +417,37 @@ public class StepBase : MonoBehaviour
 
     protected void PlayWaterParticles(Transform parent, Vector3 position)
     {
-        PlayParticles("WaterParticles", parent, position);
+        PlayParticles("water", parent, position);
     }
 
     protected void StopWaterParticles(Transform parent)
     {
-        StopParticles("WaterParticles", parent);
+        StopParticles(parent);
     }
 
     protected void PlayTouchSugarParticles(Transform parent, Vector3 position)
     {
-        PlayParticles("TouchSugarParticles", parent, position);
+        PlayParticles("sugar", parent, position);
     }
 
     protected void StopTouchSugarParticles(Transform parent)
     {
-        StopParticles("TouchSugarParticles", parent);
+        StopParticles(parent);
     }
 
     protected void PlayPeanutsParticles(Transform parent, Vector3 position)
     {
-        PlayParticles("PeanutsParticles", parent, position);
+        PlayParticles("peanuts", parent, position);
     }
 
     protected void PlayFreezeSuccessParticles(Transform parent)
     {
-        PlayParticles("FreezeSuccessParticles", parent, parent.position);
+        PlayParticles("freeze_success", parent, parent.position);
     }
 
     protected void PlayEatParticles(Transform parent)
     {
-        PlayParticles("EatParticles", parent, parent.position);
+        PlayParticles("eat", parent, parent.position);
     }
     #endregion
 }

@@ -170,6 +170,8 @@ public class ChocolateBarTests : Play
         Do("wait 5");
         Assert.Equal(paused, Picture("ChocolateBar/Step4/mixture"));
         Assert.Null(GameObject.Find("Canvas/NextBtn"));
+        // The peanuts stop falling when the arm leaves the pot.
+        Assert.False(GameObject.Find("ChocolateBar/Step4/arm/Particles").GetComponent<Particle2DSystem>().isPlaying);
         Do("move ChocolateBar/Step4/pot 0 2", "wait 4.5", "up", "wait 1");
         Assert.Equal("image/4chocolate_bar_cut/3-4/bowl_peanuts5", Picture("ChocolateBar/Step4/mixture"));
         Assert.True(GameObject.Find("Canvas/NextBtn") != null);
