@@ -32,29 +32,11 @@ public static class CandyRingScene
         BuildStepEat(root);
     }
 
-    static T Step<T>(Transform root, string name) where T : StepBase
-    {
-        var go = Scenes.Make(name, root, Vector3.zero, typeof(T));
-        go.SetActive(name == "Step1");
-        return go.GetComponent<T>();
-    }
-
-    /// <summary>The step's own screen canvas, drawn below the shared Canvas.</summary>
-    static RectTransform StepUi(Component step)
-    {
-        var ui = Scenes.Make("UI", step.transform, Vector3.zero, typeof(Canvas));
-        ui.GetComponent<Canvas>().sortingOrder = -1;
-        var rect = (RectTransform)ui.transform;
-        rect.sizeDelta = new Vector2(Screen.width, Screen.height);
-        rect.localScale = new Vector3(0.01f, 0.01f, 1);
-        return rect;
-    }
-
     /// <summary>A sprite whose taps reach step.OnClickSingle(itself).</summary>
     static GameObject Touch(string name, Transform parent, Vector3 position, string url, Vector2 size, Component step, bool on = true)
     {
-        var go = Scenes.Sprite(name, parent, position, url, size, typeof(SpriteTouch));
-        go.GetComponent<SpriteTouch>().onClick.AddPersistentCall(step, "OnClickSingle", go);
+        var go = Scenes.Sprite(name, parent, position, url, size);
+        Scenes.Touch(go, step, "OnClickSingle", go);
         if (!on) Enable(go, false);
         return go;
     }
@@ -139,7 +121,7 @@ public static class CandyRingScene
 
     static void BuildStep1(Transform root)
     {
-        var s = Step<Step1>(root, "Step1");
+        var s = Scenes.Step<Step1>(root, "Step1");
         s.cake = Scenes.Sprite("cake", s.transform, Vector3.zero, Art + "1/cake.png", Vector2.zero);
         s._ingredients = Enumerable.Range(0, 5).Select(i =>
         {
@@ -147,14 +129,14 @@ public static class CandyRingScene
             go.GetComponent<CircleAngularAction>().enabled = false;
             return go;
         }).ToArray();
-        s.playBtn = Button("PlayBtn", StepUi(s), Vector2.zero, new Vector2(200, 200), s, "OnPlayBtn").gameObject;
+        s.playBtn = Button("PlayBtn", Scenes.StepCanvas(s.transform), Vector2.zero, new Vector2(200, 200), s, "OnPlayBtn").gameObject;
         s.playBtn.SetActive(false);
     }
 
     static void BuildStep2(Transform root)
     {
-        var s = Step<CR.Step2>(root, "Step2");
-        var ui = StepUi(s);
+        var s = Scenes.Step<CR.Step2>(root, "Step2");
+        var ui = Scenes.StepCanvas(s.transform);
         s.sugarBelt = Belt(ui, "SugarBelt", 150, 40, 5, out s.itemsParent);
         s.scrollItem = BeltItem(ui, "SugarItem", 140, true);
         var stove = Scenes.Sprite("stove", s.transform, new Vector3(7.68f, -1.2f, 0), Art + "2/stove.png", Vector2.zero);
@@ -177,7 +159,7 @@ public static class CandyRingScene
 
     static void BuildStep3(Transform root)
     {
-        var s = Step<CR.Step3>(root, "Step3");
+        var s = Scenes.Step<CR.Step3>(root, "Step3");
         var pot = Scenes.Sprite("pot", s.transform, new Vector3(0, -1.2f, 0), Art + "2/pot.png", new Vector2(3, 1.2f));
         s.ingredients = Scenes.Make("ingredients", pot.transform, new Vector3(0, 0, -0.1f));
         foreach (string n in new[] { "sugar", "lemon", "syrup" }) Scenes.Sprite(n, s.ingredients.transform, Vector3.zero, Art + "3/" + n + ".png", Vector2.zero);
@@ -199,8 +181,8 @@ public static class CandyRingScene
 
     static void BuildStep4(Transform root)
     {
-        var s = Step<CR.Step4>(root, "Step4");
-        var ui = StepUi(s);
+        var s = Scenes.Step<CR.Step4>(root, "Step4");
+        var ui = Scenes.StepCanvas(s.transform);
         var view = Scenes.Ui("ScrollView", ui, Vector2.zero, new Vector2(800, 220), typeof(ScrollRect));
         var content = Scenes.Make("Content", view.transform, Vector3.zero, typeof(GridLayoutGroup));
         content.GetComponent<GridLayoutGroup>().cellSize = new Vector2(180, 180);
@@ -219,7 +201,7 @@ public static class CandyRingScene
 
     static void BuildStep5(Transform root)
     {
-        var s = Step<CR.Step5>(root, "Step5");
+        var s = Scenes.Step<CR.Step5>(root, "Step5");
         s.bowl = Scenes.Sprite("bowl", s.transform, new Vector3(0, -1, 0), null, Vector2.zero);
         s.waterInBowl = Cells(s.bowl.transform, true, false);
         s.waterPiple = Drag("pipe", s.transform, new Vector3(-7, 2.5f, -1), null, new Vector2(1.2f, 1));
@@ -233,8 +215,8 @@ public static class CandyRingScene
 
     static void BuildStep6(Transform root)
     {
-        var s = Step<CR.Step6>(root, "Step6");
-        var ui = StepUi(s);
+        var s = Scenes.Step<CR.Step6>(root, "Step6");
+        var ui = Scenes.StepCanvas(s.transform);
         s.sugarBelt = Belt(ui, "RingBelt", 100, 20, 8, out s.itemsParent);
         s.scrollItem = BeltItem(ui, "RingItem", 90, false);
         s.stoveBelt = Scenes.Sprite("stoveBelt", s.transform, new Vector3(7.68f, -2.8f, 0), Art + "6/belt.png", Vector2.zero).transform;
@@ -249,7 +231,7 @@ public static class CandyRingScene
 
     static void BuildStep7(Transform root)
     {
-        var s = Step<CR.Step7>(root, "Step7");
+        var s = Scenes.Step<CR.Step7>(root, "Step7");
         Scenes.Sprite("machine", s.transform, new Vector3(0, 0.8f, 0.5f), "icecream_cut/18/machine.png", Vector2.zero);
         s.mold = Scenes.Sprite("mold", s.transform, new Vector3(0, 0.8f, 0), null, Vector2.zero);
         s.waterInBowl = Cells(s.mold.transform, false, true);
@@ -260,12 +242,12 @@ public static class CandyRingScene
         s.machineBtn = Touch("MachineStartBtn", s.transform, new Vector3(3.5f, -2, -1), "icecream_cut/18/on1.png", new Vector2(1, 1), s, false);
         s.statesOk = Scenes.Sprite("statesOk", s.transform, new Vector3(-3.5f, 2.5f, 0), "icecream_cut/18/ok.png", Vector2.zero);
         s.statesOk.SetActive(false);
-        s.progress = Scenes.Make("progress", StepUi(s), new Vector3(0, -330, 0), typeof(Slider));
+        s.progress = Scenes.Make("progress", Scenes.StepCanvas(s.transform), new Vector3(0, -330, 0), typeof(Slider));
     }
 
     static void BuildStep8(Transform root)
     {
-        var s = Step<CR.Step8>(root, "Step8");
+        var s = Scenes.Step<CR.Step8>(root, "Step8");
         s.mold = Scenes.Sprite("mold", s.transform, new Vector3(0, -2.6f, 0), null, Vector2.zero);
         s.waterInMold = Cells(s.mold.transform, false, true);
         s.rings = Rings(s.waterInMold, true);
@@ -277,10 +259,10 @@ public static class CandyRingScene
 
     static void BuildStepEat(Transform root)
     {
-        var s = Step<CR.StepEat>(root, "StepEat");
+        var s = Scenes.Step<CR.StepEat>(root, "StepEat");
         s.candy = Touch("candy", s.transform, Vector3.zero, null, new Vector2(2, 2), s, false);
         s.ring = Scenes.Sprite("ring", s.transform, new Vector3(0, 0.8f, -0.1f), null, Vector2.zero);
-        var ui = StepUi(s);
+        var ui = Scenes.StepCanvas(s.transform);
         s.eatAgain = (RectTransform)Button("EatAgain", ui, new Vector2(-432, -304), new Vector2(140, 140), s, "OnClickEatAgain").transform;
         s.eatAgain.gameObject.SetActive(false);
         s.tapEat = (RectTransform)Scenes.Ui("TapEat", ui, new Vector2(0, 250), new Vector2(300, 100)).transform;

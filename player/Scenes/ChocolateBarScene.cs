@@ -38,19 +38,10 @@ public static class ChocolateBarScene
         StepEat(root);
     }
 
-    static T Step<T>(Transform root, string name) where T : StepBase
-    {
-        var go = Scenes.Make(name, root, Vector3.zero, typeof(T));
-        go.SetActive(name == "Step1");
-        return go.GetComponent<T>();
-    }
-
     /// <summary>A sprite the player taps: its SpriteTouch calls method(sprite) on the step.</summary>
     static GameObject Tappable(GameObject go, StepBase step, string method)
     {
-        var touch = go.AddComponent<SpriteTouch>();
-        touch.onClick.AddPersistentCall(step, method, go);
-        touch.enabled = go.GetComponent<Collider2D>().enabled = false;
+        Scenes.Touch(go, step, method, go).GetComponent<SpriteTouch>().enabled = go.GetComponent<Collider2D>().enabled = false;
         return go;
     }
 
@@ -66,18 +57,9 @@ public static class ChocolateBarScene
         return go;
     }
 
-    /// <summary>A Canvas of the step's own for its buttons, the size of the screen.</summary>
-    static RectTransform StepCanvas(Transform step)
-    {
-        var ui = (RectTransform)Scenes.Make("UI", step, Vector3.zero, typeof(Canvas)).transform;
-        ui.sizeDelta = new Vector2(Screen.width, Screen.height);
-        ui.localScale = new Vector3(0.01f, 0.01f, 1);
-        return ui;
-    }
-
     static void Step1(Transform root)
     {
-        var s = Step<CB.Step1>(root, "Step1");
+        var s = Scenes.Step<CB.Step1>(root, "Step1");
         s.cake = Scenes.Sprite("cake", s.transform, Vector3.zero, Art + "1/cake.png", Vector2.zero);
         // Each arrives at (2.5, 0) a second after the one before and turns a quarter turn a second;
         // these stop angles halt all four together, a quarter turn apart.
@@ -89,7 +71,7 @@ public static class ChocolateBarScene
             orbit.stopAngle = (4.5f - i) * Mathf.PI / 2;
             return go;
         }).ToArray();
-        var play = Scenes.Ui("playBtn", StepCanvas(s.transform), new Vector2(0, -280), new Vector2(200, 100), typeof(Button));
+        var play = Scenes.Ui("playBtn", Scenes.StepCanvas(s.transform), new Vector2(0, -280), new Vector2(200, 100), typeof(Button));
         play.GetComponent<Button>().onClick.AddPersistentCall(s, "OnPlayBtn");
         s.playBtn = Hidden(play);
     }
@@ -97,7 +79,7 @@ public static class ChocolateBarScene
     /// <summary>A bag that slides in and pours from the plate into the pot when tapped.</summary>
     static void Bag<T>(Transform root, int n, string picture, string pour, Action<T, GameObject, GameObject, GameObject> wire) where T : StepBase
     {
-        T s = Step<T>(root, "Step" + n);
+        T s = Scenes.Step<T>(root, "Step" + n);
         var pot = Scenes.Sprite("peanutInPot", s.transform, new Vector3(-1.5f, -2, 0), Art + picture + "_pot.png", Vector2.zero);
         pot.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
         var plate = Scenes.Sprite("peanutInPlate", s.transform, new Vector3(2.5f, -2.5f, 0), Art + picture + "_plate.png", Vector2.zero);
@@ -119,7 +101,7 @@ public static class ChocolateBarScene
     /// </summary>
     static void Mixing<T>(Transform root, int n, Action<T, Mixer> wire) where T : StepBase
     {
-        T s = Step<T>(root, "Step" + n);
+        T s = Scenes.Step<T>(root, "Step" + n);
         wire(s, Machine(s, s.transform, n));
     }
 
@@ -159,7 +141,7 @@ public static class ChocolateBarScene
 
     static void Step5(Transform root)
     {
-        var s = Step<CB.Step5>(root, "Step5");
+        var s = Scenes.Step<CB.Step5>(root, "Step5");
         Transform t = s.transform;
         s.bowl = Scenes.Sprite("bowl", t, new Vector3(-1.5f, -2, 0), Art + "5-9/bowl.png", Vector2.zero);
         s.sugarInBowl = Hidden(Scenes.Sprite("sugarInBowl", t, new Vector3(-1.5f, -2, -0.1f), Art + "5-9/sugar_bowl.png", Vector2.zero));
@@ -185,7 +167,7 @@ public static class ChocolateBarScene
 
     static void Step10(Transform root)
     {
-        var s = Step<CB.Step10>(root, "Step10");
+        var s = Scenes.Step<CB.Step10>(root, "Step10");
         s.plate = Scenes.Sprite("plate", s.transform, new Vector3(-1.5f, -2, 0), Art + "10-19/plate.png", Vector2.zero);
         s.papperInPlate = Hidden(Scenes.Sprite("papperInPlate", s.transform, new Vector3(-1.5f, -2, -0.1f), Art + "10-19/paper_plate.png", Vector2.zero));
         s.membrane = Scenes.Sprite("membrane", s.transform, new Vector3(10, 0.5f, 0), Art + "10-19/paper_roll.png", Vector2.zero);
@@ -194,13 +176,13 @@ public static class ChocolateBarScene
 
     static void Step21(Transform root)
     {
-        var s = Step<CB.Step21>(root, "Step21");
+        var s = Scenes.Step<CB.Step21>(root, "Step21");
         s.mold = Scenes.Sprite("mold", s.transform, new Vector3(0, -2.6f, 0), Art + "20-23/mold.png", Vector2.zero);
         s.machineDoor = Tappable(Scenes.Sprite("MachineDoor", s.transform, new Vector3(-3, 0, -0.1f), Art + "20-23/door.png", new Vector2(2.5f, 3)), s, "OnClickSingle");
         s.machineBtn = Tappable(Scenes.Sprite("MachineStartBtn", s.transform, new Vector3(3.5f, 0.5f, 0), Art + "20-23/btn_on.png", new Vector2(1, 1)), s, "OnClickSingle");
         s.freeze = Hidden(Scenes.Sprite("freeze", s.transform, new Vector3(0, 0, -0.2f), Art + "20-23/freeze.png", Vector2.zero));
         s.statesOk = Hidden(Scenes.Sprite("statesOk", s.transform, new Vector3(3.5f, 2, 0), Art + "20-23/ok.png", Vector2.zero));
-        s.progress = Scenes.Ui("progress", StepCanvas(s.transform), new Vector2(100, 330), new Vector2(400, 30), typeof(Slider));
+        s.progress = Scenes.Ui("progress", Scenes.StepCanvas(s.transform), new Vector2(100, 330), new Vector2(400, 30), typeof(Slider));
     }
 
     /// <summary>
@@ -209,7 +191,7 @@ public static class ChocolateBarScene
     /// </summary>
     static void Step22(Transform root)
     {
-        var s = Step<CB.Step22>(root, "Step22");
+        var s = Scenes.Step<CB.Step22>(root, "Step22");
         s.food = Scenes.Make("food", s.transform, new Vector3(0, -0.5f, 0));
         s.line = Scenes.Make("Line", s.food.transform, new Vector3(0, 0, -0.1f));
         for (int k = 1; k <= 6; k++)
@@ -227,8 +209,8 @@ public static class ChocolateBarScene
 
     static void Step23(Transform root)
     {
-        var s = Step<CB.Step23>(root, "Step23");
-        RectTransform ui = StepCanvas(s.transform);
+        var s = Scenes.Step<CB.Step23>(root, "Step23");
+        RectTransform ui = Scenes.StepCanvas(s.transform);
         // The belt moves to one screen width left of the screen, which brings its items (a screen
         // and a half to its right) onto the screen.
         var belt = (RectTransform)Scenes.Make("sugarBelt", ui, new Vector3(0, 230, 0), typeof(RectTransform)).transform;
@@ -257,7 +239,7 @@ public static class ChocolateBarScene
 
     static void Step25(Transform root)
     {
-        var s = Step<CB.Step25>(root, "Step25");
+        var s = Scenes.Step<CB.Step25>(root, "Step25");
         s.chocolateInPot = Scenes.Sprite("chocolateInPot", s.transform, new Vector3(-1.33f, 0.6f, 0), null, Vector2.zero);
         s.foodBar = Enumerable.Range(1, 3).Select(i =>
         {
@@ -274,7 +256,7 @@ public static class ChocolateBarScene
     /// </summary>
     static void StepEat(Transform root)
     {
-        var s = Step<CB.StepEatFood>(root, "StepEat");
+        var s = Scenes.Step<CB.StepEatFood>(root, "StepEat");
         var camera = Scenes.Make("CaptureCamera", s.transform, new Vector3(0, 0, -10), typeof(Camera)).GetComponent<Camera>();
         camera.cullingMask = 1 << LayerMask.NameToLayer("ScreenShot");
         camera.enabled = false;
@@ -297,7 +279,7 @@ public static class ChocolateBarScene
             eat.screenCaptureRect = capture;
             return piece.transform;
         }).ToArray();
-        RectTransform ui = StepCanvas(s.transform);
+        RectTransform ui = Scenes.StepCanvas(s.transform);
         var again = Scenes.Ui("eatAgain", ui, new Vector2(-300, -300), new Vector2(160, 100), typeof(Button));
         again.GetComponent<Button>().onClick.AddPersistentCall(s, "OnClickEatAgain");
         s.eatAgain = (RectTransform)Hidden(again).transform;

@@ -35,13 +35,6 @@ public static class GummyCandiesScene
         Tap(candies, Step14(root), "OnClickSingle");
     }
 
-    static T Step<T>(Transform root, int n) where T : StepBase
-    {
-        GameObject go = Scenes.Make("Step" + n, root, Vector3.zero, typeof(T));
-        go.SetActive(n == 1);
-        return go.GetComponent<T>();
-    }
-
     /// <summary>A picture from the gummy art; with a size it is touchable through a box collider.</summary>
     static GameObject Pic(string name, Transform parent, float x, float y, string url, float w = 0, float h = 0, params Type[] components) =>
         Scenes.Sprite(name, parent, new Vector3(x, y, 0), url == null ? null : Art + url, new Vector2(w, h), components);
@@ -86,17 +79,6 @@ public static class GummyCandiesScene
     static void Particles(string name, Transform parent, float x, float y) =>
         Scenes.Make(name, parent, new Vector3(x, y, 0), typeof(Particle2DSystem)).GetComponent<Particle2DSystem>().playOnAwake = false;
 
-    /// <summary>A canvas of the step's own, below the main Canvas (and its stores) for touches.</summary>
-    static RectTransform Ui(Transform step)
-    {
-        GameObject go = Scenes.Make("UI", step, Vector3.zero, typeof(Canvas));
-        go.GetComponent<Canvas>().sortingOrder = -1;
-        var rect = (RectTransform)go.transform;
-        rect.sizeDelta = new Vector2(Screen.width, Screen.height);
-        rect.localScale = new Vector3(0.01f, 0.01f, 1);
-        return rect;
-    }
-
     static GameObject AtLeft(GameObject go)
     {
         var rect = (RectTransform)go.transform;
@@ -129,7 +111,7 @@ public static class GummyCandiesScene
     // Four ingredients circle the cake; the first to stop shows the play button.
     static void Step1(Transform root)
     {
-        var step = Step<G.Step1>(root, 1);
+        var step = Scenes.Step<G.Step1>(root, "Step1");
         step.cake = Pic("cake", step.transform, 0, 0, "1/cake.png");
         step.ingredients = new GameObject[4];
         for (int i = 0; i < 4; i++)
@@ -141,7 +123,7 @@ public static class GummyCandiesScene
             circle.stopAngle = 2 * Mathf.PI + i * Mathf.PI / 2;
             step.ingredients[i] = go;
         }
-        step.playBtn = Scenes.Ui("PlayBtn", Ui(step.transform), new Vector2(0, -290), new Vector2(200, 100), typeof(Button));
+        step.playBtn = Scenes.Ui("PlayBtn", Scenes.StepCanvas(step.transform), new Vector2(0, -290), new Vector2(200, 100), typeof(Button));
         step.playBtn.GetComponent<Button>().onClick.AddPersistentCall(step, "OnPlayBtn");
         step.playBtn.SetActive(false);
     }
@@ -149,7 +131,7 @@ public static class GummyCandiesScene
     // The tap, dragged onto the pot, pours the water.
     static void Step2(Transform root)
     {
-        var step = Step<G.Step2>(root, 2);
+        var step = Scenes.Step<G.Step2>(root, "Step2");
         Transform t = step.transform;
         Pic("pot", t, 0, -1.5f, "2/pot.png", 3, 2).GetComponent<Collider2D>().isTrigger = true;
         step.waterInPot = Clear(Pic("waterInPot", t, 0, -1.5f, "2/water_in_pot.png"));
@@ -168,7 +150,7 @@ public static class GummyCandiesScene
     // The gelatine bag: the first tap sends it to Step4 to be cut, the next pours it.
     static void Step3(Transform root)
     {
-        var step = Step<G.Step3>(root, 3);
+        var step = Scenes.Step<G.Step3>(root, "Step3");
         step.gelatineInPot = Clear(Pic("gelatineInPot", step.transform, 0, -1.5f, "3/gelatine_in_pot.png"));
         step.bag = Pic("bag", step.transform, 6, 0.5f, "3/gelatine0.png", 1.2f, 1.6f, typeof(SpriteTouch), typeof(SpriteDrag));
         Off<SpriteTouch>(step.bag);
@@ -180,7 +162,7 @@ public static class GummyCandiesScene
     // A press and release on the strip along the cut line cuts the bag open.
     static void Step4(Transform root)
     {
-        var step = Step<G.Step4>(root, 4);
+        var step = Scenes.Step<G.Step4>(root, "Step4");
         step.bag = Pic("bag", step.transform, 0, -0.3f, "3/gelatine0.png");
         GameObject strip = Scenes.Make("collider", step.bag.transform, Vector3.zero, typeof(PolygonCollider2D), typeof(SpriteTouch));
         strip.GetComponent<PolygonCollider2D>().points = new[] { new Vector2(-1, 0.9f), new Vector2(-1, 1.5f), new Vector2(1, 1.5f), new Vector2(1, 0.9f) };
@@ -196,8 +178,8 @@ public static class GummyCandiesScene
     // Three jello boxes on the belt; the chosen one flies out and a tap pours it.
     static void Step5(Transform root)
     {
-        var step = Step<G.Step5>(root, 5);
-        RectTransform ui = Ui(step.transform);
+        var step = Scenes.Step<G.Step5>(root, "Step5");
+        RectTransform ui = Scenes.StepCanvas(step.transform);
         step.itemsParent = Belt(ui, 200, 200, 3);
         step.sugarBelt = step.itemsParent.parent;
         step.scrollItem = BeltItem(ui, 200);
@@ -211,7 +193,7 @@ public static class GummyCandiesScene
     // The mixer arm: while its ball is in the pot, the mixture is stirred.
     static void Step6(Transform root)
     {
-        var step = Step<G.Step6>(root, 6);
+        var step = Scenes.Step<G.Step6>(root, "Step6");
         Transform t = step.transform;
         Pic("pot", t, 0, -1.3f, "2/pot.png", 3, 2.4f).GetComponent<Collider2D>().isTrigger = true;
         step.ingredients = Scenes.Make("ingredients", t, new Vector3(0, -1.3f, 0));
@@ -240,8 +222,8 @@ public static class GummyCandiesScene
     // Four moulds as toggles in a scroll view; the chosen one is ticked.
     static void Step7(Transform root)
     {
-        var step = Step<G.Step7>(root, 7);
-        RectTransform ui = Ui(step.transform);
+        var step = Scenes.Step<G.Step7>(root, "Step7");
+        RectTransform ui = Scenes.StepCanvas(step.transform);
         step.scrollRect = Scenes.Ui("ScrollRect", ui, new Vector2(0, -20), new Vector2(800, 220)).transform;
         step.itemsParent = AtLeft(Scenes.Make("Content", step.scrollRect, Vector3.zero, typeof(GridLayoutGroup))).transform;
         var grid = step.itemsParent.GetComponent<GridLayoutGroup>();
@@ -258,7 +240,7 @@ public static class GummyCandiesScene
     // The pipe, dragged over each cavity of the mould, fills it.
     static void Step8(Transform root)
     {
-        var step = Step<G.Step8>(root, 8);
+        var step = Scenes.Step<G.Step8>(root, "Step8");
         step.bowl = Pic("bowl", step.transform, 0, -0.8f, null);
         step.waterInBowl = new GameObject[4];
         for (int i = 0; i < 4; i++)
@@ -282,7 +264,7 @@ public static class GummyCandiesScene
     // The freezer: close the door, start it, and stop it while the bar is in the green.
     static void Step9(Transform root)
     {
-        var step = Step<G.Step9>(root, 9);
+        var step = Scenes.Step<G.Step9>(root, "Step9");
         Transform t = step.transform;
         Pic("machine", t, 0, 0, "8/machine.png");
         step.mold = Pic("mold", t, 0, -0.6f, null);
@@ -295,13 +277,13 @@ public static class GummyCandiesScene
         step.freeze.SetActive(false);
         step.statesOk = Pic("statesOk", t, 2.8f, 0, "8/ok.png");
         step.statesOk.SetActive(false);
-        step.progress = Scenes.Make("progress", Ui(t), new Vector3(0, 300, 0), typeof(Slider));
+        step.progress = Scenes.Make("progress", Scenes.StepCanvas(t), new Vector3(0, 300, 0), typeof(Slider));
     }
 
     // The scoop pours sugar on the griddle, and a tap on the griddle shakes it.
     static void Step10(Transform root)
     {
-        var step = Step<G.Step10>(root, 10);
+        var step = Scenes.Step<G.Step10>(root, "Step10");
         step.griddle = Pic("Griddle", step.transform, -1.5f, -1, "9/griddle.png", 3, 1.6f, typeof(SpriteTouch), typeof(EllipseLinearAction));
         Off<EllipseLinearAction>(step.griddle);
         Tap(step.griddle, step, "OnClickSingle");
@@ -317,7 +299,7 @@ public static class GummyCandiesScene
     // Each candy is rubbed in sugar in turn, then set in its place.
     static void Step11(Transform root)
     {
-        var step = Step<G.Step11>(root, 11);
+        var step = Scenes.Step<G.Step11>(root, "Step11");
         step.candies = new GameObject[3];
         step.candiesPos = new Transform[3];
         for (int i = 0; i < 3; i++)
@@ -332,9 +314,9 @@ public static class GummyCandiesScene
     // shovel's candy, the one each pour copies.
     static GameObject Step12(Transform root)
     {
-        var step = Step<G.Step12>(root, 12);
+        var step = Scenes.Step<G.Step12>(root, "Step12");
         Transform t = step.transform;
-        RectTransform ui = Ui(t);
+        RectTransform ui = Scenes.StepCanvas(t);
         step.itemsParent = Belt(ui, 200, 90, 10);
         step.sugarBelt = step.itemsParent.parent;
         step.scrollItem = BeltItem(ui, 90);
@@ -361,7 +343,7 @@ public static class GummyCandiesScene
     // The bag is dragged onto the scale, whose needle shows how many candies it holds.
     static void Step13(Transform root)
     {
-        var step = Step<G.Step13>(root, 13);
+        var step = Scenes.Step<G.Step13>(root, "Step13");
         step.box = Pic("Box", step.transform, -7, 0.97f, "12/bag.png", 1.6f, 1.8f, typeof(SpriteDrag));
         Off<SpriteDrag>(step.box);
         Body(step.box);
@@ -373,7 +355,7 @@ public static class GummyCandiesScene
     // A tap on the strip along the line tears the bag open; then each candy is eaten by a tap.
     static G.Step14 Step14(Transform root)
     {
-        var step = Step<G.Step14>(root, 14);
+        var step = Scenes.Step<G.Step14>(root, "Step14");
         Transform t = step.transform;
         step.box = Pic("Box", t, 0, -0.6f, "12/bag.png");
         GameObject strip = Area("Collider", step.box.transform, 0, 1.3f, 2.4f, 0.5f, typeof(SpriteTouch));
@@ -382,7 +364,7 @@ public static class GummyCandiesScene
         step.line = Pic("line", t, 0, 0.7f, "3/line.png");
         step.boxLeft = Hidden(Pic("boxLeft", t, 0, -0.6f, "12/bag_left.png"));
         step.boxRight = Hidden(Pic("boxRight", t, 0, -0.6f, "12/bag_right.png"));
-        RectTransform ui = Ui(t);
+        RectTransform ui = Scenes.StepCanvas(t);
         step.tapEat = (RectTransform)Scenes.Ui("tapEat", ui, new Vector2(0, 250), new Vector2(300, 100)).transform;
         step.tapEat.gameObject.SetActive(false);
         GameObject again = Scenes.Ui("eatAgain", ui, new Vector2(-420, -300), new Vector2(140, 140), typeof(Button));

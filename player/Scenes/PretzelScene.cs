@@ -22,7 +22,7 @@ public static class PretzelScene
             MenuUI.Ingredient.chocolate300g, MenuUI.Ingredient.sprinkles30g, MenuUI.Ingredient.candies30g).transform;
         var bg = Scenes.Sprite("bg", root, new Vector3(0, 0, 20), "bg_cut/bg2.png", Vector2.zero).GetComponent<DynamicAsset>();
 
-        var s1 = Step<Step1>(root, "Step1");
+        var s1 = Scenes.Step<Step1>(root, "Step1");
         s1.cake = Scenes.Sprite("cake", s1.transform, new Vector3(0, 0, 1), null, Vector2.zero);
         s1._ingredients = Enumerable.Range(0, 8).Select(i =>
         {
@@ -30,10 +30,10 @@ public static class PretzelScene
             go.GetComponent<CircleAngularAction>().enabled = false;
             return go;
         }).ToArray();
-        s1.playBtn = Touch(Scenes.Sprite("playBtn", s1.transform, new Vector3(0, -2.6f, -1), null, new Vector2(1.6f, 1.2f)), s1, "OnPlayBtn");
+        s1.playBtn = Scenes.Touch(Scenes.Sprite("playBtn", s1.transform, new Vector3(0, -2.6f, -1), null, new Vector2(1.6f, 1.2f)), s1, "OnPlayBtn");
         s1.playBtn.SetActive(false);
 
-        var s2 = Step<P.Step2>(root, "Step2");
+        var s2 = Scenes.Step<P.Step2>(root, "Step2");
         s2.col = Scenes.Sprite("bowl", s2.transform, new Vector3(0, 0.8f, 0), null, new Vector2(3.5f, 2.5f)).GetComponent<BoxCollider2D>();
         s2.saltInBowl = Faded("saltInBowl", s2.col.transform).transform;
         s2.sugarInBowl = Faded("sugarInBowl", s2.col.transform).transform;
@@ -43,17 +43,17 @@ public static class PretzelScene
         s2.psForSalt = Scenes.Make("psForSalt", s2.dropPos, Vector3.zero, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
         s2.psForSugar = Scenes.Make("psForSugar", s2.dropPos, Vector3.zero, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
         s2.psForYeast = Scenes.Make("psForYeast", s2.dropPos, Vector3.zero, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
-        s2.beltUI = Scenes.Make("belt", StepCanvas(s2), new Vector3(1024, -250, 0), typeof(RectTransform)).transform;
+        s2.beltUI = Scenes.Make("belt", Scenes.StepCanvas(s2.transform, "Canvas"), new Vector3(1024, -250, 0), typeof(RectTransform)).transform;
         UGUIDrag Shaker(string name, float x) => Scenes.Ui(name, s2.beltUI, new Vector2(x, 0), new Vector2(150, 200), typeof(UGUIDrag)).GetComponent<UGUIDrag>();
         s2.dragForSalt = Shaker("salt", -300);
         s2.dragForSugar = Shaker("sugar", 0);
         s2.dragForYeast = Shaker("yeast", 300);
 
-        var s3 = Step<P.Step3>(root, "Step3");
+        var s3 = Scenes.Step<P.Step3>(root, "Step3");
         s3.bowl = Scenes.Sprite("bowl", s3.transform, new Vector3(-8, -2.2f, 0), null, Vector2.zero).transform;
         s3.bowlPos = Pos("bowlPos", s3, -1.5f, -2.2f);
         s3.flopInBowl = Faded("flopInBowl", s3.bowl);
-        s3.griddle = Touch(Scenes.Sprite("griddle", s3.transform, new Vector3(-1.5f, 0.6f, 0), null, new Vector2(3, 1.2f)), s3, "OnClickGriddle").transform;
+        s3.griddle = Scenes.Touch(Scenes.Sprite("griddle", s3.transform, new Vector3(-1.5f, 0.6f, 0), null, new Vector2(3, 1.2f)), s3, "OnClickGriddle").transform;
         s3.flopOnGriddle = Faded("flopOnGriddle", s3.griddle);
         s3.ps = Scenes.Make("ps", s3.griddle, Vector3.zero, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
         s3.flops = Scenes.Make("flops", s3.transform, new Vector3(8, 0, 0)).transform;
@@ -68,7 +68,7 @@ public static class PretzelScene
         s3.spoon.flourOnSpoon.SetActive(false);
         s3.spoon.flourOnGriddle = s3.flopOnGriddle;
 
-        var s4 = Step<P.Step4>(root, "Step4");
+        var s4 = Scenes.Step<P.Step4>(root, "Step4");
         s4.col = Scenes.Sprite("bowl", s4.transform, new Vector3(-1, -1.6f, 0), null, new Vector2(3.5f, 2.5f)).GetComponent<BoxCollider2D>();
         s4.waterInBottle = Faded("waterInBowl", s4.col.transform).gameObject;
         s4.waterPipe = Scenes.Sprite("waterPipe", s4.transform, new Vector3(7, 1.6f, -1), null, new Vector2(1.2f, 2), typeof(SpriteDrag));
@@ -76,7 +76,7 @@ public static class PretzelScene
         s4.waterDrop = Frames(Scenes.Sprite("waterDrop", s4.transform, new Vector3(-1, 0, -0.5f), null, Vector2.zero), "5pretzel_cut/3/water");
         s4.waterDrop.gameObject.SetActive(false);
 
-        var s5 = Step<P.Step5>(root, "Step5");
+        var s5 = Scenes.Step<P.Step5>(root, "Step5");
         s5.col = Scenes.Sprite("bowl", s5.transform, new Vector3(0, -1.6f, 0), null, new Vector2(3.5f, 2.5f)).GetComponent<BoxCollider2D>();
         s5.waterinBowl = Scenes.Sprite("waterInBowl", s5.col.transform, Vector3.zero, null, Vector2.zero).transform;
         s5.ball = Scenes.Sprite("ball", s5.col.transform, new Vector3(0, 0, -0.1f), null, Vector2.zero).transform;
@@ -85,7 +85,7 @@ public static class PretzelScene
         s5.drag = Scenes.Sprite("spoon", s5.transform, new Vector3(7, 1.6f, -1), null, new Vector2(0.8f, 2.2f), typeof(SpriteDrag)).GetComponent<SpriteDrag>();
         s5.pb = Bar(s5);
 
-        var s6 = Step<P.Step6>(root, "Step6");
+        var s6 = Scenes.Step<P.Step6>(root, "Step6");
         s6.bg = bg;
         var flop = Scenes.Sprite("flop", s6.transform, new Vector3(0, -1, 0), "5pretzel_cut/6/flour1.png", new Vector2(4, 2));
         var stick = Scenes.Sprite("stick", Scenes.Make("tools", s6.transform, Vector3.zero).transform, new Vector3(-2.5f, 2, -1), null,
@@ -97,9 +97,9 @@ public static class PretzelScene
         s6.leftPos = Pos("leftPos", s6, -2, -1);
         s6.rightPos = Pos("rightPos", s6, 2, -1);
 
-        var s7 = Step<P.Step7>(root, "Step7");
+        var s7 = Scenes.Step<P.Step7>(root, "Step7");
         var cutter = Scenes.Sprite("machine", s7.transform, new Vector3(7, 2, -1), null, new Vector2(1.5f, 1.5f), typeof(SpriteDrag), typeof(CuttingMachine));
-        for (int i = 1; i <= 3; i++) Clip(cutter, "cutflour" + i, 0.5f, "OnCutEnd");
+        for (int i = 1; i <= 3; i++) Scenes.Clip(cutter, "cutflour" + i, 0.5f, "OnCutEnd");
         var machine = cutter.GetComponent<CuttingMachine>();
         machine.inPos = Pos("inPos", s7, 3.5f, 2);
         machine.doughs = Enumerable.Range(0, 3).Select(i => Scenes.Sprite("dough" + (i + 1), s7.transform, new Vector3(-2 + 1.3f * i, -0.5f, 0), null, Vector2.zero).transform).ToArray();
@@ -107,7 +107,7 @@ public static class PretzelScene
         machine.lines[1].gameObject.SetActive(false);
         machine.lines[2].gameObject.SetActive(false);
 
-        var s8 = Step<P.Step8>(root, "Step8");
+        var s8 = Scenes.Step<P.Step8>(root, "Step8");
         s8.texSwitch = Frames(Scenes.Sprite("dough", s8.transform, new Vector3(0, -0.5f, 0), null, Vector2.zero), "5pretzel_cut/8/dough");
         s8.arms = new[] { -1, 1 }.Select(side =>
         {
@@ -123,23 +123,23 @@ public static class PretzelScene
         }).ToArray();
         s8.pb = Bar(s8);
 
-        var s9 = Step<P.Step9>(root, "Step9");
+        var s9 = Scenes.Step<P.Step9>(root, "Step9");
         s9.bg = bg;
-        var dough = Touch(Scenes.Sprite("dough", s9.transform, new Vector3(0, -0.5f, 0), null, new Vector2(4, 2.5f)), s9, "OnFlourClick");
+        var dough = Scenes.Touch(Scenes.Sprite("dough", s9.transform, new Vector3(0, -0.5f, 0), null, new Vector2(4, 2.5f)), s9, "OnFlourClick");
         s9.col = dough.GetComponent<BoxCollider2D>();
         s9.flour = dough.GetComponent<DynamicAsset>();
         s9.ps = Particles("ps", dough.transform);
 
-        var s10 = Step<P.Step10>(root, "Step10");
-        Clip(s10.gameObject, "egg", 2, "OnEggEnd");
+        var s10 = Scenes.Step<P.Step10>(root, "Step10");
+        Scenes.Clip(s10.gameObject, "egg", 2, "OnEggEnd");
         s10.bg = bg;
         Scenes.Sprite("pretzel", s10.transform, new Vector3(0, -0.5f, 0), null, new Vector2(4, 2.5f));
         s10.brush = Scenes.Sprite("brush", Scenes.Make("tools", s10.transform, Vector3.zero).transform, new Vector3(7, 1.5f, -1), null,
             new Vector2(0.8f, 1.6f), typeof(SpriteDrag), typeof(BrushForEgg)).transform;
         s10.brushInPos = Pos("brushInPos", s10, 3, 1.5f);
 
-        var s11 = Step<P.Step11>(root, "Step11");
-        s11.Oven = Touch(Scenes.Sprite("Oven", s11.transform, new Vector3(0, 0, 0), null, new Vector2(5, 3.6f)), s11, "OnCloseDoor");
+        var s11 = Scenes.Step<P.Step11>(root, "Step11");
+        s11.Oven = Scenes.Touch(Scenes.Sprite("Oven", s11.transform, new Vector3(0, 0, 0), null, new Vector2(5, 3.6f)), s11, "OnCloseDoor");
         s11.door = Scenes.Sprite("door", s11.transform, new Vector3(-4.2f, 0, -0.5f), null, Vector2.zero).transform;
         s11.plate = Scenes.Sprite("plate", s11.transform, new Vector3(0, -3, -0.2f), null, Vector2.zero).transform;
         s11.platePosition = Pos("platePosition", s11, 0, -0.5f);
@@ -151,14 +151,14 @@ public static class PretzelScene
         s11.btnForTime = Scenes.Sprite("time", s11.banner, new Vector3(1.2f, 0, -0.1f), null, Vector2.zero).transform;
         s11.btnForTimeSmall = Scenes.Sprite("timeSmall", s11.banner, new Vector3(0.6f, 0, -0.1f), null, Vector2.zero).transform;
         var temperature = Scenes.Sprite("btnTemperature", s11.banner, new Vector3(-1.2f, 0, -0.2f), null, new Vector2(0.9f, 0.9f));
-        Touch(temperature, s11, "OnSetTemperature", temperature);
+        Scenes.Touch(temperature, s11, "OnSetTemperature", temperature);
         var time = Scenes.Sprite("btnTime", s11.banner, new Vector3(1.2f, 0, -0.2f), null, new Vector2(0.9f, 0.9f));
-        Touch(time, s11, "OnSetTime", time);
+        Scenes.Touch(time, s11, "OnSetTime", time);
         s11.ps = Particles("ps", s11.transform);
         s11.psFinish = Particles("psFinish", s11.plate);
 
-        var s12 = Step<P.Step12>(root, "Step12");
-        s12.belt = Scenes.Make("belt", StepCanvas(s12), new Vector3(1024, 230, 0), typeof(RectTransform)).transform;
+        var s12 = Scenes.Step<P.Step12>(root, "Step12");
+        s12.belt = Scenes.Make("belt", Scenes.StepCanvas(s12.transform, "Canvas"), new Vector3(1024, 230, 0), typeof(RectTransform)).transform;
         var scroll = Scenes.Ui("scroll", s12.belt, Vector2.zero, new Vector2(700, 180), typeof(ScrollRect));
         var content = Scenes.Make("content", scroll.transform, Vector3.zero, typeof(GridLayoutGroup));
         ((RectTransform)content.transform).sizeDelta = new Vector2(660, 150);
@@ -172,7 +172,7 @@ public static class PretzelScene
         }
         s12.scrollRect = scroll.transform;
         s12.itemsParent = content.transform;
-        s12.plate = Touch(Scenes.Sprite("plate", s12.transform, new Vector3(2, -1.5f, -0.5f), null, new Vector2(2.5f, 1.5f)), s12, "onPlateclick").transform;
+        s12.plate = Scenes.Touch(Scenes.Sprite("plate", s12.transform, new Vector3(2, -1.5f, -0.5f), null, new Vector2(2.5f, 1.5f)), s12, "onPlateclick").transform;
         Scenes.Sprite("chunk", s12.plate, new Vector3(0, 0, -0.1f), null, Vector2.zero);
         s12.plate.gameObject.SetActive(false);
         var pot = Scenes.Sprite("pot", s12.transform, new Vector3(-1.5f, -1.5f, 0), null, new Vector2(3, 2));
@@ -184,8 +184,8 @@ public static class PretzelScene
         blender.GetComponent<BlenderForchocolate>().chocolateInBowl = s12.chocolateInBowl.GetComponent<DynamicAsset>();
         s12.blenderPos = Pos("blenderPos", s12, 2, 1.5f);
 
-        var s13 = Step<P.Step13>(root, "Step13");
-        s13.anim = Clip(s13.gameObject, "dip", 1.5f, "OnFinished");
+        var s13 = Scenes.Step<P.Step13>(root, "Step13");
+        s13.anim = Scenes.Clip(s13.gameObject, "dip", 1.5f, "OnFinished");
         var bowl13 = Scenes.Sprite("chocolateInBowl", s13.transform, new Vector3(-1, -1.5f, 0), null, new Vector2(3, 2));
         s13.assetChocolateInBowl = bowl13.GetComponent<DynamicAsset>();
         s13.assetLittleChocolate = Scenes.Sprite("littleChocolate", bowl13.transform, new Vector3(0, 0, -0.1f), null, Vector2.zero).GetComponent<DynamicAsset>();
@@ -193,8 +193,8 @@ public static class PretzelScene
             new Vector2(2, 1.5f), typeof(SpriteDrag), typeof(dippingForFlour));
         s13.assetChocolateOnFlour = Scenes.Sprite("chocolate", dipper.transform, new Vector3(0, 0, -0.1f), null, Vector2.zero).GetComponent<DynamicAsset>();
 
-        var s14 = Step<P.Step14>(root, "Step14");
-        var pretzel = Touch(Scenes.Sprite("pretzel", s14.transform, new Vector3(0, 0.5f, 0), null, new Vector2(4, 3)), s14, "OnDecorate");
+        var s14 = Scenes.Step<P.Step14>(root, "Step14");
+        var pretzel = Scenes.Touch(Scenes.Sprite("pretzel", s14.transform, new Vector3(0, 0.5f, 0), null, new Vector2(4, 3)), s14, "OnDecorate");
         s14.flour = pretzel.GetComponent<DynamicAsset>();
         s14.parent = Scenes.Make("decorations", s14.transform, new Vector3(0, 0, -0.5f)).transform;
         s14.item = Scenes.Sprite("item", s14.transform, Vector3.zero, null, Vector2.zero);
@@ -203,7 +203,7 @@ public static class PretzelScene
         s14.takePhotoCamera = Scenes.Make("PhotoCamera", s14.transform, new Vector3(0, 0, -10), typeof(Camera)).GetComponent<Camera>();
         s14.takePhotoCamera.cullingMask = 1 << PhotoLayer;
         s14.takePhotoCamera.enabled = false;
-        var canvas14 = StepCanvas(s14);
+        var canvas14 = Scenes.StepCanvas(s14.transform, "Canvas");
         s14.can = canvas14.GetComponent<Canvas>();
         s14.rectTrans = (RectTransform)Scenes.Make("photoRect", canvas14, new Vector3(0, 50, 0), typeof(RectTransform)).transform;
         s14.rectTrans.sizeDelta = new Vector2(400, 300);
@@ -215,10 +215,10 @@ public static class PretzelScene
         Scenes.Ui("btnCandy", canvas14, new Vector2(-440, -20), new Vector2(120, 120), typeof(Button))
             .GetComponent<Button>().onClick.AddPersistentCall(s14, "OnShowCandyScroll");
 
-        var s15 = Step<P.Step15>(root, "Step15");
+        var s15 = Scenes.Step<P.Step15>(root, "Step15");
         s15.painter = Scenes.Make("painter", s15.transform, Vector3.zero, typeof(SpriteRenderer), typeof(RenderTexturePainter)).GetComponent<RenderTexturePainter>();
         s15.painter.brushScale = 2.5f;
-        var canvas15 = StepCanvas(s15);
+        var canvas15 = Scenes.StepCanvas(s15.transform, "Canvas");
         s15.can = canvas15.GetComponent<Canvas>();
         var checker = Scenes.Make("checker", canvas15, new Vector3(0, 50, 0), typeof(RectTransform), typeof(PaintCompleteChecker));
         ((RectTransform)checker.transform).sizeDelta = new Vector2(400, 300);
@@ -232,33 +232,7 @@ public static class PretzelScene
         s15.eatAudio = Resources.Load<AudioClip>("Music/Sounds/Monster eat");
     }
 
-    /// <summary>A step under the root; only Step1 starts active.</summary>
-    static T Step<T>(Transform root, string name) where T : StepBase
-    {
-        var go = Scenes.Make(name, root, Vector3.zero, typeof(T));
-        go.SetActive(name == "Step1");
-        return go.GetComponent<T>();
-    }
-
     static Transform Pos(string name, Component step, float x, float y) => Scenes.Make(name, step.transform, new Vector3(x, y, 0)).transform;
-
-    /// <summary>A step's own screen-sized Canvas, at the main Canvas's scale.</summary>
-    static RectTransform StepCanvas(Component step)
-    {
-        var rect = (RectTransform)Scenes.Make("Canvas", step.transform, Vector3.zero, typeof(Canvas)).transform;
-        rect.sizeDelta = new Vector2(Screen.width, Screen.height);
-        rect.localScale = new Vector3(0.01f, 0.01f, 1);
-        return rect;
-    }
-
-    /// <summary>Taps on the sprite call target's method, with the argument when one is given.</summary>
-    static GameObject Touch(GameObject go, UnityEngine.Object target, string method, object argument = null)
-    {
-        var touch = go.AddComponent<SpriteTouch>();
-        if (argument == null) touch.onClick.AddPersistentCall(target, method);
-        else touch.onClick.AddPersistentCall(target, method, argument);
-        return go;
-    }
 
     static SpriteRenderer Faded(string name, Transform parent)
     {
@@ -291,16 +265,6 @@ public static class PretzelScene
         pb.Stars = Enumerable.Range(0, 3).Select(i => Scenes.Sprite("star" + i, go.transform, new Vector3(i - 1, 0, 0), null, Vector2.zero)).ToArray();
         go.SetActive(false);
         return pb;
-    }
-
-    /// <summary>A clip of the given length that sends its event at the end.</summary>
-    static Animation Clip(GameObject go, string name, float length, string eventName)
-    {
-        var anim = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();
-        var clip = new AnimationClip { length = length };
-        clip.AddEvent(new AnimationEvent { time = length, functionName = eventName });
-        anim.AddClip(clip, name);
-        return anim;
     }
 
     /// <summary>

@@ -25,13 +25,6 @@ public static class RockCandyScene
         Step9(r);
     }
 
-    static T Step<T>(string name, Transform root) where T : StepBase
-    {
-        var go = Scenes.Make(name, root, Vector3.zero, typeof(T));
-        go.SetActive(name == "Step1");
-        return go.GetComponent<T>();
-    }
-
     static GameObject Sprite(string name, Transform parent, float x, float y, float w = 0, float h = 0) =>
         Scenes.Sprite(name, parent, new Vector3(x, y, 0), null, new Vector2(w, h));
 
@@ -49,26 +42,11 @@ public static class RockCandyScene
         return col;
     }
 
+    /// <summary>A sprite whose taps reach the step's OnClickSingle(itself).</summary>
+    static GameObject Touch(GameObject go, StepBase step) => Scenes.Touch(go, step, "OnClickSingle", go);
+
     static Transform Point(string name, Transform parent, float x, float y, float z = 0) =>
         Scenes.Make(name, parent, new Vector3(x, y, z)).transform;
-
-    /// <summary>A sprite tap that reaches the step's OnClickSingle(go), or method() when given.</summary>
-    static GameObject Touch(GameObject go, StepBase step, string method = null)
-    {
-        var touch = go.AddComponent<SpriteTouch>();
-        if (method == null) touch.onClick.AddPersistentCall(step, "OnClickSingle", go);
-        else touch.onClick.AddPersistentCall(step, method);
-        return go;
-    }
-
-    /// <summary>A world-space canvas under a step, 100 of its pixels to one world unit.</summary>
-    static Transform Canvas(Transform parent)
-    {
-        var go = Scenes.Make("UI", parent, Vector3.zero, typeof(Canvas));
-        go.GetComponent<Canvas>().renderMode = RenderMode.WorldSpace;
-        go.transform.localScale = new Vector3(0.01f, 0.01f, 1);
-        return go.transform;
-    }
 
     static TextureSwitch Frames(string name, Transform parent, float x, float y, int frames, bool auto)
     {
@@ -79,23 +57,12 @@ public static class RockCandyScene
         return ts;
     }
 
-    /// <summary>The step's own Animation: one clip of the given length sending its event at the end.</summary>
-    static Animation Clip(StepBase step, string clip, float length, string functionName)
-    {
-        var anim = step.gameObject.AddComponent<Animation>();
-        anim.playAutomatically = false;
-        var c = new AnimationClip { length = length };
-        c.AddEvent(new AnimationEvent { time = length, functionName = functionName });
-        anim.AddClip(c, clip);
-        return anim;
-    }
-
     static void Hide(GameObject go) => go.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
 
     /// <summary>The shared root Step1: four ingredients circle in, then the play button goes on.</summary>
     static void Step1(Transform root)
     {
-        var step = Step<Step1>("Step1", root);
+        var step = Scenes.Step<Step1>(root, "Step1");
         step.cake = Sprite("cake", step.transform, 0, 0.3f);
         step._ingredients = new GameObject[4];
         for (int i = 0; i < 4; i++)
@@ -103,7 +70,7 @@ public static class RockCandyScene
             step._ingredients[i] = Sprite(i.ToString(), step.transform, 7, 0);
             step._ingredients[i].AddComponent<CircleAngularAction>().enabled = false;
         }
-        step.playBtn = Touch(Sprite("playBtn", step.transform, 0, -2.6f, 1.6f, 0.8f), step, "OnPlayBtn");
+        step.playBtn = Scenes.Touch(Sprite("playBtn", step.transform, 0, -2.6f, 1.6f, 0.8f), step, "OnPlayBtn");
         step.playBtn.SetActive(false);
     }
 
@@ -111,8 +78,8 @@ public static class RockCandyScene
     /// pouring point, the plate with the lemon and then the tap come from the right.</summary>
     static void Step2(Transform root)
     {
-        var step = Step<RC.Step2>("Step2", root);
-        Transform s = step.transform, ui = Canvas(s);
+        var step = Scenes.Step<RC.Step2>(root, "Step2");
+        Transform s = step.transform, ui = Scenes.StepCanvas(s);
 
         var item = Scenes.Ui("scrollItem", ui, Vector2.zero, new Vector2(90, 90), typeof(Button));
         Scenes.Ui("Icon", Scenes.Make("Box", item.transform, Vector3.zero, typeof(RectTransform)).transform, Vector2.zero,
@@ -159,9 +126,9 @@ public static class RockCandyScene
     /// <summary>The stove button lights the fire and brings the rod; the rod is stirred over col.</summary>
     static void Step3(Transform root)
     {
-        var step = Step<RC.step3>("step3", root);
+        var step = Scenes.Step<RC.step3>(root, "step3");
         Transform s = step.transform;
-        Touch(Sprite("button", Point("stove", s, 0, -2.2f), 2, 0, 0.7f, 0.7f), step, "OnClickStart");
+        Scenes.Touch(Sprite("button", Point("stove", s, 0, -2.2f), 2, 0, 0.7f, 0.7f), step, "OnClickStart");
         step.fire = Sprite("fire", s, 0, -1.9f);
         step.fire.SetActive(false);
         step.asset = Sprite("potWater", s, 0, -0.9f).GetComponent<DynamicAsset>();
@@ -180,7 +147,7 @@ public static class RockCandyScene
     /// bottle's mouth (col) pours.</summary>
     static void Step4(Transform root)
     {
-        var step = Step<RC.Step4>("Step4", root);
+        var step = Scenes.Step<RC.Step4>(root, "Step4");
         Transform s = step.transform;
         step.belt = Point("belt", s, 7.5f, -1.4f);
         step.waterInBottle = Sprite("waterInBottle", step.belt, 0, 0);
@@ -197,10 +164,10 @@ public static class RockCandyScene
     /// levels down); the picked stick grows, goes to stickPos and is dragged into the jar (col).</summary>
     static void Step5(Transform root)
     {
-        var step = Step<RC.Step5>("Step5", root);
+        var step = Scenes.Step<RC.Step5>(root, "Step5");
         Transform s = step.transform;
         step.beltUp = Point("beltUp", s, 10.24f, 2.5f);
-        step.sticks = Canvas(step.beltUp).gameObject;
+        step.sticks = Scenes.StepCanvas(step.beltUp).gameObject;
         step.sticks.name = "sticks";
         step.scrollBar = Scenes.Ui("scrollBar", step.sticks.transform, Vector2.zero, new Vector2(900, 150), typeof(ScrollRect))
             .GetComponent<ScrollRect>();
@@ -220,14 +187,14 @@ public static class RockCandyScene
         step.stickPos = Point("stickPos", s, -2.6f, -0.6f);
         step.beltDown = Point("beltDown", s, 7.5f, -1.6f);
         step.col = Col("col", step.beltDown, 0, 0.8f, 1.4f, 1.4f);
-        Clip(step, "StickIn", 1, "OnPlayEnd");
+        Scenes.Clip(step.gameObject, "StickIn", 1, "OnPlayEnd");
     }
 
     /// <summary>The jar comes on the belt; the arm holding the stick is dragged until its tip
     /// (triggerPos, 1.8 below it) is in the jar's mouth (col).</summary>
     static void Step6(Transform root)
     {
-        var step = Step<RC.Step6>("Step6", root);
+        var step = Scenes.Step<RC.Step6>(root, "Step6");
         Transform s = step.transform;
         step.belt = Point("belt", s, 7.5f, -1.4f);
         step.sugarInBottle = Sprite("sugarInBottle", step.belt, 0, 0);
@@ -251,7 +218,7 @@ public static class RockCandyScene
     /// Poke0, whose end event is OnPokeOver.</summary>
     static void Step8(Transform root)
     {
-        var step = Step<RC.Step8>("Step8", root);
+        var step = Scenes.Step<RC.Step8>(root, "Step8");
         Transform s = step.transform;
         step.sugarInBottle = Sprite("sugarInBottle", s, 0, -1.4f);
         step.rockCandy = Sprite("rockCandy", s, 0, -1.2f);
@@ -266,14 +233,14 @@ public static class RockCandyScene
         step.drag = Drag("poker", s, 7, 1.6f, 0.5f, 2).GetComponent<SpriteDrag>();
         step.pokePos = Point("pokePos", s, 3, 0.5f, -1);
         step.stickPos = Point("stickPos", s, 0, 0.4f);
-        step.anim = Clip(step, "Poke0", 0.5f, "OnPokeOver");
+        step.anim = Scenes.Clip(step.gameObject, "Poke0", 0.5f, "OnPokeOver");
     }
 
     /// <summary>The candy is a filled image with a collider; EatAgain and TapToEat start shrunk.</summary>
     static void Step9(Transform root)
     {
-        var step = Step<RC.Step9>("Step9", root);
-        Transform s = step.transform, ui = Canvas(s);
+        var step = Scenes.Step<RC.Step9>(root, "Step9");
+        Transform s = step.transform, ui = Scenes.StepCanvas(s);
         step.rockCandy = Scenes.Ui("rockCandy", ui, Vector2.zero, new Vector2(200, 300), typeof(DynamicAsset), typeof(BoxCollider2D));
         step.rockCandy.GetComponent<Image>().type = Image.Type.Filled;
         step.rockCandy.GetComponent<BoxCollider2D>().size = new Vector2(200, 300);

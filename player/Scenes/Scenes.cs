@@ -59,6 +59,47 @@ public static class Scenes
         return go;
     }
 
+    /// <summary>A step of a factory: a child of its root, active only when it is Step1.</summary>
+    public static T Step<T>(Transform root, string name) where T : StepBase
+    {
+        var go = Make(name, root, Vector3.zero, typeof(T));
+        go.SetActive(name == "Step1");
+        return go.GetComponent<T>();
+    }
+
+    /// <summary>
+    /// A screen-sized canvas of a step's own for its lists and buttons; it hides with the step and
+    /// lies under the shared Canvas, so the stores opened there take the touches.
+    /// </summary>
+    public static RectTransform StepCanvas(Transform step, string name = "UI")
+    {
+        var ui = Make(name, step, Vector3.zero, typeof(Canvas));
+        ui.GetComponent<Canvas>().sortingOrder = -1;
+        var rect = (RectTransform)ui.transform;
+        rect.sizeDelta = new Vector2(Screen.width, Screen.height);
+        rect.localScale = new Vector3(0.01f, 0.01f, 1);
+        return rect;
+    }
+
+    /// <summary>Taps on the sprite call target's method, with the argument when one is given.</summary>
+    public static GameObject Touch(GameObject go, UnityEngine.Object target, string method, object argument = null)
+    {
+        var touch = go.AddComponent<SpriteTouch>();
+        if (argument == null) touch.onClick.AddPersistentCall(target, method);
+        else touch.onClick.AddPersistentCall(target, method, argument);
+        return go;
+    }
+
+    /// <summary>An animation clip of the given length on go that sends its event at the end.</summary>
+    public static Animation Clip(GameObject go, string name, float length, string eventName)
+    {
+        var anim = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();
+        var clip = new AnimationClip { length = length };
+        clip.AddEvent(new AnimationEvent { time = length, functionName = eventName });
+        anim.AddClip(clip, name);
+        return anim;
+    }
+
     public static Camera MainCamera()
     {
         var go = Make("Main Camera", null, new Vector3(0, 0, -10), typeof(Camera));
