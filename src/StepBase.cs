@@ -285,44 +285,33 @@ public class StepBase : MonoBehaviour
 
     protected void EnableDragAndCollider(GameObject go)
     {
-        SetDragAndCollider(go, true);
+        SetWithCollider<SpriteDrag>(go, true);
     }
 
     protected void DisableDragAndCollider(GameObject go)
     {
-        SetDragAndCollider(go, false);
-    }
-
-    private void SetDragAndCollider(GameObject go, bool enable)
-    {
-        SpriteDrag drag = go.GetComponent<SpriteDrag>();
-        if (drag != null)
-        {
-            drag.enabled = enable;
-        }
-        Collider2D col = go.GetComponent<Collider2D>();
-        if (col != null)
-        {
-            col.enabled = enable;
-        }
+        SetWithCollider<SpriteDrag>(go, false);
     }
 
     protected void EnableTouchAndCollider(GameObject go)
     {
-        SetTouchAndCollider(go, true);
+        SetWithCollider<SpriteTouch>(go, true);
     }
 
     protected void DisableTouchAndCollider(GameObject go)
     {
-        SetTouchAndCollider(go, false);
+        SetWithCollider<SpriteTouch>(go, false);
     }
 
-    private void SetTouchAndCollider(GameObject go, bool enable)
+    /// <summary>
+    /// Turns go's T (its drag or touch) and its collider on or off together.
+    /// </summary>
+    private void SetWithCollider<T>(GameObject go, bool enable) where T : Behaviour
     {
-        SpriteTouch touch = go.GetComponent<SpriteTouch>();
-        if (touch != null)
+        T input = go.GetComponent<T>();
+        if (input != null)
         {
-            touch.enabled = enable;
+            input.enabled = enable;
         }
         Collider2D col = go.GetComponent<Collider2D>();
         if (col != null)
