@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Loads resources by path; with debug on, every load is logged.
+/// The game's resource settings, one for the whole run; the Map turns debug off.
 /// </summary>
 public class ResManager
 {
