@@ -6,7 +6,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
-
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
@@ -211,15 +210,6 @@ namespace DG.Tweening
             }
             return n;
         }
-
-        public static int KillAll(bool complete = false)
-        {
-            var all = running.ToArray();
-            foreach (var t in all) { if (complete) t.Finish(); else t.killed = true; }
-            running.Clear();
-            return all.Length;
-        }
-        public static int TotalPlayingTweens() => running.Count(t => !t.killed);
     }
 
     public static class TweenSettingsExtensions
@@ -236,7 +226,6 @@ namespace DG.Tweening
         public static Sequence Append(this Sequence s, Tween t) { float at = s.lastEnd; s.Add(at, t, null); s.lastEnd = at + t.delay + t.Total; return s; }
         public static Sequence Insert(this Sequence s, float atPosition, Tween t) { s.Add(atPosition, t, null); return s; }
         public static Sequence AppendCallback(this Sequence s, TweenCallback callback) { s.Add(s.lastEnd, null, callback); return s; }
-        public static Sequence InsertCallback(this Sequence s, float atPosition, TweenCallback callback) { s.Add(atPosition, null, callback); return s; }
         public static Sequence AppendInterval(this Sequence s, float interval) { s.lastEnd += interval; s.Add(s.lastEnd, null, null); return s; }
     }
 
@@ -249,9 +238,6 @@ namespace DG.Tweening
             DOTween.Detach(t);
         }
         public static T Play<T>(this T t) where T : Tween { if (t != null) t.playing = true; return t; }
-        public static T Pause<T>(this T t) where T : Tween { if (t != null) t.playing = false; return t; }
-        public static void Complete(this Tween t) => t?.Finish();
-        public static bool IsComplete(this Tween t) => t != null && t.killed;
     }
 
     public static class ShortcutExtensions
@@ -270,12 +256,8 @@ namespace DG.Tweening
             Vec(target, duration, () => target.position, v => target.position = v, f => new Vector3(endValue, f.y, f.z));
         public static TweenerCore<Vector3, Vector3, Plugins.Options.VectorOptions> DOMoveY(this Transform target, float endValue, float duration, bool snapping = false) =>
             Vec(target, duration, () => target.position, v => target.position = v, f => new Vector3(f.x, endValue, f.z));
-        public static TweenerCore<Vector3, Vector3, Plugins.Options.VectorOptions> DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) =>
-            Vec(target, duration, () => target.localPosition, v => target.localPosition = v, _ => endValue);
         public static TweenerCore<Vector3, Vector3, Plugins.Options.VectorOptions> DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false) =>
             Vec(target, duration, () => target.localPosition, v => target.localPosition = v, f => new Vector3(endValue, f.y, f.z));
-        public static TweenerCore<Vector3, Vector3, Plugins.Options.VectorOptions> DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false) =>
-            Vec(target, duration, () => target.localPosition, v => target.localPosition = v, f => new Vector3(f.x, endValue, f.z));
         public static TweenerCore<Vector3, Vector3, Plugins.Options.VectorOptions> DOScale(this Transform target, Vector3 endValue, float duration) =>
             Vec(target, duration, () => target.localScale, v => target.localScale = v, _ => endValue);
         public static TweenerCore<Vector3, Vector3, Plugins.Options.VectorOptions> DOScale(this Transform target, float endValue, float duration) =>

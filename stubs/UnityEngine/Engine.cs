@@ -9,7 +9,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Host.Print(message?.ToString() ?? "Null");
-        public static void LogWarning(object message) => Host.Print("Warning: " + message);
         public static void LogError(object message) => Host.Print("Error: " + message);
     }
 
@@ -18,8 +17,6 @@ namespace UnityEngine
         public static float deltaTime => Host.FrameTime;
         public static float time => Host.Time;
         public static float realtimeSinceStartup => Host.Time;
-        public static int frameCount => Host.FrameCount;
-        public static float timeScale = 1;
     }
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
@@ -28,7 +25,6 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static string streamingAssetsPath => "StreamingAssets";
-        public static string persistentDataPath => "PersistentData";
     }
 
     /// <summary>Preferences held in memory for the run.</summary>
@@ -41,10 +37,7 @@ namespace UnityEngine
         public static void SetString(string key, string value) => values[key] = value;
         public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static void SetFloat(string key, float value) => values[key] = value;
-        public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();
-        public static void Save() { }
     }
 
     public static class Screen
@@ -88,8 +81,6 @@ namespace UnityEngine
         public static Vector3 mousePosition => new Vector3(position.x, position.y, 0);
         public static int touchCount => hostTouches.Length;
         public static Touch[] touches => hostTouches.ToArray();
-        public static Touch GetTouch(int index) => hostTouches[index];
-        public static bool multiTouchEnabled = true;
 
         /// <summary>OnMouseDown, OnMouseDrag, OnMouseUp and OnMouseUpAsButton for the 2D collider under the pointer.</summary>
         internal static void SendMouseEvents()
@@ -124,7 +115,6 @@ namespace UnityEngine
         public bool orthographic = true;
         public float orthographicSize = 3.84f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public int cullingMask = -1;
         public float depth;
         public Color backgroundColor = new Color(0, 0, 0, 0);
@@ -193,15 +183,11 @@ namespace UnityEngine
     }
 
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp }
 
     public class Texture : Object
     {
         public virtual int width { get; set; } = 100;
         public virtual int height { get; set; } = 100;
-        public FilterMode filterMode { get; set; }
-        public TextureWrapMode wrapMode { get; set; }
         /// <summary>Colour at texture coordinates 0..1; a placeholder picture is opaque white.</summary>
         internal virtual Color Sample(float u, float v) => Color.white;
     }
@@ -227,8 +213,6 @@ namespace UnityEngine
         internal Texture2D Copy() => new Texture2D(width, height, format, false) { name = name, pixels = (Color[])pixels.Clone() };
         public Color GetPixel(int x, int y) => pixels[Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)];
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
-        public Color[] GetPixels() => (Color[])pixels.Clone();
-        public void SetPixels(Color[] colors) => Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length));
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
         public void Compress(bool highQuality) { }
@@ -261,7 +245,6 @@ namespace UnityEngine
         }
         internal void Fill(Color c) { for (int i = 0; i < pixels.Length; i++) pixels[i] = c; }
         public bool Create() => true;
-        public void Release() { }
         internal override Color Sample(float u, float v)
         {
             int x = Math.Clamp((int)(u * width), 0, width - 1), y = Math.Clamp((int)(v * height), 0, height - 1);
@@ -339,12 +322,8 @@ namespace UnityEngine
             foreach (var p in source.props) props[p.Key] = p.Value;
         }
         public void SetVector(string name, Vector4 value) => props[name] = value;
-        public Vector4 GetVector(string name) => props.TryGetValue(name, out var v) && v is Vector4 x ? x : default;
         public void SetFloat(string name, float value) => props[name] = value;
         public float GetFloat(string name) => props.TryGetValue(name, out var v) && v is float x ? x : 0;
-        public void SetColor(string name, Color value) => props[name] = value;
-        public void SetTexture(string name, Texture value) => props[name] = value;
-        public Texture GetTexture(string name) => props.TryGetValue(name, out var v) ? v as Texture : null;
     }
 
     public sealed class Shader : Object
@@ -366,11 +345,9 @@ namespace UnityEngine
             }
             set { if (mats.Length == 0) mats = new[] { value }; else mats[0] = value; }
         }
-        public Material sharedMaterial { get => material; set => material = value; }
         public Material[] materials { get => mats; set => mats = value ?? new Material[0]; }
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
     }
 
     public sealed class SpriteRenderer : Renderer, IDrawable
@@ -417,16 +394,10 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public float volume = 1;
-        public bool playOnAwake;
-        public bool mute;
         float endTime = -1;
         public bool isPlaying => endTime >= 0 && (loop || Host.Time < endTime);
         public void Play() { if (clip == null) return; Host.Print("[sound] " + clip.name); endTime = Host.Time + clip.length; }
-        public void PlayDelayed(float delay) { if (clip == null) return; Host.Print("[sound] " + clip.name + " (in " + delay + " s)"); endTime = Host.Time + delay + clip.length; }
-        public void PlayOneShot(AudioClip c) { if (c != null) Host.Print("[sound] " + c.name); }
-        public void PlayOneShot(AudioClip c, float volumeScale) => PlayOneShot(c);
         public void Stop() { endTime = -1; }
-        public void Pause() { endTime = -1; }
     }
 
     public sealed class AnimationEvent
@@ -441,14 +412,12 @@ namespace UnityEngine
         public float length = 1f;
         public bool loop;
         internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
-        public AnimationEvent[] animationEvents => events.ToArray();
         public void AddEvent(AnimationEvent evt) => events.Add(evt);
     }
 
     public sealed class Animation : Behaviour
     {
         public AnimationClip clip;
-        public bool playAutomatically = true;
         internal List<AnimationClip> clips = new List<AnimationClip>();
         [NonSerialized] AnimationClip playing;
         [NonSerialized] float playTime;
@@ -501,7 +470,6 @@ namespace UnityEngine
     {
         public readonly List<string> triggers = new List<string>();
         public void SetTrigger(string name) => triggers.Add(name);
-        public void SetBool(string name, bool value) { }
         public void Play(string stateName) { }
     }
 

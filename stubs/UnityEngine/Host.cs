@@ -643,6 +643,5 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress => isDone ? 1 : 0;
-        public bool allowSceneActivation { get; set; } = true;
     }
 }

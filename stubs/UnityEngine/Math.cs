@@ -82,7 +82,6 @@ namespace UnityEngine
             return qy * qx * qz;
         }
         public static Quaternion Euler(float x, float y, float z) => Euler(new Vector3(x, y, z));
-        public static Quaternion AngleAxis(float angle, Vector3 axis) => Axis(axis.normalized, angle);
         static Quaternion Axis(Vector3 a, float deg)
         {
             double h = deg * Math.PI / 360;
@@ -220,7 +219,6 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random rng = new System.Random(1);
-        public static void InitState(int seed) => rng = new System.Random(seed);
         public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : rng.Next(minInclusive, maxExclusive);
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
         public static float value => (float)rng.NextDouble();

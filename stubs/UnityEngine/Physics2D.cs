@@ -11,11 +11,6 @@ namespace UnityEngine
     public sealed class Rigidbody2D : Component
     {
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
-        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        public float gravityScale = 1;
-        public Vector2 velocity;
-        public float angularVelocity;
-        public bool simulated = true;
     }
 
     public abstract class Collider2D : Behaviour
@@ -96,7 +91,6 @@ namespace UnityEngine
         public Collider2D otherCollider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
-        public Rigidbody2D rigidbody => collider.attachedRigidbody;
     }
 
     public struct RaycastHit2D

@@ -16,9 +16,6 @@ namespace UnityEngine.Events
         /// <summary>Calls set up in a scene: a target object, a method name and an optional fixed argument.</summary>
         internal List<(Object target, string method, object arg, bool hasArg)> persistent = new List<(Object, string, object, bool)>();
 
-        public int GetPersistentEventCount() => persistent.Count;
-        public string GetPersistentMethodName(int index) => persistent[index].method;
-
         /// <summary>Host hook: what a scene file holds as a persistent listener.</summary>
         public void AddPersistentCall(Object target, string methodName) => persistent.Add((target, methodName, null, false));
         public void AddPersistentCall(Object target, string methodName, object argument) => persistent.Add((target, methodName, argument, true));
@@ -101,7 +98,6 @@ namespace UnityEngine.EventSystems
     public struct RaycastResult
     {
         public GameObject gameObject;
-        public Vector3 worldPosition;
     }
 
     public class PointerEventData : BaseEventData
@@ -114,7 +110,6 @@ namespace UnityEngine.EventSystems
         public GameObject pointerPress { get; set; }
         public GameObject rawPointerPress { get; set; }
         public GameObject pointerDrag { get; set; }
-        public GameObject pointerEnter { get; set; }
         public bool dragging { get; set; }
         public bool eligibleForClick { get; set; }
         public int clickCount { get; set; }
@@ -135,7 +130,6 @@ namespace UnityEngine.EventSystems
         static PointerEventData data;
         static Vector2 last;
 
-        public static bool IsPointerOverUI() => current != null && RaycastTop(Input.mousePosition) != null;
         public bool IsPointerOverGameObject() => RaycastTop(Input.mousePosition) != null;
 
         internal static void Process()
@@ -250,9 +244,7 @@ namespace UnityEngine
     public sealed class Canvas : Behaviour
     {
         public RenderMode renderMode = RenderMode.ScreenSpaceCamera;
-        public Camera worldCamera;
         public int sortingOrder;
-        public bool overrideSorting;
         public string sortingLayerName = "Default";
     }
 
@@ -265,11 +257,6 @@ namespace UnityEngine
             return true;
         }
         public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) => cam == null ? (Vector2)worldPoint : (Vector2)cam.WorldToScreenPoint(worldPoint);
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
-        {
-            ScreenPointToWorldPointInRectangle(rect, screenPoint, cam, out Vector3 w);
-            return rect.ContainsWorld(w);
-        }
     }
 }
 
@@ -292,15 +279,12 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
         public Sprite sprite { get; set; }
         public Sprite overrideSprite { get => overrideValue ?? sprite; set => overrideValue = value; }
         Sprite overrideValue;
         public Type type = Type.Simple;
-        public FillMethod fillMethod = FillMethod.Horizontal;
         float fill = 1;
         public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
-        public bool preserveAspect;
         public override void SetNativeSize()
         {
             Sprite s = overrideSprite;
@@ -311,14 +295,12 @@ namespace UnityEngine.UI
     public class RawImage : MaskableGraphic
     {
         public Texture texture { get; set; }
-        public Rect uvRect { get; set; } = new Rect(0, 0, 1, 1);
     }
 
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
         public virtual bool IsInteractable() => interactable;
-        public Graphic targetGraphic;
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -386,16 +368,13 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(v);
             }
         }
-        public float normalizedValue => maxValue == minValue ? 0 : (v - minValue) / (maxValue - minValue);
     }
 
     /// <summary>Moves its content with a drag, along the allowed axes.</summary>
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         public RectTransform content { get; set; }
-        public RectTransform viewport;
         public bool horizontal = true, vertical = true;
-        public Vector2 velocity { get; set; }
         public void OnBeginDrag(PointerEventData eventData) { }
         public void OnEndDrag(PointerEventData eventData) { }
         public void OnDrag(PointerEventData eventData)
@@ -406,15 +385,11 @@ namespace UnityEngine.UI
             Vector3 d = b - a;
             content.position += new Vector3(horizontal ? d.x : 0, vertical ? d.y : 0, 0);
         }
-        public void StopMovement() => velocity = Vector2.zero;
     }
-
-    public enum GridConstraint { Flexible = 0, FixedColumnCount = 1, FixedRowCount = 2 }
 
     public abstract class LayoutGroup : UIBehaviour
     {
         public RectOffset padding { get; set; } = new RectOffset();
-        public TextAnchor childAlignment = TextAnchor.UpperLeft;
         protected abstract void Layout(List<RectTransform> children);
 
         internal static void LayoutAll()
@@ -423,8 +398,6 @@ namespace UnityEngine.UI
                 g.Layout(g.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).OfType<RectTransform>().ToList());
         }
     }
-
-    public enum TextAnchor { UpperLeft = 0, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
     /// <summary>Places children in cells from the upper left, filling rows first.</summary>
     public class GridLayoutGroup : LayoutGroup
