@@ -89,32 +89,17 @@ namespace UnityEngine.EventSystems
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
     public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
 
-    public class BaseEventData
-    {
-        public bool used { get; private set; }
-        public void Use() => used = true;
-    }
-
-    public struct RaycastResult
-    {
-        public GameObject gameObject;
-    }
+    public class BaseEventData { }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
-        public InputButton button { get; set; }
         public Vector2 position { get; set; }
         public Vector2 pressPosition { get; set; }
         public Vector2 delta { get; set; }
         public GameObject pointerPress { get; set; }
-        public GameObject rawPointerPress { get; set; }
         public GameObject pointerDrag { get; set; }
         public bool dragging { get; set; }
         public bool eligibleForClick { get; set; }
-        public int clickCount { get; set; }
-        public RaycastResult pointerCurrentRaycast { get; set; }
-        public RaycastResult pointerPressRaycast { get; set; }
     }
 
     public abstract class UIBehaviour : MonoBehaviour
@@ -140,11 +125,9 @@ namespace UnityEngine.EventSystems
             if (Input.GetMouseButtonDown(0))
             {
                 GameObject hit = RaycastTop(pos);
-                data = new PointerEventData { position = pos, pressPosition = pos, eligibleForClick = true, clickCount = 1 };
-                data.pointerCurrentRaycast = data.pointerPressRaycast = new RaycastResult { gameObject = hit };
+                data = new PointerEventData { position = pos, pressPosition = pos, eligibleForClick = true };
                 GameObject press = ExecuteHierarchy<IPointerDownHandler>(hit, data, h => h.OnPointerDown(data));
                 data.pointerPress = press ?? GetEventHandler<IPointerClickHandler>(hit);
-                data.rawPointerPress = hit;
                 data.pointerDrag = GetEventHandler<IDragHandler>(hit);
                 last = pos;
             }
@@ -174,7 +157,6 @@ namespace UnityEngine.EventSystems
             {
                 GameObject hit = RaycastTop(pos);
                 data.position = pos;
-                data.pointerCurrentRaycast = new RaycastResult { gameObject = hit };
                 Execute<IPointerUpHandler>(data.pointerPress, h => h.OnPointerUp(data));
                 if (data.pointerPress != null && data.eligibleForClick && data.pointerPress == GetEventHandler<IPointerClickHandler>(hit))
                     Execute<IPointerClickHandler>(data.pointerPress, h => h.OnPointerClick(data));
