@@ -76,7 +76,10 @@ public static class Player
             offset = new Vector3(float.Parse(parts[1], CultureInfo.InvariantCulture), float.Parse(parts[2], CultureInfo.InvariantCulture), 0);
         GameObject go = GameObject.Find(path);
         if (go == null) throw new ArgumentException("no active object " + path);
-        return Camera.main.WorldToScreenPoint(Center(go) + offset);
+        Vector2 point = Camera.main.WorldToScreenPoint(Center(go) + offset);
+        if (point.x < 0 || point.y < 0 || point.x > Screen.width || point.y > Screen.height)
+            throw new ArgumentException(path + " is off the screen");
+        return point;
     }
 
     /// <summary>The world centre of what can be touched on an object.</summary>

@@ -83,10 +83,12 @@ public class ChocolateBarTests : Play
         Do(Next, "wait 1", "tap ChocolateBar/Step21/MachineDoor", "wait 1.5", "tap ChocolateBar/Step21/MachineStartBtn",
             "wait 8.5", "tap ChocolateBar/Step21/MachineStartBtn", "wait 2.5", Next, "wait 1.5");
         for (int k = 1; k <= 6; k++) Do("down ChocolateBar/Step22/Knife", "move ChocolateBar/Step22/food/Line/Line" + k, "up", "wait 3.2");
-        Do(Next, "wait 3.5", "tap ChocolateBar/Step23/UI/sugarBelt/items/1", "wait 1.5",
+        Do(Next, "wait 3.5", "tap ChocolateBar/Step23/UI/sugarBelt/ItemBox/items/1", "wait 1.5",
             "tap ChocolateBar/Step23/box", "wait 0.3", "tap ChocolateBar/Step23/box", "wait 0.3", "tap ChocolateBar/Step23/box");
         Do(Stir("Step23/stoveBelt", "8.5"));
         Assert.Equal("1", game.chocolate);
+        // The flavour belt has left with the pour: its items are off the screen.
+        Assert.Throws<System.ArgumentException>(() => Do("tap ChocolateBar/Step23/UI/sugarBelt/ItemBox/items/3"));
         Assert.Equal("image/4chocolate_bar_cut/24-29/mix/chocolate1_9", Picture("ChocolateBar/Step23/stoveBelt/mixture"));
         Do(Next, "wait 1");
         for (int i = 1; i <= 3; i++) Do("tap ChocolateBar/Step25/bar" + i, "wait 8.5");

@@ -53,6 +53,7 @@ public class GummyCandiesTests : Play
         var game = Object.FindObjectOfType<GummyCandies.GummyCandies>();
         Transform steps = game.transform;
         Cook(0, 4);
+        Assert.True(Printed("[sound] UI/button_common"));
         // Step4's exit hands back to Step3, which kept its opened bag: the next tap pours it.
         Assert.True(steps.Find("Step3").gameObject.activeSelf);
         Assert.Equal(Art + "3/gelatine1", Picture(steps, "Step3/bag"));
@@ -84,6 +85,17 @@ public class GummyCandiesTests : Play
         Cook(14, 15);
         Assert.True(Printed("[module] food1.0_core_gummycandies"));
         Assert.True(Printed("[scene] Map"));
+        NoErrors();
+    }
+
+    [Fact]
+    public void TheJelloBeltLeavesTheScreenWithThePour()
+    {
+        Start("GummyCandies");
+        Cook(0, 5);
+        Type("wait 3.3", "tap GummyCandies/Step5/UI/Belt/ItemBox/3", "wait 1.2", "tap GummyCandies/Step5/box", "wait 2");
+        Assert.Throws<System.ArgumentException>(() => Type("tap GummyCandies/Step5/UI/Belt/ItemBox/1"));
+        Assert.Equal("2", Object.FindObjectOfType<GummyCandies.GummyCandies>().jello);
         NoErrors();
     }
 

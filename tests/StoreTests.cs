@@ -141,6 +141,12 @@ public class StoreTests : Play
         Host.Frame();
         Assert.Equal(0, Stores);
         Assert.Equal(new[] { "2", "4" }, Locked());
+
+        // An open store covers the screen: a second tap on the store button does not reach it.
+        Start("Home");
+        Player.Tap("Canvas/BtnStore");
+        Player.Tap("Canvas/BtnStore");
+        Assert.Equal(1, Stores);
         NoErrors();
     }
 

@@ -211,13 +211,13 @@ public static class ChocolateBarScene
     {
         var s = Scenes.Step<CB.Step23>(root, "Step23");
         RectTransform ui = Scenes.StepCanvas(s.transform);
-        // The belt moves to one screen width left of the screen, which brings its items (a screen
-        // and a half to its right) onto the screen.
+        // The belt moves to one screen width left of the screen, which brings its ItemBox (a screen
+        // and a half to its right, holding the items) onto the screen; SugarBoxesAction sends it off.
         var belt = (RectTransform)Scenes.Make("sugarBelt", ui, new Vector3(0, 230, 0), typeof(RectTransform)).transform;
         belt.sizeDelta = new Vector2(0, 170);
         s.sugarBelt = belt;
-        Scenes.Make("ItemBox", belt, new Vector3(1536, 0, 0), typeof(RectTransform));
-        var items = Scenes.Make("items", belt, new Vector3(1111, 0, 0), typeof(GridLayoutGroup));
+        var box = Scenes.Make("ItemBox", belt, new Vector3(1536, 0, 0), typeof(RectTransform));
+        var items = Scenes.Make("items", box.transform, new Vector3(-425, 0, 0), typeof(GridLayoutGroup));
         items.GetComponent<GridLayoutGroup>().cellSize = new Vector2(150, 150);
         items.GetComponent<GridLayoutGroup>().spacing = new Vector2(20, 0);
         s.itemsParent = items.transform;

@@ -36,7 +36,7 @@ public static class Prefabs
     /// <summary>The main store: the buttons MainStoreUI and StoreUI find by name, and the Animator.</summary>
     static GameObject MainStore()
     {
-        var store = Scenes.Make("MainStore", null, Vector3.zero, typeof(RectTransform), typeof(Animator), typeof(MainStoreUI));
+        var store = Shade(Scenes.Ui("MainStore", null, Vector2.zero, Vector2.zero, typeof(Animator), typeof(MainStoreUI)));
         Scenes.Ui("bg", store.transform, Vector2.zero, new Vector2(800, 600));
         Scenes.Ui("BtnClose", store.transform, new Vector2(360, 260), new Vector2(80, 80), typeof(Button));
         Scenes.Ui("BtnBuyFull", store.transform, new Vector2(0, 140), new Vector2(400, 120), typeof(Button));
@@ -54,7 +54,7 @@ public static class Prefabs
     /// </summary>
     static GameObject MiniStore()
     {
-        var store = Scenes.Make("MiniStore", null, Vector3.zero, typeof(RectTransform), typeof(Animator));
+        var store = Shade(Scenes.Ui("MiniStore", null, Vector2.zero, Vector2.zero, typeof(Animator)));
         Scenes.Ui("bg", store.transform, new Vector2(0, -150), new Vector2(640, 400));
         Scenes.Ui("BtnClose", store.transform, new Vector2(290, 20), new Vector2(60, 60), typeof(Button));
         Scenes.Ui("BtnBuyFull", store.transform, new Vector2(0, -40), new Vector2(400, 80), typeof(Button));
@@ -63,6 +63,16 @@ public static class Prefabs
         Scenes.Ui("BtnGetitFree", store.transform, new Vector2(150, -150), new Vector2(240, 100), typeof(Button));
         Scenes.Ui("BtnMainShop", store.transform, new Vector2(-150, -280), new Vector2(200, 60), typeof(Button));
         Scenes.Ui("BtnRestore", store.transform, new Vector2(150, -280), new Vector2(200, 60), typeof(Button));
+        return store;
+    }
+
+    /// <summary>
+    /// A store's own image dims the screen: UIManager stretches the store far past every edge, so it
+    /// takes the touches that miss its panel and nothing behind it is reached.
+    /// </summary>
+    static GameObject Shade(GameObject store)
+    {
+        store.GetComponent<Image>().color = new Color(0, 0, 0, 0.5f);
         return store;
     }
 

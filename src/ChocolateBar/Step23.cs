@@ -197,9 +197,8 @@ namespace ChocolateBar
         {
             var itemBox = sugarBelt.Find("ItemBox").gameObject;
 
-            // Local x is set from the world x plus 1536, mixing coordinate spaces; the box is
-            // pushed far to the right.
-            itemBox.transform.DOLocalMoveX(itemBox.transform.position.x + 1536f, 1f);
+            // The box is pushed 1536 to the right of where it stands, off the screen.
+            itemBox.transform.DOLocalMoveX(itemBox.transform.localPosition.x + 1536f, 1f);
 
         }
 

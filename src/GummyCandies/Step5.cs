@@ -156,9 +156,8 @@ namespace GummyCandies
         private void SugarBoxesAction()
         {
             GameObject box = sugarBelt.Find("ItemBox").gameObject;
-            // The local x target is built from the world x of the box, so the two spaces are
-            // mixed.
-            box.transform.DOLocalMoveX(box.transform.position.x + 1536, 1);
+            // Slides the box 1536 to the right of where it stands, off the screen.
+            box.transform.DOLocalMoveX(box.transform.localPosition.x + 1536, 1);
         }
 
         private void SugarBoxAction(GameObject go)

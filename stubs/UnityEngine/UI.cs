@@ -174,14 +174,12 @@ namespace UnityEngine.EventSystems
         internal static bool Execute<T>(GameObject go, Action<T> call)
         {
             if (go == null) return false;
-            bool any = false;
-            foreach (var h in go.GetComponents<T>().ToList())
-            {
-                if (!Receives((Component)(object)h)) continue;
-                any = true;
+            // Those that receive are gathered first, so a handler that hides the object does not
+            // keep the others beside it from their call.
+            var receivers = go.GetComponents<T>().Where(h => Receives((Component)(object)h)).ToList();
+            foreach (var h in receivers)
                 try { call(h); } catch (Exception e) { Host.ReportError(e); }
-            }
-            return any;
+            return receivers.Count > 0;
         }
 
         static GameObject ExecuteHierarchy<T>(GameObject go, PointerEventData d, Action<T> call)
