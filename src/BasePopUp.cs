@@ -8,17 +8,8 @@ public class BasePopUp : MonoBehaviour
     public static T Show<T>(string prefabPath) where T : BasePopUp
     {
         GameObject go = Instantiate(Resources.Load<GameObject>(prefabPath));
-        GameObject canvas = GameObject.Find("Canvas");
-        if (canvas != null)
-        {
-            go.transform.SetParent(canvas.transform, false);
-        }
-        T popUp = go.GetComponent<T>();
-        if (popUp == null)
-        {
-            popUp = go.AddComponent<T>();
-        }
-        return popUp;
+        go.transform.SetParent(GameObject.Find("Canvas").transform, false);
+        return go.GetComponent<T>();
     }
 
     public void Close()

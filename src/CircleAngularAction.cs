@@ -15,22 +15,16 @@ public class CircleAngularAction : MonoBehaviour
     private float _angle;
     private float _startAngle;
     private float _radius;
-    private bool _started;
 
     void OnEnable()
     {
         Vector3 local = transform.localPosition;
         _radius = new Vector2(local.x, local.y).magnitude;
         _startAngle = Mathf.Atan2(local.y, local.x) - _angle;
-        _started = true;
     }
 
     void Update()
     {
-        if (!_started)
-        {
-            return;
-        }
         _angle += 2 * Mathf.PI * speedRate * Time.deltaTime;
         bool stop = useStopAngle && _angle >= stopAngle;
         if (stop)

@@ -1,15 +1,10 @@
-using System;
-using System.Collections.Generic;
-
 /// <summary>
-/// Named events shared across scripts; Cleanup drops every listener before a scene change.
+/// Named events shared across scripts; Cleanup drops every listener before a scene change. Nothing
+/// here adds a listener, so there is none to drop.
 /// </summary>
 public static class Messenger
 {
-    private static readonly Dictionary<string, Delegate> eventTable = new Dictionary<string, Delegate>();
-
     public static void Cleanup()
     {
-        eventTable.Clear();
     }
 }

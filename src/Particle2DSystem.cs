@@ -13,8 +13,8 @@ public class Particle2DSystem : MonoBehaviour
     public float lifetime = 0.6f;
     public float speed = 1f;
 
-    public string sortingLayerName { get; set; }
-    public int sortingOrder { get; set; }
+    public string sortingLayerName;
+    public int sortingOrder;
     public bool isPlaying { get; private set; }
 
     private float _untilNext;

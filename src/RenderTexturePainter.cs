@@ -13,9 +13,9 @@ public class RenderTexturePainter : MonoBehaviour
     /// </summary>
     public float brushScale = 1f;
     public float penRadius = 30f;
-    public bool isErase { get; set; } = true;
-    public int canvasWidth { get; set; }
-    public int canvasHeight { get; set; }
+    public bool isErase = true;
+    public int canvasWidth;
+    public int canvasHeight;
 
     private Texture _source;
     private Texture2D _canvas;
@@ -29,11 +29,6 @@ public class RenderTexturePainter : MonoBehaviour
             _source = value;
             Init();
         }
-    }
-
-    public Texture2D canvas
-    {
-        get { return _canvas; }
     }
 
     /// <summary>

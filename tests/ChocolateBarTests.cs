@@ -114,7 +114,7 @@ public class ChocolateBarTests : Play
         Enter("StepEat");
         int[] eaten = CountEatDone();
         Do("wait 1", "tap ChocolateBar/StepEat/chocalate", "wait 1");
-        var canvases = Pieces.Select(p => Root.Find("StepEat/food/" + p).GetComponent<RenderTexturePainter>().canvas).ToArray();
+        var canvases = Pieces.Select(p => Root.Find("StepEat/food/" + p).GetComponent<SpriteRenderer>().sprite.texture).ToArray();
         Do(Bites(0, 1));
         // A bite on the second piece does nothing while the first is being eaten.
         Do("tap ChocolateBar/StepEat/food/EatLayer_Food2", "wait 1");

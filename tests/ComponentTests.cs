@@ -91,7 +91,7 @@ public class ComponentTests : Play
         Player.Up();
         Assert.Equal(1.03f * 1.1f - 0.03f, sticker.localScale.x, 3);
         Near(new Vector3(0, 1, 0), sticker.position);
-        Assert.True(Printed("angle: "));
+        Assert.Equal(twist, sticker.eulerAngles.z, 1);
         NoErrors();
     }
 

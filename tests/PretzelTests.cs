@@ -267,11 +267,11 @@ public class PretzelTests : Play
         var s15 = S<P.Step15>(15);
         Do(Bites);
         Assert.True(s15.checker.Progress >= 0.8f);
-        Assert.Equal(0, s15.painter.canvas.GetPixel(512, 434).a);
+        Assert.Equal(0, s15.painter.GetComponent<SpriteRenderer>().sprite.texture.GetPixel(512, 434).a);
         Do("wait 0.6", "tap Pretzel/Step15/Canvas/btnEatAgain");
         Assert.Equal(0, s15.checker.Progress);
         Assert.False(s15.btnEatAgain.gameObject.activeSelf);
-        Assert.Equal(1, s15.painter.canvas.GetPixel(512, 434).a);
+        Assert.Equal(1, s15.painter.GetComponent<SpriteRenderer>().sprite.texture.GetPixel(512, 434).a);
         Do(Bites.Take(6).ToArray());
         Assert.False(s15.btnEatAgain.gameObject.activeSelf);
         Do(Bites.Skip(6).ToArray());

@@ -10,9 +10,8 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset = 0, Linear = 1, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, InBack = 26, OutBack = 27, InOutBack = 28 }
-    public enum RotateMode { Fast = 0, FastBeyond360 = 1, WorldAxisAdd = 2, LocalAxisAdd = 3 }
-    public enum LoopType { Restart, Yoyo, Incremental }
+    public enum Ease { Linear = 1, OutQuad = 6, InBack = 26, OutBack = 27 }
+    public enum RotateMode { Fast = 0 }
 
     public abstract class Tween
     {
@@ -23,8 +22,6 @@ namespace DG.Tweening
         internal TweenCallback onComplete, onStart;
         internal bool started, killed, playing = true, nested;
 
-        public bool IsActive() => !killed;
-        public bool IsPlaying() => !killed && playing;
         internal float Total => duration * Math.Max(1, loops);
 
         /// <summary>Advances by dt; returns true once every loop has run.</summary>
@@ -150,17 +147,8 @@ namespace DG.Tweening
             switch (e)
             {
                 case Ease.Linear: return t;
-                case Ease.InSine: return 1 - (float)Math.Cos(t * Math.PI / 2);
-                case Ease.OutSine: return (float)Math.Sin(t * Math.PI / 2);
-                case Ease.InOutSine: return -0.5f * ((float)Math.Cos(Math.PI * t) - 1);
-                case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2 * t * t : -1 + (4 - 2 * t) * t;
-                case Ease.InCubic: return t * t * t;
-                case Ease.OutCubic: { float u = t - 1; return u * u * u + 1; }
-                case Ease.InOutCubic: return t < 0.5f ? 4 * t * t * t : (t - 1) * (2 * t - 2) * (2 * t - 2) + 1;
                 case Ease.InBack: return t * t * ((s + 1) * t - s);
                 case Ease.OutBack: { float u = t - 1; return u * u * ((s + 1) * u + s) + 1; }
-                case Ease.InOutBack: return t < 0.5f ? Evaluate(Ease.InBack, t * 2) / 2 : 0.5f + Evaluate(Ease.OutBack, t * 2 - 1) / 2;
                 default: return t * (2 - t);
             }
         }
@@ -219,9 +207,7 @@ namespace DG.Tweening
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
         public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops == 0 ? 1 : loops; return t; }
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween => SetLoops(t, loops);
         public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
-        public static T SetAutoKill<T>(this T t, bool autoKill = true) where T : Tween => t;
 
         public static Sequence Append(this Sequence s, Tween t) { float at = s.lastEnd; s.Add(at, t, null); s.lastEnd = at + t.delay + t.Total; return s; }
         public static Sequence Insert(this Sequence s, float atPosition, Tween t) { s.Add(atPosition, t, null); return s; }
@@ -279,21 +265,11 @@ namespace DG.Tweening
         public static TweenerCore<Quaternion, Vector3, Plugins.Options.QuaternionOptions> DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
             Quaternion from = default, to = default;
-            Vector3 fromEuler = default;
             var t = new TweenerCore<Quaternion, Vector3, Plugins.Options.QuaternionOptions>(target, duration, () =>
             {
-                from = target.rotation; fromEuler = from.eulerAngles; to = Quaternion.Euler(endValue);
+                from = target.rotation; to = Quaternion.Euler(endValue);
             });
-            if (mode == RotateMode.Fast) t.setter = k => target.rotation = Quaternion.Slerp(from, to, k);
-            else
-            {
-                // Beyond 360: turn through the whole angle difference, or add it to the current one.
-                t.setter = k =>
-                {
-                    Vector3 e = mode == RotateMode.FastBeyond360 ? fromEuler + (endValue - fromEuler) * k : fromEuler + endValue * k;
-                    target.rotation = Quaternion.Euler(e);
-                };
-            }
+            t.setter = k => target.rotation = Quaternion.Slerp(from, to, k);
             return DOTween.Track(t);
         }
 
@@ -323,7 +299,6 @@ namespace DG.Tweening
         }
 
         public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
-        public static int DOKill(this Material target, bool complete = false) => DOTween.Kill(target, complete);
 
         internal static TweenerCore<Color, Color, Plugins.Options.ColorOptions> Col(object target, float duration, Func<Color> get, Action<Color> set, Func<Color, Color> end)
         {
@@ -358,10 +333,6 @@ namespace DG.Tweening
             t.setter = k => target.fillAmount = from + (endValue - from) * k;
             return DOTween.Track(t);
         }
-        public static TweenerCore<Color, Color, Plugins.Options.ColorOptions> DOColor(this Graphic target, Color endValue, float duration) =>
-            ShortcutExtensions.Col(target, duration, () => target.color, c => target.color = c, _ => endValue);
-        public static TweenerCore<Color, Color, Plugins.Options.ColorOptions> DOFade(this Graphic target, float endValue, float duration) =>
-            ShortcutExtensions.Col(target, duration, () => target.color, c => target.color = c, f => new Color(f.r, f.g, f.b, endValue));
     }
 }
 

@@ -19,7 +19,7 @@ namespace UnityEngine
         public static float realtimeSinceStartup => Host.Time;
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+    public enum RuntimePlatform { Android = 11, LinuxPlayer = 13 }
 
     public static class Application
     {
@@ -35,8 +35,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => values[key] = value;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetString(string key, string value) => values[key] = value;
-        public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        public static void SetFloat(string key, float value) => values[key] = value;
         public static void DeleteAll() => values.Clear();
     }
 
@@ -46,7 +44,7 @@ namespace UnityEngine
         public static int height => 768;
     }
 
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2 }
 
     public struct Touch
     {
@@ -107,16 +105,14 @@ namespace UnityEngine
         }
     }
 
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public enum CameraClearFlags { Skybox = 1, SolidColor = 2 }
 
     /// <summary>Orthographic camera; Render only writes the alpha coverage of what its layers show.</summary>
     public sealed class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 3.84f;
         public float nearClipPlane { get; set; } = 0.3f;
         public int cullingMask = -1;
-        public float depth;
         public Color backgroundColor = new Color(0, 0, 0, 0);
         public CameraClearFlags clearFlags = CameraClearFlags.SolidColor;
         public RenderTexture targetTexture { get; set; }
@@ -182,21 +178,18 @@ namespace UnityEngine
         bool Sample(Vector3 world, out Color color);
     }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
     public class Texture : Object
     {
         public virtual int width { get; set; } = 100;
         public virtual int height { get; set; } = 100;
-        /// <summary>Colour at texture coordinates 0..1; a placeholder picture is opaque white.</summary>
-        internal virtual Color Sample(float u, float v) => Color.white;
     }
 
     public sealed class Texture2D : Texture
     {
         internal Color[] pixels;
         public TextureFormat format { get; }
-        public bool isPlaceholder { get; private set; }
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
@@ -206,15 +199,13 @@ namespace UnityEngine
         }
         internal static Texture2D Placeholder(string path)
         {
-            var t = new Texture2D(100, 100) { name = path, isPlaceholder = true };
+            var t = new Texture2D(100, 100) { name = path };
             for (int i = 0; i < t.pixels.Length; i++) t.pixels[i] = Color.white;
             return t;
         }
-        internal Texture2D Copy() => new Texture2D(width, height, format, false) { name = name, pixels = (Color[])pixels.Clone() };
         public Color GetPixel(int x, int y) => pixels[Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)];
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
         public void Compress(bool highQuality) { }
         public void ReadPixels(Rect source, int destX, int destY) => ReadPixels(source, destX, destY, false);
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
@@ -231,7 +222,8 @@ namespace UnityEngine
                     SetPixel(destX + x, destY + y, c);
                 }
         }
-        internal override Color Sample(float u, float v) => GetPixel((int)(u * width), (int)(v * height));
+        /// <summary>Colour at texture coordinates 0..1.</summary>
+        internal Color Sample(float u, float v) => GetPixel((int)(u * width), (int)(v * height));
     }
 
     public class RenderTexture : Texture
@@ -244,12 +236,6 @@ namespace UnityEngine
             pixels = new Color[width * height];
         }
         internal void Fill(Color c) { for (int i = 0; i < pixels.Length; i++) pixels[i] = c; }
-        public bool Create() => true;
-        internal override Color Sample(float u, float v)
-        {
-            int x = Math.Clamp((int)(u * width), 0, width - 1), y = Math.Clamp((int)(v * height), 0, height - 1);
-            return pixels[y * width + x];
-        }
     }
 
     public static class GL
@@ -278,7 +264,6 @@ namespace UnityEngine
         /// <summary>pivot is given as a share of the rect, as in Unity.</summary>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
             new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture?.name ?? "" };
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100);
 
         internal static Sprite Placeholder(string path)
         {
@@ -305,30 +290,12 @@ namespace UnityEngine
         public Vector3 extents => size / 2;
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
-        public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y;
     }
 
     public class Material : Object
     {
         readonly Dictionary<string, object> props = new Dictionary<string, object>();
-        public Shader shader { get; set; }
-        public Texture mainTexture { get; set; }
-        public Color color { get; set; } = Color.white;
-        public Material() { }
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source)
-        {
-            name = source.name; shader = source.shader; mainTexture = source.mainTexture; color = source.color;
-            foreach (var p in source.props) props[p.Key] = p.Value;
-        }
         public void SetVector(string name, Vector4 value) => props[name] = value;
-        public void SetFloat(string name, float value) => props[name] = value;
-        public float GetFloat(string name) => props.TryGetValue(name, out var v) && v is float x ? x : 0;
-    }
-
-    public sealed class Shader : Object
-    {
-        public static Shader Find(string name) => new Shader { name = name };
     }
 
     public class Renderer : Component
@@ -426,10 +393,8 @@ namespace UnityEngine
         public void AddClip(AnimationClip c, string newName) { c.name = newName; clips.Add(c); if (clip == null) clip = c; }
         public AnimationClip GetClip(string name) => clips.FirstOrDefault(c => c.name == name) ?? (clip != null && clip.name == name ? clip : null);
         public bool isPlaying => playing != null;
-        public bool IsPlaying(string name) => playing != null && playing.name == name;
         public bool Play() => Start(clip);
         public bool Play(string animation) => Start(GetClip(animation));
-        public void Stop() { playing = null; active.Remove(this); }
 
         bool Start(AnimationClip c)
         {
@@ -470,15 +435,13 @@ namespace UnityEngine
     {
         public readonly List<string> triggers = new List<string>();
         public void SetTrigger(string name) => triggers.Add(name);
-        public void Play(string stateName) { }
     }
 
-    /// <summary>Emits nothing; tells whether it was played.</summary>
+    /// <summary>Emits nothing.</summary>
     public sealed class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
+        public void Stop() { }
     }
 
     public static class Resources

@@ -401,8 +401,7 @@ namespace UnityEngine
 
         internal static void AddInvoke(MonoBehaviour mb, string name, float time, float repeat) =>
             invokes.Add(new Invocation { owner = mb, name = name, next = Time + time, repeat = repeat });
-        internal static void CancelInvoke(MonoBehaviour mb, string name) => invokes.RemoveAll(i => i.owner == mb && (name == null || i.name == name));
-        internal static bool IsInvoking(MonoBehaviour mb, string name) => invokes.Any(i => i.owner == mb && i.name == name);
+        internal static void CancelInvoke(MonoBehaviour mb, string name) => invokes.RemoveAll(i => i.owner == mb && i.name == name);
 
         static void RunInvokes()
         {
@@ -431,7 +430,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutine(Coroutine co) { if (co != null) { co.done = true; coroutines.Remove(co); } }
         internal static void StopCoroutines(MonoBehaviour mb)
         {
             foreach (var co in coroutines.Where(c => c.owner == mb).ToList()) { co.done = true; coroutines.Remove(co); }
@@ -476,19 +474,10 @@ namespace UnityEngine
         internal static Object Instantiate(Object original)
         {
             if (original is GameObject go) return CloneGameObject(go);
-            if (original is Component c)
-            {
-                var clone = CloneGameObject(c.gameObject, c);
-                return clone.Item2;
-            }
-            if (original is Material m) return new Material(m);
-            if (original is Texture2D t) return t.Copy();
             throw new NotSupportedException("Instantiate " + original.GetType().Name);
         }
 
-        static GameObject CloneGameObject(GameObject go) => CloneGameObject(go, null).Item1;
-
-        static (GameObject, Component) CloneGameObject(GameObject go, Component wanted)
+        static GameObject CloneGameObject(GameObject go)
         {
             var map = new Dictionary<Object, Object>();
             bool wasAsset = buildingAsset;
@@ -501,7 +490,7 @@ namespace UnityEngine
                 if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
             foreach (var pair in map)
                 if (pair.Value is Component comp) ComponentAdded(comp);
-            return (root, wanted == null ? null : (Component)map[wanted]);
+            return root;
         }
 
         static GameObject CloneTree(GameObject go, Transform parent, Dictionary<Object, Object> map)
@@ -642,6 +631,5 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1 : 0;
     }
 }
