@@ -63,23 +63,21 @@ public class BlenderForchocolate : MonoBehaviour
 					}
 				}
 				transform.parent.gameObject.SendMessage ("OnHover");
-			}
-			
-			// Time is added once per collider in the hover array, so several overlapping colliders
-			// speed up progress.
-			_timePass += Time.deltaTime;
-			// The parent changes the chocolate every 2 s of stirring: at 2, 4, 6 and 8 s.
-			if (_timePass >= 2 * _step) {
-				++_step;
-				transform.parent.gameObject.SendMessage ("OnChangeChocolate");
-			}
-			// Once 8 s is reached, dragging stops and the parent is told the step is finished.
-			if (_totalTime <= _timePass) {
-				_drag.enabled = false;
-				AudioManager.Instance.PlaySoundEffect (AudioPathManager.Instance.GetVoiceOverPath ("Good job.mp3"));
-				AudioManager.Instance.PlaySoundEffect (AudioPathManager.Instance.GetSoundPath ("Ding.mp3"));
-				AudioManager.Instance.StopMusicByPath (AudioPathManager.Instance.GetSoundPath ("Liquid mixing.mp3"));
-				transform.parent.gameObject.SendMessage ("OnFinished");
+				// Only time over the pot counts as stirring.
+				_timePass += Time.deltaTime;
+				// The parent changes the chocolate every 2 s of stirring: at 2, 4, 6 and 8 s.
+				if (_timePass >= 2 * _step) {
+					++_step;
+					transform.parent.gameObject.SendMessage ("OnChangeChocolate");
+				}
+				// Once 8 s is reached, dragging stops and the parent is told the step is finished.
+				if (_totalTime <= _timePass) {
+					_drag.enabled = false;
+					AudioManager.Instance.PlaySoundEffect (AudioPathManager.Instance.GetVoiceOverPath ("Good job.mp3"));
+					AudioManager.Instance.PlaySoundEffect (AudioPathManager.Instance.GetSoundPath ("Ding.mp3"));
+					AudioManager.Instance.StopMusicByPath (AudioPathManager.Instance.GetSoundPath ("Liquid mixing.mp3"));
+					transform.parent.gameObject.SendMessage ("OnFinished");
+				}
 			}
 		}
 	}

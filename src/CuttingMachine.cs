@@ -85,11 +85,13 @@ public class CuttingMachine : MonoBehaviour
         doughs[_cutStep].DOMoveY(doughs[_cutStep].position.y - (0.3f - _cutStep * 0.1f), 0.5f);
         _cutStep++;
 
-        // After the third cut the machine slides off to x = 20 and the parent gets OnFinished.
+        // After the third cut the machine slides off to x = 20 instead of returning, stays
+        // undraggable, and the parent gets OnFinished.
         if (_cutStep == 3)
         {
             AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetVoiceOverPath("Well done.mp3"), 1, 0);
 
+            this.transform.DOKill();
             this.transform.DOMoveX(20, 0.5f);
             this.transform.parent.gameObject.SendMessage("OnFinished");
         }

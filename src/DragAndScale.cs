@@ -121,7 +121,7 @@ public class DragAndScale : MonoBehaviour
 
             lastPosition = Input.mousePosition;
             // Zero-length ray picks the collider under the pointer.
-            RaycastHit2D item = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
+            RaycastHit2D item = Physics2D.Raycast(renderCamera.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
             if (item.collider != null)
             {
                 Selected(item.collider.transform);

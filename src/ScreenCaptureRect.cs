@@ -22,6 +22,7 @@ public class ScreenCaptureRect : MonoBehaviour
     protected Dictionary<string, int> _alphaDic = new Dictionary<string, int>();
     public Transform[] captureList;
     bool scaleOnce = false;
+    Texture2D _percentTexture;
     void Start()
     {
         if (captureList != null)
@@ -36,15 +37,14 @@ public class ScreenCaptureRect : MonoBehaviour
     }
     public void ClearAllCaptureTarget()
     {
-        scaleOnce = false;
-        // The predicate matches every item, so this empties the list; scaleOnce is reset so the
-        // next capture rescales the outputs.
+        // The predicate matches every item, so this empties the list; the outputs keep the scale
+        // they were given once.
         _captureList.RemoveAll(Transform => { return true; });
     }
 
     /// <summary>
-    /// Moves each target and its children to the "ScreenShot" layer, renders, then restores each
-    /// saved layer by index. Returns null with no targets.
+    /// Moves each target and its children to the "ScreenShot" layer, renders, then restores the
+    /// layer each of them had. Returns null with no targets.
     /// </summary>
     public Texture2D Capture()
     {
@@ -56,14 +56,17 @@ public class ScreenCaptureRect : MonoBehaviour
         for (int i = 0; i < _captureList.Count; i++)
         {
             Transform t = _captureList[i];
-            _captureListLayer.Add(t.gameObject.layer);
+            foreach (Transform node in t.GetComponentsInChildren<Transform>(true))
+                _captureListLayer.Add(node.gameObject.layer);
             setLayer(t, LayerMask.NameToLayer("ScreenShot"));
         }
         Texture2D texture2D = Test();
+        int k = 0;
         for (int i = 0; i < _captureList.Count; i++)
         {
             Transform t = _captureList[i];
-            setLayer(t, _captureListLayer[i]);
+            foreach (Transform node in t.GetComponentsInChildren<Transform>(true))
+                node.gameObject.layer = _captureListLayer[k++];
         }
         return texture2D;
     }
@@ -76,6 +79,10 @@ public class ScreenCaptureRect : MonoBehaviour
     {
         // Throws on the null that Capture returns when nothing is registered.
         var t2d = Capture();
+        // The outputs now show this capture, so the one from the previous call is freed.
+        if (_percentTexture != null)
+            Destroy(_percentTexture);
+        _percentTexture = t2d;
         float alphaCount = 0;
         for (int i = 0; i < t2d.width; i++)
         {
@@ -158,19 +165,19 @@ public class ScreenCaptureRect : MonoBehaviour
         if (outPutSprites != null)
         {
             Sprite sprite = Sprite.Create(t2d, new Rect(0.0f, 0.0f, t2d.width, t2d.height), Vector2.one * 0.5f, 100);
-            // The scale is multiplied, not set, so it must run once per target set; scaleOnce
-            // prevents it from compounding on repeated captures.
-            if (!scaleOnce)
-            {
-                foreach (var item in outPutSprites)
+            foreach (var item in outPutSprites)
             {
                 item.sprite = sprite;
+                // The scale is multiplied, not set, so it must run only once; scaleOnce
+                // prevents it from compounding on repeated captures.
+                if (!scaleOnce)
+                {
                     Vector3 scale = (item).transform.localScale;
                     scale.x *= Native2dScreenUtil.GetScreenWidth() *100 / Screen.width;
                     scale.y *= Native2dScreenUtil.GetScreenHeight()*100 / Screen.height;
                     (item).transform.localScale = scale;
+                }
             }
-        }
         }
         if (outPutSprite != null)
         {
@@ -184,15 +191,18 @@ public class ScreenCaptureRect : MonoBehaviour
                 (outPutSprite).transform.localScale = scale;
             }
         }
-        if (outPutPainters != null && !scaleOnce)
+        if (outPutPainters != null)
         {
             foreach (var item in outPutPainters)
             {
                 item.sourceTexture = t2d;
-                Vector3 scale = (item).transform.localScale;
-                scale.x *= Native2dScreenUtil.GetScreenWidth()*100 / Screen.width;
-                scale.y *= Native2dScreenUtil.GetScreenHeight()*100 / Screen.height;
-                (item).transform.localScale = scale;
+                if (!scaleOnce)
+                {
+                    Vector3 scale = (item).transform.localScale;
+                    scale.x *= Native2dScreenUtil.GetScreenWidth()*100 / Screen.width;
+                    scale.y *= Native2dScreenUtil.GetScreenHeight()*100 / Screen.height;
+                    (item).transform.localScale = scale;
+                }
             }
         }
         if (outPutPainter != null)

@@ -62,6 +62,7 @@ public class ScrollRectHelper : MonoBehaviour
             }
             else
             {
+                content.anchoredPosition = new Vector2(0, tempPos.y);
                 beginScroll = false;
             }
         }

@@ -26,6 +26,11 @@ public class SerizalFrameAnimation : MonoBehaviour
 
     public void Play(int frame = 0)
     {
+        if (_isFinished)
+        {
+            _isFinished = false;
+            _curIndex = 0;
+        }
         if (frame != 0 && frame > 0 && frame < _imgCount)
         {
             _curIndex = frame;

@@ -23,9 +23,6 @@ public class Step1 : StepBase
     protected override void Start()
 	{
         base.Start();
-        // This runs before enterTime is computed below, so the first ingredient's move uses the
-        // enterTime value already set at that point.
-        EnterIngredients(_ingredients[0]);
         AudioManager.Instance.PlaySoundEffect(
                    AudioPathManager.Instance.GetVoiceOverPath("These are all the ingredients we need.mp3"),
                    volume: 1f, delay: 0f
@@ -42,6 +39,7 @@ public class Step1 : StepBase
 			_circleTime = 1 / firstCAction.speedRate;
 			enterTime = _circleTime / _ingredients.Length;
 		}
+		EnterIngredients(_ingredients[0]);
 		for (int i = 0; i < _ingredients.Length; i++)
 		{
 			CircleAngularAction cAction = _ingredients[i].GetComponent<CircleAngularAction>();

@@ -38,8 +38,8 @@ public class StoreUI : MonoBehaviour
         buyDecoBtn.onClick.AddListener(OnBuyDecoBtn);
 
         animator = transform.GetComponent<Animator>();
-        // Disables drag and scale while a store is open; Close and the subclasses' button paths
-        // turn it back on.
+        // Disables drag and scale while a store is open; Close, a watched ad and the subclasses'
+        // button paths turn it back on.
         DragAndScale.usefull = false;
         AudioManager.Instance.PlaySoundEffect("");
         if (showDeco)
@@ -123,8 +123,10 @@ public class StoreUI : MonoBehaviour
     public virtual void OnRewardShowed(string adName, int amount, bool isSkipped)
     {
         Debug.Log("StoreUI::OnRewardShowed: " + clickHandle);
-        // Throws if this store was opened without a click handle, as the main store is.
-        clickHandle.RewardShowed(adName, amount, isSkipped);
+        // A store opened without a click handle, as the main store is, has no item to unlock.
+        if (clickHandle != null)
+            clickHandle.RewardShowed(adName, amount, isSkipped);
+        DragAndScale.usefull = true;
         // Detached from the parent before Destroy so it leaves the canvas hierarchy immediately.
         this.gameObject.transform.parent = null;
         Destroy(this.gameObject);

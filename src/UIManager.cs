@@ -95,11 +95,9 @@ public class UIManager : MonoBehaviour
             Debug.Log("message:222");
             if (ui == null)
             {
-                // The handle is only set when the component had to be added; a prefab that already
-                // carries MiniStoreUI gets no clickHandle.
                 ui = go.AddComponent<MiniStoreUI>();
-                ui.clickHandle = handle;
             }
+            ui.clickHandle = handle;
             
             if (isDeco)
             {

@@ -105,6 +105,9 @@ public class PretzelTests : Play
             Do("down Pretzel/Step7/machine", "move Pretzel/Step7/line" + line, "wait 1.1", "up");
         }
         Assert.All(machine.lines, l => Assert.False(l.gameObject.activeSelf));
+        // After the third cut the machine leaves and is not dragged again.
+        Assert.False(machine.GetComponent<SpriteDrag>().enabled);
+        Assert.Equal(20, machine.transform.position.x, 2);
         Assert.Equal(new[] { 0.3f, 0.2f, 0.1f }, machine.doughs.Select((d, i) => (float)System.Math.Round(doughY[i] - d.position.y, 2)));
         Assert.True(NextShown);
 

@@ -147,6 +147,11 @@ public class StoreTests : Play
         Player.Tap("Canvas/BtnStore");
         Player.Tap("Canvas/BtnStore");
         Assert.Equal(1, Stores);
+        // An ad watched while the main store, which has no item, is open closes it and frees dragging.
+        PluginManager.Instance.ReportRewardWatched("reward");
+        Host.Frame();
+        Assert.Equal(0, Stores);
+        Assert.True(DragAndScale.usefull);
         NoErrors();
     }
 
