@@ -70,16 +70,17 @@ public class ChocolateBarTests : Play
         Do(Drag("sugarBelt/CreamSpoon", "bowl"));
         Do("wait 2", Next, "wait 1", "tap ChocolateBar/Step6/button");
         Do(Stir("Step6", "10"));
-        Assert.Equal("image/4chocolate_bar_cut/5-9/mix1_6", Picture("ChocolateBar/Step6/mixture"));
+        Assert.Equal("image/4chocolate_bar_cut/5-9/mix1_5", Picture("ChocolateBar/Step6/mixture"));
         Do(Next);
         Do(Bag(7));
         Do("wait 1", "tap ChocolateBar/Step9/button");
         Do(Stir("Step9", "10"));
+        Assert.Equal("image/4chocolate_bar_cut/5-9/mix2_5", Picture("ChocolateBar/Step9/mixture"));
         Do(Next, "wait 1.5", "down ChocolateBar/Step10/membrane/Papper", "move ChocolateBar/Step10/plate", "up", "wait 1.5", Next);
         Do(Bag(11));
         Do(Bag(19));
         Do(Stir("Step20", "10"));
-        Assert.Equal("image/4chocolate_bar_cut/20-23/plate2_sauce6", Picture("ChocolateBar/Step20/mixture"));
+        Assert.Equal("image/4chocolate_bar_cut/20-23/plate2_sauce5", Picture("ChocolateBar/Step20/mixture"));
         Do(Next, "wait 1", "tap ChocolateBar/Step21/MachineDoor", "wait 1.5", "tap ChocolateBar/Step21/MachineStartBtn",
             "wait 8.5", "tap ChocolateBar/Step21/MachineStartBtn", "wait 2.5", Next, "wait 1.5");
         for (int k = 1; k <= 6; k++) Do("down ChocolateBar/Step22/Knife", "move ChocolateBar/Step22/food/Line/Line" + k, "up", "wait 3.2");
@@ -159,6 +160,22 @@ public class ChocolateBarTests : Play
         Do(Next, "wait 1.5");
         Assert.Equal(slides + 1, Host.Lines.Count(l => l.Contains("Tools slide in and out")));
         Assert.Equal(4.5f, GameObject.Find("ChocolateBar/Step22/Knife").transform.position.x, 2);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ABagTappedAgainWhileItPoursPoursOnce()
+    {
+        foreach (int step in new[] { 3, 7, 11, 19 })
+        {
+            Enter("Step" + step);
+            Do("wait 1.5");
+            // A pour ends with one word of praise.
+            int praise = Host.Lines.Count(l => l.StartsWith("[sound] Music/Vo/"));
+            Do("tap ChocolateBar/Step" + step + "/bag", "wait 0.2", "tap ChocolateBar/Step" + step + "/bag", "wait 3.5");
+            Assert.Equal(praise + 1, Host.Lines.Count(l => l.StartsWith("[sound] Music/Vo/")));
+            Assert.True(GameObject.Find("Canvas/NextBtn") != null);
+        }
         NoErrors();
     }
 

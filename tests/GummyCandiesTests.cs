@@ -11,13 +11,16 @@ public class GummyCandiesTests : Play
 {
     const string Art = "image/3gummy_candies_cut/";
 
-    /// <summary>The recipe as a player types it, one block a visit of a step (Step3 twice, around Step4).</summary>
+    /// <summary>
+    /// The recipe as a player types it, one block a visit of a step (Step3 twice, around Step4). The bag
+    /// is tapped twice in Step4 and in Step14, as a child does.
+    /// </summary>
     static readonly string[][] Recipe =
     {
         new[] { "wait 5.5", "tap GummyCandies/Step1/UI/PlayBtn", "wait 1.2" },
         new[] { "down GummyCandies/Step2/tap", "move GummyCandies/Step2/pot", "up", "wait 3", "tap Canvas/NextBtn" },
         new[] { "wait 1.2", "tap GummyCandies/Step3/bag" },
-        new[] { "wait 0.3", "tap GummyCandies/Step4/bag/collider", "wait 1.2" },
+        new[] { "wait 0.3", "tap GummyCandies/Step4/bag/collider", "tap GummyCandies/Step4/bag/collider", "wait 1.2" },
         new[] { "tap GummyCandies/Step3/bag", "wait 3.2", "tap Canvas/NextBtn" },
         new[] { "wait 3.3", "tap GummyCandies/Step5/UI/Belt/ItemBox/1", "wait 1.2", "tap GummyCandies/Step5/box", "wait 0.8", "tap Canvas/NextBtn" },
         new[] { "wait 1.2", "down GummyCandies/Step6/arm", "move GummyCandies/Step6/pot", "wait 11", "up", "tap Canvas/NextBtn" },
@@ -33,7 +36,7 @@ public class GummyCandiesTests : Play
         new[] { "wait 4.3" }.Concat(Enumerable.Repeat(new[] { "down GummyCandies/Step12/shovel", "move GummyCandies/Step12/UI/Belt/ItemBox/5/Box/collider",
             "move GummyCandies/Step12/pourOutPos 0 -0.6", "up", "wait 1.6" }, 2).SelectMany(b => b)).Concat(new[] { "tap Canvas/NextBtn" }).ToArray(),
         new[] { "wait 1.2", "down GummyCandies/Step13/Box", "move GummyCandies/Step13/scale", "up", "wait 1.7", "tap Canvas/NextBtn" },
-        new[] { "wait 0.5", "tap GummyCandies/Step14/Box/Collider", "wait 2.2", "tap GummyCandies/Step14/Box/pot(Clone)/candies(Clone)",
+        new[] { "wait 0.5", "tap GummyCandies/Step14/Box/Collider", "tap GummyCandies/Step14/Box/Collider", "wait 2.2", "tap GummyCandies/Step14/Box/pot(Clone)/candies(Clone)",
             "tap GummyCandies/Step14/Box/pot(Clone)/candies(Clone)", "wait 0.5", "tap Canvas/NextBtn" },
     };
 
@@ -64,7 +67,7 @@ public class GummyCandiesTests : Play
         Assert.NotNull(steps.Find("Step5/UI/Belt/ItemBox/2/[LOCK]"));
         Assert.Null(steps.Find("Step5/UI/Belt/ItemBox/1/[LOCK]"));
         Cook(6, 8);
-        Assert.Equal(Art + "5/mixture0_3", Picture(steps, "Step6/mixture"));
+        Assert.Equal(Art + "5/mixture0_2", Picture(steps, "Step6/mixture"));
         Assert.Equal("0", game.moldName);
         Assert.True(steps.Find("Step7/UI/ScrollRect/Content/0/Background/Checkmark").gameObject.activeSelf);
         Cook(8, 10);
@@ -83,6 +86,8 @@ public class GummyCandiesTests : Play
             Assert.NotNull(GameObject.Find("Canvas/Menu/bg/content/" + item + "/tick"));
         Assert.Equal(1, UIManager.instance.playCount);
         Cook(14, 15);
+        // Each bag tears once, however often it is tapped.
+        Assert.Equal(2, Host.Lines.Count(l => l.Contains("Paper tear")));
         Assert.True(Printed("[module] food1.0_core_gummycandies"));
         Assert.True(Printed("[scene] Map"));
         NoErrors();

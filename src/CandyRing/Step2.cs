@@ -302,9 +302,9 @@ namespace CandyRing
             UIManager.instance.LockScreen();
 
             GameObject itemBox = sugarBelt.Find("ItemBox").gameObject as GameObject;
-            // The target adds 3072 to the box's world x but is used as a local x; screen input
+            // The box is pushed 3072 to the right of where it stands, off the screen; screen input
             // stays locked until the move ends.
-            itemBox.transform.DOLocalMoveX(itemBox.transform.position.x + 3072, 1).OnComplete(()=>{
+            itemBox.transform.DOLocalMoveX(itemBox.transform.localPosition.x + 3072, 1).OnComplete(()=>{
                 UIManager.instance.UnlockScreen();
             });
         }

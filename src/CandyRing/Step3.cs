@@ -135,8 +135,8 @@ namespace CandyRing
             }
             else if (mixStep >= maxMixStep)
             {
-                // The finishing branch also runs on every later tick until OnAgitatorOff cancels
-                // the repeat. Its sound, praise and exit calls can therefore fire more than once.
+                // Stops the repeating call so completion runs only once.
+                CancelInvoke("Mix");
                 AudioManager.Instance.StopMusicByPath(AudioPathManager.Instance.GetSoundPath("Liquid mixing.mp3", true));
                 AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetVoiceOverPath("Well done.mp3", true));
                 ShowNextButton();

@@ -23,10 +23,12 @@ namespace CandyRing
         bool frozenSuccess;
         bool playSuccess;
         bool playWarning;
+        string machineDoorUrl;
 
         protected override void Start()
         {
             base.Start();
+            machineDoorUrl = machineDoor.GetComponent<DynamicAsset>().url;
             Init();
             EnableTouchAndCollider(machineDoor);
 
@@ -74,6 +76,7 @@ namespace CandyRing
 
             statesOk.SetActive(false);
             freeze.SetActive(false);
+            machineDoor.GetComponent<DynamicAsset>().url = machineDoorUrl;
         }
 
         // Update is called once per frame

@@ -43,11 +43,12 @@ namespace CandyRing
             go.GetComponent<DynamicAsset>().url = "1candy_ring_cut/8-9/" + gameInstance.iceMoldName + "/" + gameInstance.sugarName + "_" + step + ".png";
             step++;
 
-            // After the fourth bite the candy is hidden and taps do nothing visible until eat
-            // again resets it.
+            // After the fourth bite the candy is hidden and takes no taps until eat again resets
+            // it.
             if (step >= 4)
             {
                 go.GetComponent<SpriteRenderer>().enabled = false;
+                DisableTouchAndCollider(go);
 
                 ShowEatAgain();
                 ShowNextButton();
@@ -103,6 +104,7 @@ namespace CandyRing
             candy.GetComponent<DynamicAsset>().url = "1candy_ring_cut/8-9/" + gameInstance.iceMoldName + "/" + gameInstance.sugarName + ".png";
             candy.SetActive(true);
             candy.GetComponent<SpriteRenderer>().enabled = true;
+            EnableTouchAndCollider(candy);
         }
     }
 }

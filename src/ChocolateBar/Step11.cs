@@ -34,6 +34,7 @@ namespace ChocolateBar
 
 		public void OnSpriteClick(GameObject go)
 		{
+			DisableTouchAndCollider(bag);
 			Vector3 oriPos = bag.transform.position;
 			// Tilts the bag, then pours for 2 s: the plate peanuts fade out while the pot peanuts
 			// fade in.

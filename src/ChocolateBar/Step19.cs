@@ -44,6 +44,7 @@ namespace ChocolateBar
 
         public void OnSpriteClick(GameObject go)
         {
+            DisableTouchAndCollider(bag);
             var pos = bag.transform.position;
             // Every tween here is chained through OnComplete, so the pour, the fades and the exit
             // always run in this order.

@@ -37,15 +37,13 @@ namespace ChocolateBar
         void Mix()
         {
             mixTime += mixRate;
-            // Each frame covers maxMixTime/maxMixStep = 8/6 ≈ 1.33 units, so frames 0..6 are shown
-            // and the step ends once ix reaches 7, at mixTime ≈ 9.33.
+            // Each frame covers maxMixTime/maxMixStep = 8/6 ≈ 1.33 units, so frames 0..5 are shown
+            // and the step ends once ix reaches 6, at mixTime 8.
             int ix = (int)(mixTime/ (maxMixTime/maxMixStep));
             string prefix = "4chocolate_bar_cut/20-23/plate2_sauce";
             string suffix = ".png";
             Debug.Log("step "+ix+" in "+maxMixStep);
-            // The step ends on ix > maxMixStep rather than >=, so the last frame stays on screen
-            // for one full interval.
-            if (ix > maxMixStep)
+            if (ix >= maxMixStep)
             {
                 CancelInvoke("Mix");
                 AudioManager.Instance.StopMusicByPath(AudioPathManager.Instance.GetSoundPath("Liquid mixing.mp3"));
@@ -58,8 +56,6 @@ namespace ChocolateBar
             {
                 Mix(mixture, ix, prefix, suffix);
             }
-            // The bar is filled beyond 1 by the final tick (≈ 9.33/8), because the end condition
-            // is based on frames rather than time.
             proccessBar.SetProccess(mixTime / maxMixTime);
         }
 

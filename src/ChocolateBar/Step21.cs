@@ -25,9 +25,11 @@ namespace ChocolateBar
         private bool frozenSuccess;
         private bool playSuccess;
         private bool playWarning;
+        private string machineDoorUrl;
         void Start()
         {
             base.Start();
+            machineDoorUrl = machineDoor.GetComponent<DynamicAsset>().url;
             EnableTouchAndCollider(machineDoor);
             // Time 1.2 is used here, but PutMoldToMachine places the finger 2 units above the
             // button.
@@ -57,6 +59,7 @@ namespace ChocolateBar
             machingWorking = false;
             statesOk.SetActive(false);
             freeze.SetActive(false);
+            machineDoor.GetComponent<DynamicAsset>().url = machineDoorUrl;
         }
 
         void Update()

@@ -44,6 +44,7 @@ namespace ChocolateBar
 
         public void OnSpriteClick(GameObject go)
         {
+            DisableTouchAndCollider(bag);
             FingerScript.HideFinger(finger);
             // Bag is tipped to 45°; the fades on the plate and pot take 2 s and set how long the
             // pour lasts.

@@ -98,9 +98,8 @@ namespace ChocolateBar
             string t_PrexUrl = "4chocolate_bar_cut/5-9/mix1_";
             string endUrl = ".png";
             Debug.Log("step " + t_step + " in " + maxMixStep);
-            // Ends when the index passes 6, that is after roughly 9.4 s, not 8, so the bar value
-            // passes 1 on the last ticks.
-            if (t_step > maxMixStep)
+            // Ends when the index reaches 6, after 8 s, with the bar full.
+            if (t_step >= maxMixStep)
             {
                 CancelInvoke("Mix");
                 AudioManager.Instance.StopMusicByPath(AudioPathManager.Instance.GetSoundPath("Liquid mixing.mp3"));

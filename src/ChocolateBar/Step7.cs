@@ -43,6 +43,7 @@ namespace ChocolateBar
 
         public void OnSpriteClick(GameObject go)
         {
+            DisableTouchAndCollider(bag);
             FingerScript.HideFinger(finger);
             bag.transform.DORotate(new Vector3(0, 0, 45), 0.5f).OnComplete(() =>
             {

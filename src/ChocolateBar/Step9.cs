@@ -110,7 +110,7 @@ namespace ChocolateBar
                 mixture.GetComponent<DynamicAsset>().url = t_PrexUrl + t_step + endUrl;
                 mixture.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, t_Percent);
             }
-            else if (t_step > maxMixStep)
+            else if (t_step >= maxMixStep)
             {
                 CancelInvoke("Mix");
                 AudioManager.Instance.StopMusicByPath(AudioPathManager.Instance.GetSoundPath("Liquid mixing.mp3"));

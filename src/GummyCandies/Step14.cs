@@ -42,6 +42,7 @@ namespace GummyCandies
 
         void BoxAction()
         {
+            DisableTouchAndCollider(box.transform.Find("Collider").gameObject);
 			FingerScript.HideFinger(finger);
             line.SetActive(false);
             box.GetComponent<SpriteRenderer>().enabled = false;

@@ -45,6 +45,7 @@ namespace GummyCandies
             if(cutting)
             {
                 cutting = false;
+                DisableTouchAndCollider(bag.transform.Find("collider").gameObject);
                 ExitScene(bagSlice, Direction.Right);
                 bag.transform.GetComponent<DynamicAsset>().url = "3gummy_candies_cut/3/gelatine1.png";
                 line.transform.GetComponent<SpriteRenderer>().DOKill(false);

@@ -74,7 +74,7 @@ namespace GummyCandies
 				mixture.GetComponent<DynamicAsset>().url = folderPath + m + extension;
 				mixture.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, progress);
 			}
-			else if (m > maxMixStep)
+			else if (m >= maxMixStep)
 			{
 				CancelInvoke("Mix");
 				ShowNextButton();

@@ -35,10 +35,12 @@ namespace GummyCandies
 
 		private bool playSuccess;
 		private bool playWarning;
+		private string machineDoorUrl;
 
 		protected override void Start()
 		{
 			base.Start();
+			machineDoorUrl = machineDoor.GetComponent<DynamicAsset>().url;
 			EnableTouchAndCollider(machineDoor);
 			FingerScript.doUpdownFinger(finger.transform, new Vector3(machineBtn.transform.position.x,2,0));
 		}
@@ -71,6 +73,7 @@ namespace GummyCandies
 			machingWorking = false;
 			statesOk.SetActive(false);
 			freeze.SetActive(false);
+			machineDoor.GetComponent<DynamicAsset>().url = machineDoorUrl;
 		}
 
 		void Update()

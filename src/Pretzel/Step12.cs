@@ -126,6 +126,7 @@ namespace Pretzel
             plate.DOMove(dest, 0.5f).OnComplete(delegate ()
             {
                 _isClickPlate = false;
+                _clickInterval = 0f;
             });
         }
 

@@ -304,9 +304,8 @@ namespace RockCandy
         private void SugarBoxesAction()
         {
             GameObject itembox = sugarBelt.Find("ItemBox").gameObject;
-            // This mixes the world x position with a local move, so the offset of 3072 applies in
-            // local units.
-            itembox.transform.DOLocalMoveX(itembox.transform.position.x + 3072, 1);
+            // The box is pushed 3072 to the right of where it stands, off the screen.
+            itembox.transform.DOLocalMoveX(itembox.transform.localPosition.x + 3072, 1);
         }
 
         private void SugarBoxAction(GameObject go)
