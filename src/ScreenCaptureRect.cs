@@ -53,20 +53,21 @@ public class ScreenCaptureRect : MonoBehaviour
             return null;
         }
         _captureListLayer.Clear();
+        List<Transform> nodes = new List<Transform>();
         for (int i = 0; i < _captureList.Count; i++)
         {
             Transform t = _captureList[i];
             foreach (Transform node in t.GetComponentsInChildren<Transform>(true))
+            {
+                nodes.Add(node);
                 _captureListLayer.Add(node.gameObject.layer);
+            }
             setLayer(t, LayerMask.NameToLayer("ScreenShot"));
         }
         Texture2D texture2D = Test();
-        int k = 0;
-        for (int i = 0; i < _captureList.Count; i++)
+        for (int i = 0; i < nodes.Count; i++)
         {
-            Transform t = _captureList[i];
-            foreach (Transform node in t.GetComponentsInChildren<Transform>(true))
-                node.gameObject.layer = _captureListLayer[k++];
+            nodes[i].gameObject.layer = _captureListLayer[i];
         }
         return texture2D;
     }
