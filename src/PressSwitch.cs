@@ -23,7 +23,7 @@ public class PressSwitch : MonoBehaviour {
 	    m_col = GetComponent<Collider2D>();
 	}
     private bool m_isDown;
-    private float m_touchTimeDelta;
+    private float m_touchDownTime;
 	
 	// Update is called once per frame
 	void Update () {
@@ -40,7 +40,7 @@ public class PressSwitch : MonoBehaviour {
                     if (colliders[0] == m_col)
                     {
                         m_isDown = true;
-                        m_touchTimeDelta = Time.realtimeSinceStartup;
+                        m_touchDownTime = Time.realtimeSinceStartup;
                         m_onPress.Invoke();
                     }
                 }

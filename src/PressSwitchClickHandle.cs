@@ -4,7 +4,7 @@ using UnityEngine.Events;
 public class PressSwitchClickHandle : ClickHandle
 {
 
-    private PressSwitch spriteTouch;
+    private PressSwitch pressSwitch;
     public UnityAction<GameObject> onTouchDown;
     public UnityAction<GameObject> onTouchUp;
     
@@ -16,12 +16,12 @@ public class PressSwitchClickHandle : ClickHandle
     new void Start()
     {
         base.Start();
-        spriteTouch = transform.GetComponent<PressSwitch>();
-        if (spriteTouch != null)
+        pressSwitch = transform.GetComponent<PressSwitch>();
+        if (pressSwitch != null)
         {
-            spriteTouch.onPress.AddListener(TouchDown);
-            spriteTouch.onRelease.AddListener(TouchUp);
-            spriteTouch.onClick.AddListener(Click);
+            pressSwitch.onPress.AddListener(TouchDown);
+            pressSwitch.onRelease.AddListener(TouchUp);
+            pressSwitch.onClick.AddListener(Click);
         }
     }
     void Click()

@@ -29,7 +29,7 @@ public class ProccessBar : MonoBehaviour
         if (_proccess >= (_starCount+1) * _OneStarProccess && !_isFinished)
         {
             Stars[_starCount].transform.localScale = Vector3.zero;
-            Stars[_starCount].gameObject.SetActive(true);
+            Stars[_starCount].SetActive(true);
             Stars[_starCount].transform.DOScale(1, 0.5f);
             _starCount++;
         }

@@ -39,7 +39,7 @@ public class ScreenCaptureRect : MonoBehaviour
     {
         // The predicate matches every item, so this empties the list; the outputs keep the scale
         // they were given once.
-        _captureList.RemoveAll(Transform => { return true; });
+        _captureList.RemoveAll(t => { return true; });
     }
 
     /// <summary>
@@ -64,12 +64,12 @@ public class ScreenCaptureRect : MonoBehaviour
             }
             setLayer(t, LayerMask.NameToLayer("ScreenShot"));
         }
-        Texture2D texture2D = Test();
+        Texture2D captured = CaptureToOutputs();
         for (int i = 0; i < nodes.Count; i++)
         {
             nodes[i].gameObject.layer = _captureListLayer[i];
         }
-        return texture2D;
+        return captured;
     }
 
     /// <summary>
@@ -104,7 +104,7 @@ public class ScreenCaptureRect : MonoBehaviour
             return 1;
         }
         Debug.Log("alphaCount: "+alphaCount);
-        return (float)alphaCount / _alphaDic[key];
+        return alphaCount / _alphaDic[key];
         
     }
 
@@ -132,7 +132,7 @@ public class ScreenCaptureRect : MonoBehaviour
         }
     }
 
-    private Texture2D Test()
+    private Texture2D CaptureToOutputs()
     {
         // captureSize is in world units at 100 pixels per unit: 0.5 gives a 50 by 50 pixel rect
         // centred on this object.

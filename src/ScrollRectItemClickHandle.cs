@@ -24,7 +24,7 @@ public class ScrollRectItemClickHandle : ClickHandle {
             curClickedType = type;
             curClickedItemIdx = itemIdx;
             if (OnClick != null)
-                OnClick(transform.gameObject);
+                OnClick(gameObject);
             if (!IapManagerBase.instance.CheckRights(type, itemIdx))
             {
                 if (popCanvas != null)

@@ -23,7 +23,7 @@ public class SpriteDragLine : MonoBehaviour {
                 float y = Mathf.Clamp(m_Drag.dragTarget.position.y, startPos.position.y, endPos.position.y);
                 if (endPos.position.y - startPos.position.y != 0)
                 {
-                    pos.x = (endPos.position.x - startPos.position.x) * (y - startPos.position.y) / (endPos.position.y - startPos.position.y) + startPos.transform.position.x;
+                    pos.x = (endPos.position.x - startPos.position.x) * (y - startPos.position.y) / (endPos.position.y - startPos.position.y) + startPos.position.x;
                 }
                 pos.y = y;
                 m_Drag.dragTarget.position = pos;
@@ -35,7 +35,7 @@ public class SpriteDragLine : MonoBehaviour {
                 float x = Mathf.Clamp(m_Drag.dragTarget.position.x, startPos.position.x, endPos.position.x);
                 if (endPos.position.x - startPos.position.x != 0)
                 {
-                    pos.y = (endPos.position.y - startPos.position.y) * (x - startPos.position.x) / (endPos.position.x - startPos.position.x) + startPos.transform.position.y;
+                    pos.y = (endPos.position.y - startPos.position.y) * (x - startPos.position.x) / (endPos.position.x - startPos.position.x) + startPos.position.y;
                 }
                 pos.x = x;
                 m_Drag.dragTarget.position = pos;

@@ -26,17 +26,17 @@ public class SpriteTouchClickHandle : ClickHandle
     {
         // Any earlier lock icon is removed first so repeated calls leave exactly one child named
         // lockName.
-        Transform transform = base.transform.Find(ClickHandle.lockName);
-        if (transform != null)
+        Transform oldLock = base.transform.Find(ClickHandle.lockName);
+        if (oldLock != null)
         {
-            UnityEngine.Object.Destroy(transform.gameObject);
+            UnityEngine.Object.Destroy(oldLock.gameObject);
         }
         ClickHandle.lockPrefab = Resources.Load<GameObject>(lockPrfab);
-        Transform transform2 = UnityEngine.Object.Instantiate<GameObject>(ClickHandle.lockPrefab).transform;
-        transform2.name = ClickHandle.lockName;
-        transform2.SetParent(base.transform);
-        transform2.localScale = Vector3.one;
-        transform2.localPosition = Vector3.zero;
+        Transform lockIcon = UnityEngine.Object.Instantiate<GameObject>(ClickHandle.lockPrefab).transform;
+        lockIcon.name = ClickHandle.lockName;
+        lockIcon.SetParent(base.transform);
+        lockIcon.localScale = Vector3.one;
+        lockIcon.localPosition = Vector3.zero;
         // The shared static prefab slot is cleared after use so the next ShowLock always reloads
         // from its own resource path.
         ClickHandle.lockPrefab = null;
@@ -44,10 +44,10 @@ public class SpriteTouchClickHandle : ClickHandle
 
     public override void SetLockPostion(Vector3 pos)
     {
-        Transform transform = base.transform.Find(ClickHandle.lockName);
-        if (transform != null)
+        Transform lockIcon = base.transform.Find(ClickHandle.lockName);
+        if (lockIcon != null)
         {
-            transform.transform.localPosition = pos;
+            lockIcon.localPosition = pos;
         }
     }
 

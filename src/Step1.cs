@@ -49,22 +49,22 @@ public class Step1 : StepBase
 		}
 	}
 
-	void EnterIngredients(GameObject ingredients)
+	void EnterIngredients(GameObject ingredient)
 	{
          AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetSoundPath("Tools slide in and out.mp3"));
 
-        ingredients.transform.DOMove(new Vector3(circleActionR, 0, 0), enterTime).OnComplete(()=>{
-			OnIngredientsEnter(ingredients);
+        ingredient.transform.DOMove(new Vector3(circleActionR, 0, 0), enterTime).OnComplete(()=>{
+			OnIngredientsEnter(ingredient);
 		});
 		
 	}
 
-    void OnIngredientsEnter(GameObject ingredients){
-        ingredients.GetComponent<CircleAngularAction>().enabled = true;
+    void OnIngredientsEnter(GameObject ingredient){
+        ingredient.GetComponent<CircleAngularAction>().enabled = true;
 
 		// Ingredient names must be their 0-based array index as an integer. The chain enters the
 		// next ingredient until it reaches the last one.
-		int index = int.Parse(ingredients.name);
+		int index = int.Parse(ingredient.name);
 		if(index >= _ingredients.Length - 1){
 			// Once the last ingredient has entered, every ingredient gets a stop angle and
 			// callback. Each one that stops sets the play button active, which is harmless when
@@ -86,7 +86,7 @@ public class Step1 : StepBase
 	{
 	}
 
-    void OnIngredientsStop(GameObject ingredients){
+    void OnIngredientsStop(GameObject ingredient){
         playBtn.SetActive(true);
     }
 
@@ -98,7 +98,7 @@ public class Step1 : StepBase
 
 	void IngredientsExit()
 	{
-        GameObject menu = GameObject.Find("Canvas/MenuBtn").gameObject;
+        GameObject menu = GameObject.Find("Canvas/MenuBtn");
         float menuWidth = menu.GetComponent<RectTransform>().rect.width;
         float menuHeight = menu.GetComponent<RectTransform>().rect.height;
 

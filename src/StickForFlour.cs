@@ -50,9 +50,9 @@ public class StickForFlour : MonoBehaviour
 
     public void OnHover(Collider2D[] cols)
     {
-        foreach (Collider2D collider2D in cols)
+        foreach (Collider2D col in cols)
         {
-            if (collider2D.name == "flop")
+            if (col.name == "flop")
             {
                 // Time only accumulates on frames where the stick overlaps "flop", so pausing the
                 // drag pauses progress.
@@ -66,7 +66,7 @@ public class StickForFlour : MonoBehaviour
                 {
                     // Step n advances once passTime reaches n * 1.7; from step 1, step 2 comes at
                     // 1.7s and step 3 at 3.4s.
-                    if ((float)this._step * 1.7f <= this._passTime)
+                    if (this._step * 1.7f <= this._passTime)
                     {
                         this._step++;
                         this.flour.GetComponent<DynamicAsset>().url = "5pretzel_cut/6/dough_original" + this._step + ".png";
@@ -94,7 +94,7 @@ public class StickForFlour : MonoBehaviour
                 {
                     // The counter continues rather than resetting, so step 4 needs 5.1s total and
                     // step 7 needs 10.2s.
-                    if ((float)this._step * 1.7f <= this._passTime)
+                    if (this._step * 1.7f <= this._passTime)
                     {
                         this._step++;
                         this.flour.GetComponent<DynamicAsset>().url = "5pretzel_cut/6/dough_original" + this._step + ".png";

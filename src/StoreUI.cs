@@ -128,7 +128,7 @@ public class StoreUI : MonoBehaviour
             clickHandle.RewardShowed(adName, amount, isSkipped);
         DragAndScale.usefull = true;
         // Detached from the parent before Destroy so it leaves the canvas hierarchy immediately.
-        this.gameObject.transform.parent = null;
+        this.transform.parent = null;
         Destroy(this.gameObject);
     }
 

@@ -37,8 +37,7 @@ public class TextureSwitch : MonoBehaviour
     {
         if (index < path.Length)
         {
-            DynamicAsset dynamicAsset = gameObject.GetComponent<DynamicAsset>();
-            dynamicAsset.url = path[index];
+            gameObject.GetComponent<DynamicAsset>().url = path[index];
         }
     }
 	
@@ -57,8 +56,7 @@ public class TextureSwitch : MonoBehaviour
 	                _nowFrame = 0;
 	            }
 
-	            DynamicAsset dynamicAsset = gameObject.GetComponent<DynamicAsset>();
-	            dynamicAsset.url = path[_nowFrame];
+	            gameObject.GetComponent<DynamicAsset>().url = path[_nowFrame];
             }
         }
 	    _nowTick++;

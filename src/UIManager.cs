@@ -86,7 +86,7 @@ public class UIManager : MonoBehaviour
             {
                 miniStorePrefab = Resources.Load<GameObject>("Prefabs/MiniStore");
             }
-            var go = Instantiate(miniStorePrefab) as GameObject;
+            var go = Instantiate(miniStorePrefab);
             go.transform.SetParent(canvas);
             go.transform.localScale = Vector3.one;
             go.transform.GetComponent<RectTransform>().offsetMin = new Vector2(-2000, -2000);
@@ -119,7 +119,7 @@ public class UIManager : MonoBehaviour
             {
                 mainStorePrefab = Resources.Load<GameObject>("Prefabs/MainStore");
             }
-            var go = Instantiate(mainStorePrefab) as GameObject;
+            var go = Instantiate(mainStorePrefab);
             go.transform.SetParent(canvas);
             go.transform.localScale = Vector3.one;
             go.transform.GetComponent<RectTransform>().offsetMin = new Vector2(-2000, -2000);
@@ -158,8 +158,7 @@ public class UIManager : MonoBehaviour
     {
         // Waits briefly so the EventSystem of a scene loaded the same frame can be found.
         yield return new WaitForSeconds(0.01f);
-        GameObject go = GameObject.Find("EventSystem");
-        EventSystem eventSystem = go.GetComponent<EventSystem>();
+        EventSystem eventSystem = GameObject.Find("EventSystem").GetComponent<EventSystem>();
         eventSystem.enabled = false;
         // A value of zero or less keeps the screen locked until UnlockScreen is called.
         if (unlockTime > 0f)
@@ -175,8 +174,7 @@ public class UIManager : MonoBehaviour
     public IEnumerator UnlockScreenCoroutine(float time)
     {
         yield return new WaitForSeconds(time);
-        GameObject go = GameObject.Find("EventSystem");
-        EventSystem eventSystem = go.GetComponent<EventSystem>();
+        EventSystem eventSystem = GameObject.Find("EventSystem").GetComponent<EventSystem>();
         // Toggling off then on resets the EventSystem's input state when unlocking.
         eventSystem.enabled = false;
         eventSystem.enabled = true;
@@ -186,15 +184,15 @@ public class UIManager : MonoBehaviour
 
     #region Destory Children
     // UI销毁选项 勿动
-    public static void DestroyChildren(Transform transform)
+    public static void DestroyChildren(Transform parent)
     {
         Transform childTrans = null;
-        int length = transform.childCount;
+        int length = parent.childCount;
         // The count is read once and Destroy is deferred to end of frame, so indices stay valid
         // throughout the loop.
         for (int i = 0; i < length; i++)
         {
-            childTrans = transform.GetChild(i);
+            childTrans = parent.GetChild(i);
             Destroy(childTrans.gameObject);
         }
     }

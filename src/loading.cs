@@ -51,41 +51,41 @@ public class loading : MonoBehaviour
         sequence.Insert(gapTime, imgCake.transform.DORotate(new Vector3(0, 0, 15), 0.3f,RotateMode.Fast).OnComplete(delegate {
             // animLetter must hold at least nine entries or the callbacks run past the end of the
             // array.
-            animLetter[0].Play(); ;
+            animLetter[0].Play();
         }));
         gapTime += 0.3f;
         sequence.Insert(gapTime, imgCake.transform.DORotate(new Vector3(0, 0, -15), 0.3f,RotateMode.Fast).OnComplete(delegate {
-            animLetter[1].Play(); ;
+            animLetter[1].Play();
         }));
         gapTime += 0.3f;
         sequence.Insert(gapTime, imgCake.transform.DORotate(new Vector3(0, 0, 15), 0.3f, RotateMode.Fast).OnComplete(delegate {
-            animLetter[2].Play(); ;
+            animLetter[2].Play();
         }));
         gapTime += 0.3f;
         sequence.Insert(gapTime, imgCake.transform.DORotate(new Vector3(0, 0, -15), 0.3f, RotateMode.Fast).OnComplete(delegate {
-            animLetter[3].Play(); ;
+            animLetter[3].Play();
         }));
         gapTime += 0.3f;
         sequence.Insert(gapTime, imgCake.transform.DORotate(new Vector3(0, 0, 15), 0.3f, RotateMode.Fast).OnComplete(delegate {
-            animLetter[4].Play(); ;
+            animLetter[4].Play();
         }));
         gapTime += 0.3f;
         sequence.Insert(gapTime, imgCake.transform.DORotate(new Vector3(0, 0, -15), 0.3f, RotateMode.Fast).OnComplete(delegate {
-            animLetter[5].Play(); ;
+            animLetter[5].Play();
         }));
         gapTime += 0.3f;
         sequence.Insert(gapTime, imgCake.transform.DORotate(new Vector3(0, 0, 15), 0.3f, RotateMode.Fast).OnComplete(delegate {
-            animLetter[6].Play(); ;
+            animLetter[6].Play();
         }));
         gapTime += 0.3f;
         sequence.Insert(gapTime, imgCake.transform.DORotate(new Vector3(0, 0, -15), 0.3f, RotateMode.Fast).OnComplete(delegate {
-            animLetter[7].Play(); ;
+            animLetter[7].Play();
         }));
         gapTime += 0.3f;
         // Only the last swing, back upright, stops the pop animation and starts loading the home
         // scene.
         sequence.Insert(gapTime, imgCake.transform.DORotate(new Vector3(0, 0, 0), 0.3f, RotateMode.Fast).OnComplete(delegate {
-            animLetter[8].Play(); ;
+            animLetter[8].Play();
             animPop.Stop();
             isFinished = true;
             if (OnLoadStart != null)
