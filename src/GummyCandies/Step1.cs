@@ -25,11 +25,11 @@ namespace GummyCandies
 
 		}
 		
-		void EnterIngredients (GameObject ingredients)
+		void EnterIngredients (GameObject ingredient)
 		{
             AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetSoundPath("Tools slide in and out.mp3"));
-			ingredients.transform.DOMove (new Vector3 (circleActionR, 0, 0), enterTime).OnComplete (() => {
-				OnIngredientsEnter (ingredients);
+			ingredient.transform.DOMove (new Vector3 (circleActionR, 0, 0), enterTime).OnComplete (() => {
+				OnIngredientsEnter (ingredient);
 			});
 		}
 
@@ -74,7 +74,7 @@ namespace GummyCandies
 		/// <summary>
 		/// Any ingredient that stops shows the play button.
 		/// </summary>
-		void OnIngredientsStop (GameObject ingredients)
+		void OnIngredientsStop (GameObject ingredient)
 		{
 			//点击下一步
 			playBtn.SetActive(true);
@@ -91,19 +91,19 @@ namespace GummyCandies
 
 		void IngredientsExit ()
 		{
-			GameObject Button = GameObject.Find ("Canvas/MenuBtn").gameObject as GameObject;//按键
-			float width = Button.GetComponent<RectTransform> ().rect.width;
-			float height = Button.GetComponent<RectTransform> ().rect.height;
+			GameObject menuBtn = GameObject.Find ("Canvas/MenuBtn");//按键
+			float width = menuBtn.GetComponent<RectTransform> ().rect.width;
+			float height = menuBtn.GetComponent<RectTransform> ().rect.height;
 			// RectTransform sizes are divided by 100, which assumes 100 pixels per world unit. The
 			// target is the lower right corner of the menu button.
-			Vector3 b = new Vector3 (Button.transform.position.x + width / 100 / 2, Button.transform.position.y - height / 100 / 2, 0);
+			Vector3 exitTarget = new Vector3 (menuBtn.transform.position.x + width / 100 / 2, menuBtn.transform.position.y - height / 100 / 2, 0);
 
 			// All ingredient tweens finish at the same time; this flag makes sure GoStep(2) runs
 			// only once.
 			bool nextStep = false;
 			for (int i = 0; i < ingredients.Length; i++) {
 				ingredients [i].transform.DOScale (0, 1);
-				ingredients [i].transform.DOMove (b, 1).OnComplete (() => {
+				ingredients [i].transform.DOMove (exitTarget, 1).OnComplete (() => {
 
 					if (nextStep == false) {
 						nextStep = true;

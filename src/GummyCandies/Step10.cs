@@ -28,8 +28,8 @@ namespace GummyCandies
 			// The pan can't be touched until the scoop has poured the sugar.
 			griddle.GetComponent<SpriteTouch>().enabled = false;
 			
-			Vector3 pScoop = scoop.transform.position;
-			scoop.transform.DOMove (new Vector3 (2,pScoop.y,0), enterTime).OnComplete(() => {
+			Vector3 scoopPos = scoop.transform.position;
+			scoop.transform.DOMove (new Vector3 (2,scoopPos.y,0), enterTime).OnComplete(() => {
 				EnableDragAndCollider (scoop);
 				
 				

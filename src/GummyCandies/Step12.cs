@@ -74,9 +74,9 @@ namespace GummyCandies
                 GameObject item = GameObject.Instantiate(scrollItem.gameObject);
                 DynamicAsset icon = item.transform.Find("Box/Icon").GetComponent<DynamicAsset>();
                 icon.url = url;
-                Transform transform = item.transform;
-                transform.SetParent(itemsParent);
-                transform.localScale = Vector3.one;
+                Transform itemTransform = item.transform;
+                itemTransform.SetParent(itemsParent);
+                itemTransform.localScale = Vector3.one;
                 // This name is the lookup key for UnLock and for the parse in OnShovelCollide, so
                 // it must stay a plain number.
                 item.name = (i + 1).ToString();
@@ -106,7 +106,7 @@ namespace GummyCandies
 			RectTransformUtility.ScreenPointToWorldPointInRectangle(sugarBeltRect, new Vector2(-Screen.width, 0), Camera.main, out targetPos);
 			AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetSoundPath("Slide the sight.mp3"));
 			AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetVoiceOverPath("Let's spoon some candies into the candy bag.mp3"));
-			sugarBelt.DOMove(new Vector3(targetPos.x, sugarBelt.transform.position.y, sugarBelt.transform.position.z), 3).OnComplete(() =>
+			sugarBelt.DOMove(new Vector3(targetPos.x, sugarBelt.position.y, sugarBelt.position.z), 3).OnComplete(() =>
 			{
                 Vector3 shovelOriPos = shovel.transform.position;
 				AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetSoundPath("Tools slide in and out.mp3"));
@@ -186,15 +186,14 @@ namespace GummyCandies
 		/// </summary>
 		bool IsShovelFull()
 		{
-            bool full = true;
-			return candiesInShovel.GetComponent<SpriteRenderer>().enabled == full;
+			return candiesInShovel.GetComponent<SpriteRenderer>().enabled;
 		}
 
-        void FillShovel(string name)
+        void FillShovel(string itemNumber)
         {
 			AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetSoundPath("Spoon.mp3"));
             candiesInShovel.GetComponent<SpriteRenderer>().enabled = true;
-            candiesInShovel.GetComponent<DynamicAsset>().url = "3gummy_candies_cut/11/coating" + name + ".png";
+            candiesInShovel.GetComponent<DynamicAsset>().url = "3gummy_candies_cut/11/coating" + itemNumber + ".png";
 
 		}
 
@@ -217,19 +216,19 @@ namespace GummyCandies
 
             // The pour is a copy of the shovel's candy sprite, so the shovel can be emptied and
             // refilled at once while the copy falls.
-            GameObject candies = GameObject.Instantiate(candiesInShovel);
-            candies.transform.position = candiesInShovel.transform.position;
-            candies.transform.parent = shovel.transform;
+            GameObject pouredCandy = GameObject.Instantiate(candiesInShovel);
+            pouredCandy.transform.position = candiesInShovel.transform.position;
+            pouredCandy.transform.parent = shovel.transform;
             EmptyShovel();
 
 			shovel.transform.DORotate(new Vector3(0,0,60), 0.5f).OnComplete(()=>
 		    {
 				// Reparented to the box so that Step13 and Step14 find each poured candy as a
 				// child of that object.
-				candies.transform.parent = box.transform;
-		        CircleCollider2D col = candies.AddComponent<CircleCollider2D>();
+				pouredCandy.transform.parent = box.transform;
+		        CircleCollider2D col = pouredCandy.AddComponent<CircleCollider2D>();
 		        col.radius = 0.3f;
-				Rigidbody2D rigid = candies.AddComponent<Rigidbody2D>();
+				Rigidbody2D rigid = pouredCandy.AddComponent<Rigidbody2D>();
 
 		        ScheduleManager.Schedule(() => {
 		            AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetSoundPath("Fall down.mp3"));
@@ -237,7 +236,7 @@ namespace GummyCandies
 					{
                         EnableDragAndCollider(shovel);
 						// Drawn one order above the box so the landed candies show in front of it.
-						candies.GetComponent<SpriteRenderer>().sortingOrder = box.GetComponent<SpriteRenderer>().sortingOrder+1;
+						pouredCandy.GetComponent<SpriteRenderer>().sortingOrder = box.GetComponent<SpriteRenderer>().sortingOrder+1;
 
 						// Reset only after the shovel has turned back, so no second pour can begin
 						// mid-animation.
@@ -313,10 +312,10 @@ namespace GummyCandies
 
 			// Removing the "[LOCK]" child is what visibly unlocks the item; an item with no lock
 			// is left as it is.
-			Transform itemTf = itemsParent.Find(itemName).Find("[LOCK]");
-			if (itemTf != null)
+			Transform lockTf = itemsParent.Find(itemName).Find("[LOCK]");
+			if (lockTf != null)
 			{
-				Destroy(itemTf.gameObject);
+				Destroy(lockTf.gameObject);
 			}
 			Transform shopTf = shopCanvas.transform.Find("MiniStore(Clone)");
 			if (shopTf != null)

@@ -97,7 +97,7 @@ namespace GummyCandies
             {
 				AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetSoundPath("Monster eat.mp3"));
 				go.SetActive(false);
-                PlayEatParticles(gameObject.transform);
+                PlayEatParticles(transform);
 
 
                 eatNumber++;
@@ -133,12 +133,12 @@ namespace GummyCandies
 
         public void ShowTapEat()
         {
-            tapEat.transform.localScale = Vector3.zero;
+            tapEat.localScale = Vector3.zero;
 			tapEat.gameObject.SetActive(true);
-			tapEat.transform.DOScale(Vector3.one, 0.5f).SetEase(Ease.OutBack).OnComplete(() =>
+			tapEat.DOScale(Vector3.one, 0.5f).SetEase(Ease.OutBack).OnComplete(() =>
 			{
 				// Pops in after 0.5 s, stays for 1 s, then shrinks and hides itself.
-				tapEat.transform.DOScale(Vector3.zero, 0.5f).SetDelay(1f).SetEase(Ease.InBack).OnComplete(() =>
+				tapEat.DOScale(Vector3.zero, 0.5f).SetDelay(1f).SetEase(Ease.InBack).OnComplete(() =>
 				{
 					tapEat.gameObject.SetActive(false);
 					
@@ -154,9 +154,9 @@ namespace GummyCandies
 
         public void ShowEatAgain()
         {
-            eatAgain.transform.localScale = Vector3.zero;
+            eatAgain.localScale = Vector3.zero;
 			eatAgain.gameObject.SetActive(true);
-            eatAgain.transform.DOScale(Vector3.one, 0.5f).SetDelay(0.2f);
+            eatAgain.DOScale(Vector3.one, 0.5f).SetDelay(0.2f);
         }
 
         void ResetTapEat()

@@ -51,12 +51,12 @@ namespace GummyCandies
             for (int i = 0; i < 3; i++)
             {
                 string filePath = "3gummy_candies_cut/4/jello" + i + ".png";
-                GameObject item = Instantiate(scrollItem.gameObject) as GameObject;
+                GameObject item = Instantiate(scrollItem.gameObject);
                 DynamicAsset dynamicAsset = item.transform.Find("Box/Icon").GetComponent<DynamicAsset>();
                 dynamicAsset.url = filePath;
-                Transform trEffect = item.transform;
-                trEffect.SetParent(itemsParent);
-                trEffect.localScale = Vector3.one;
+                Transform itemTransform = item.transform;
+                itemTransform.SetParent(itemsParent);
+                itemTransform.localScale = Vector3.one;
                 // The name carries the selection index, so it must stay a plain number for
                 // int.Parse in OnClickItem.
                 item.name = (i + 1).ToString();
@@ -73,13 +73,13 @@ namespace GummyCandies
             AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetSoundPath("Robot.mp3"));
             AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetVoiceOverPath("Now, add 200 gram jello.mp3"));
             RectTransform rectTransform = sugarBelt.GetComponent<RectTransform>();
-            Vector3 outOfRight = new Vector3();
+            Vector3 targetPos = new Vector3();
             // Converts a point one screen width left of the screen origin into world space, so
             // only its x is used and the belt keeps its height and depth while moving.
             RectTransformUtility.ScreenPointToWorldPointInRectangle(rectTransform
-                , new Vector2(-Screen.width, 0), Camera.main, out outOfRight);
-            sugarBelt.DOMove(new Vector3(outOfRight.x, sugarBelt.transform.position.y
-                , sugarBelt.transform.position.z), 3);
+                , new Vector2(-Screen.width, 0), Camera.main, out targetPos);
+            sugarBelt.DOMove(new Vector3(targetPos.x, sugarBelt.position.y
+                , sugarBelt.position.z), 3);
         }
         #region Touch Event
         protected override void OnClickItem(GameObject itemObj)
@@ -155,9 +155,9 @@ namespace GummyCandies
 
         private void SugarBoxesAction()
         {
-            GameObject box = sugarBelt.Find("ItemBox").gameObject;
+            GameObject itemBox = sugarBelt.Find("ItemBox").gameObject;
             // Slides the box 1536 to the right of where it stands, off the screen.
-            box.transform.DOLocalMoveX(box.transform.localPosition.x + 1536, 1);
+            itemBox.transform.DOLocalMoveX(itemBox.transform.localPosition.x + 1536, 1);
         }
 
         private void SugarBoxAction(GameObject go)

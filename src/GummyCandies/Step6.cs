@@ -51,14 +51,14 @@ namespace GummyCandies
 		{
 			mixTime += mixRate; 
 			// Stage index from elapsed mix time; for example mixTime 3.0 gives 3.0 / 2.67 = 1.
-			int m = ((int)(mixTime / (maxMixTime / maxMixStep)));
+			int mixStep = ((int)(mixTime / (maxMixTime / maxMixStep)));
 			string folderPath = "3gummy_candies_cut/5/mixture" + gameInstance.jello+"_";
 			string extension = ".png";
-			Debug.Log("step " + m + " in " + maxMixStep);
+			Debug.Log("step " + mixStep + " in " + maxMixStep);
 
 			// In stage 0 the ingredients fade out while mixture0 fades in with the same fraction,
 			// so both alphas always add to one.
-			if (m == 0)
+			if (mixStep == 0)
 			{
 				float progress = mixTime / (maxMixTime / maxMixStep);
 				for (int i = 0; i < ingredients.transform.childCount; i++)
@@ -71,10 +71,10 @@ namespace GummyCandies
 				}
 				mixture.SetActive(true);
 				mixture.GetComponent<SpriteRenderer>().enabled = true;
-				mixture.GetComponent<DynamicAsset>().url = folderPath + m + extension;
+				mixture.GetComponent<DynamicAsset>().url = folderPath + mixStep + extension;
 				mixture.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, progress);
 			}
-			else if (m >= maxMixStep)
+			else if (mixStep >= maxMixStep)
 			{
 				CancelInvoke("Mix");
 				ShowNextButton();
@@ -85,7 +85,7 @@ namespace GummyCandies
 			}
 			else
 			{
-				Mix(mixture, m, folderPath, extension);
+				Mix(mixture, mixStep, folderPath, extension);
 			}
 
 			proccessBar.SetProccess(mixTime / maxMixTime);

@@ -88,10 +88,10 @@ namespace GummyCandies
 
                 filePath = filePath + i + ".png";
                 Debug.Log("filePath: " + filePath);
-                GameObject item = Instantiate(scrollItem.gameObject) as GameObject;
-                Transform trEffect = item.transform;
-                trEffect.SetParent(itemsParent);
-                trEffect.localScale = Vector3.one;
+                GameObject item = Instantiate(scrollItem.gameObject);
+                Transform itemTransform = item.transform;
+                itemTransform.SetParent(itemsParent);
+                itemTransform.localScale = Vector3.one;
                 // The name is the mould index read back by int.Parse in OnClickItem and used by
                 // Step8 to pick positions and images.
                 item.name = unlockCount.ToString();
@@ -106,8 +106,7 @@ namespace GummyCandies
                     scrollRectItemClickHandle = item.AddComponent<ScrollRectItemClickHandle>();
                 }
                 // Looked up on every pass; the path must exist or the call throws.
-                Transform popCanvas = GameObject.Find("Canvas/ShopCanvas").transform;
-                scrollRectItemClickHandle.popCanvas = popCanvas;
+                scrollRectItemClickHandle.popCanvas = GameObject.Find("Canvas/ShopCanvas").transform;
                 scrollRectItemClickHandle.OnClick = OnClickItem;
                 scrollRectItemClickHandle.OnUnlock = OnUnlock;
                 scrollRectItemClickHandle.InitLock(ItemType.eGummyCandiesShape, itemCount, true, LockType.eVideoLock);
@@ -147,8 +146,7 @@ namespace GummyCandies
         }
         protected override void OnClickItem(GameObject clickedItem)
         {
-            int index = int.Parse(clickedItem.name);
-            int rightIndex = index;
+            int rightIndex = int.Parse(clickedItem.name);
             // A mould is taken only when fully shown and its rights are granted; otherwise the
             // tick and Next button are cleared.
             if (FullVisible(clickedItem.transform, scrollRect) 

@@ -64,10 +64,10 @@ namespace GummyCandies
             UIManager.instance.LockScreen(2);
 
             bowl.GetComponent<DynamicAsset>().url = "3gummy_candies_cut/7/modle" + gameInstance.moldName + ".png";
-            string bowfili_path = "3gummy_candies_cut/7/modle" + gameInstance.moldName + "_mix" + gameInstance.jello + ".png";
+            string moldFillPath = "3gummy_candies_cut/7/modle" + gameInstance.moldName + "_mix" + gameInstance.jello + ".png";
             for (int i = 0; i < waterInBowl.Length; i++)
             {
-                waterInBowl[i].GetComponent<DynamicAsset>().url = bowfili_path;
+                waterInBowl[i].GetComponent<DynamicAsset>().url = moldFillPath;
                 // moldName must be an index of 0 to 3, or int.Parse or the array lookup throws.
                 waterInBowl[i].transform.localPosition = moldPos[int.Parse(gameInstance.moldName), i];
             }
