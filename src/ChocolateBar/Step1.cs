@@ -21,12 +21,12 @@ namespace ChocolateBar
 			AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetVoiceOverPath("Dont leave out any of them.mp3") , 1f, 2.6f);
 		}
 
-		private void EnterIngredients(GameObject ingredients)
+		private void EnterIngredients(GameObject ingredient)
 		{
 			AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetSoundPath("Tools slide in and out.mp3"));
-			ingredients.transform.DOMove(new Vector3(circleActionR,0,0),enterTime).OnComplete(() =>
+			ingredient.transform.DOMove(new Vector3(circleActionR,0,0),enterTime).OnComplete(() =>
 			{
-				OnIngredientsEnter(ingredients);
+				OnIngredientsEnter(ingredient);
 			});
 		}
 
@@ -76,7 +76,7 @@ namespace ChocolateBar
 		/// Called as each ingredient stops, so the button can be shown more than once; SetActive
 		/// just repeats.
 		/// </summary>
-		private void OnIngredientsStop(GameObject ingredients)
+		private void OnIngredientsStop(GameObject ingredient)
 		{
 			//show playBtn
 			playBtn.SetActive(true);
@@ -91,17 +91,17 @@ namespace ChocolateBar
 
 		private void IngredientsExit()
 		{
-			GameObject go = GameObject.Find("Canvas/MenuBtn").gameObject;
-			float width = go.GetComponent<RectTransform>().rect.width;
-			float height = go.GetComponent<RectTransform>().rect.height;
+			GameObject menuBtn = GameObject.Find("Canvas/MenuBtn");
+			float width = menuBtn.GetComponent<RectTransform>().rect.width;
+			float height = menuBtn.GetComponent<RectTransform>().rect.height;
 			// Aims at the menu button's lower-right corner, converting its pixel size at 100
 			// pixels per unit.
-			Vector3 targetscreenPos = new Vector3(go.transform.position.x + width / 100 / 2 ,go.transform.position.y  - height / 100/ 2,0);
+			Vector3 targetPos = new Vector3(menuBtn.transform.position.x + width / 100 / 2 ,menuBtn.transform.position.y  - height / 100/ 2,0);
 			bool nextStep = false;
 			for(int i = 0;i < ingredients.Length;i++)
 			{
 				ingredients[i].transform.DOScale(0,1f);
-				ingredients[i].transform.DOMove(targetscreenPos,1f).OnComplete(()=>
+				ingredients[i].transform.DOMove(targetPos,1f).OnComplete(()=>
 				{
 					// Every ingredient finishes its tween, and this flag lets only the first one
 					// change step.

@@ -62,9 +62,9 @@ namespace ChocolateBar
 
                 // Children are looked up by the names Line1..LineN, not by index, so the names
                 // must run from 1 with no gaps.
-                var line = lineGroup.transform.Find("Line" + (i + 1)).gameObject;
-                lines.Add(line);
-                line.SetActive(false);
+                var lineChild = lineGroup.transform.Find("Line" + (i + 1)).gameObject;
+                lines.Add(lineChild);
+                lineChild.SetActive(false);
             }
 
             lineGroup.SetActive(false);

@@ -101,9 +101,9 @@ namespace ChocolateBar
             // Converts a point one screen width to the left into world space, so the belt slides
             // fully off the left edge while keeping its own y and z.
             RectTransformUtility.ScreenPointToWorldPointInRectangle(rect, new Vector2(-Screen.width, 0), Camera.main, out worldPoint);
-            sugarBelt.DOMove(new Vector3(worldPoint.x, sugarBelt.transform.position.y, sugarBelt.transform.position.z), 3f);
+            sugarBelt.DOMove(new Vector3(worldPoint.x, sugarBelt.position.y, sugarBelt.position.z), 3f);
 
-            var oriPos = stoveBelt.transform.position;
+            var oriPos = stoveBelt.position;
             // Stove belt moves left by a fixed world offset over the same 3 s as the sugar belt.
             stoveBelt.DOMove(new Vector3(oriPos.x - 7.68f, oriPos.y), 3f);
 
@@ -116,7 +116,7 @@ namespace ChocolateBar
 
         void ResetItems()
         {
-            foreach (Transform child in itemsParent.transform)
+            foreach (Transform child in itemsParent)
             {
                 ShowItem(child, true);
             }
@@ -232,7 +232,7 @@ namespace ChocolateBar
 
                 // Chunk's parent stops taking clicks so further taps cannot raise butterCuts past
                 // 3.
-                DisableTouchAndCollider(butter.gameObject.transform.parent.gameObject);
+                DisableTouchAndCollider(butter.transform.parent.gameObject);
                 EnableDragAndCollider(arm);
 
                 AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetVoiceOverPath("Well done.mp3"));
@@ -258,11 +258,11 @@ namespace ChocolateBar
                 var alpha = mixTime / (maxMixTime / maxMixStep);
                 for (int i = 0; i < ingredients.transform.childCount; i++)
                 {
-                    var t = ingredients.transform.GetChild(i).gameObject;
+                    var child = ingredients.transform.GetChild(i).gameObject;
 
-                    if (t.GetComponent<SpriteRenderer>() != null)
+                    if (child.GetComponent<SpriteRenderer>() != null)
                     {
-                        t.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1 - alpha);
+                        child.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1 - alpha);
                     }
 
                 }

@@ -76,10 +76,10 @@ namespace ChocolateBar
             times = 0;
 
             // Same rect as DropMilk with times = 0, so w = -1.055.
-            Vector4 test = new Vector4(-1.82f, -1.055f, 3.64f, -1.055f + 0.07033333f * times);
-            Debug.Log("vec4.w: " + test.w);
+            Vector4 clipRect = new Vector4(-1.82f, -1.055f, 3.64f, -1.055f + 0.07033333f * times);
+            Debug.Log("vec4.w: " + clipRect.w);
 
-            milkInBowl.GetComponent<SpriteRenderer>().materials[0].SetVector("_Rect", test);
+            milkInBowl.GetComponent<SpriteRenderer>().materials[0].SetVector("_Rect", clipRect);
         }
 
 
@@ -93,10 +93,10 @@ namespace ChocolateBar
             AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetVoiceOverPath("300 gram cream cheese.mp3"),1f,4.7f);
             AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetVoiceOverPath("200 milliliter glucose syrup into the pan.mp3"),1f,6.8f);
 
-            Vector3 screenPos = sugarBelt.transform.position;
+            Vector3 beltPos = sugarBelt.position;
             // Slides the belt one screen width to the left; the sugar spoon is only enabled after
             // it arrives, so it cannot be grabbed mid-slide.
-            sugarBelt.DOMove(new Vector3(screenPos.x - Native2dScreenUtil.GetScreenWidth(), screenPos.y), 3f).OnComplete(() =>
+            sugarBelt.DOMove(new Vector3(beltPos.x - Native2dScreenUtil.GetScreenWidth(), beltPos.y), 3f).OnComplete(() =>
             {
                 EnableDragAndCollider(sugarSpoon);
             });
@@ -137,7 +137,7 @@ namespace ChocolateBar
                 case "SugarSpoon":
                     sugarInSpoon.SetActive(true);
                     spriteDrag.gameObject.GetComponent<SpriteRenderer>().sortingOrder = 200;
-                    sugarInSpoon.gameObject.GetComponent<SpriteRenderer>().sortingOrder = 201;
+                    sugarInSpoon.GetComponent<SpriteRenderer>().sortingOrder = 201;
                     break;
                 case "CreamSpoon":
                     AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetSoundPath("Pouring sauce.mp3"));
@@ -221,10 +221,10 @@ namespace ChocolateBar
         void DropMilk()
         {
             times++;
-            Vector4 test = new Vector4(-1.82f, -1.055f, 3.64f, -1.055f + 0.07033333f * times);
-            Debug.Log("vec4.w: " + test.w);
+            Vector4 clipRect = new Vector4(-1.82f, -1.055f, 3.64f, -1.055f + 0.07033333f * times);
+            Debug.Log("vec4.w: " + clipRect.w);
 
-            milkInBowl.GetComponent<SpriteRenderer>().materials[0].SetVector("_Rect", test);
+            milkInBowl.GetComponent<SpriteRenderer>().materials[0].SetVector("_Rect", clipRect);
             milkInBowl.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0.033333335f * times);
             // Stops the repeating call once the bowl is full.
             if (times >= maxTimes)

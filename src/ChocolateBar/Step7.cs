@@ -71,7 +71,7 @@ namespace ChocolateBar
             FingerScript.HideFinger(finger);
             // A drop from dragging never pours: the bag returns to its rest spot and switches from
             // drag to tap.
-            bag.transform.DOMove(new Vector3(1.5f, bagOriPos.y, 0), (1f)).OnComplete(() =>
+            bag.transform.DOMove(new Vector3(1.5f, bagOriPos.y, 0), 1f).OnComplete(() =>
             {
                 DisableDragAndCollider(bag);
                 EnableTouchAndCollider(bag);

@@ -83,9 +83,9 @@ namespace ChocolateBar
         /// <summary>Shows the eat again.</summary>
         public void ShowEatAgain()
         {
-            eatAgain.transform.localScale = Vector3.zero;
+            eatAgain.localScale = Vector3.zero;
             eatAgain.gameObject.SetActive(true);
-            eatAgain.transform.DOScale(Vector3.one, 0.5f).SetDelay(0.2f);
+            eatAgain.DOScale(Vector3.one, 0.5f).SetDelay(0.2f);
         }
 
         /// <summary>Hides the eat again.</summary>
@@ -97,13 +97,13 @@ namespace ChocolateBar
         /// <summary>Shows the tap eat.</summary>
         public void ShowTapEat()
         {
-            tapEat.transform.localScale = Vector3.zero;
+            tapEat.localScale = Vector3.zero;
             tapEat.gameObject.SetActive(true);
 
             // 先放大 1 秒后缩小
-            tapEat.transform.DOScale(Vector3.one, 0.5f).SetEase(Ease.OutBack).OnComplete(() =>
+            tapEat.DOScale(Vector3.one, 0.5f).SetEase(Ease.OutBack).OnComplete(() =>
             {
-                tapEat.transform.DOScale(Vector3.zero, 0.5f).SetEase(Ease.InBack).OnComplete(() =>
+                tapEat.DOScale(Vector3.zero, 0.5f).SetEase(Ease.InBack).OnComplete(() =>
                 {
                     tapEat.gameObject.SetActive(false);
                 }).SetDelay(1f);
