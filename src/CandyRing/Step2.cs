@@ -71,12 +71,12 @@ namespace CandyRing
 
                 DynamicAsset itemIcon = item.transform.Find("Box/Icon").GetComponent<DynamicAsset>();
                 itemIcon.url = url;
-                Transform tmpTransform = item.transform;
+                Transform itemTransform = item.transform;
 				
                 // Resets the scale to one after parenting, because reparenting a UI item can
                 // change its scale.
-                tmpTransform.SetParent(itemsParent);
-                tmpTransform.localScale = Vector3.one;
+                itemTransform.SetParent(itemsParent);
+                itemTransform.localScale = Vector3.one;
 				
                 item.name = (i + 1).ToString();
                 item.SetActive(true);
@@ -102,9 +102,9 @@ namespace CandyRing
 			RectTransformUtility.ScreenPointToWorldPointInRectangle(rectTransform, new Vector2(-Screen.width, 0), Camera.main, out worldPos);
             
             sugarBelt.DOMove(new Vector3(worldPos.x, 
-                                         sugarBelt.transform.position.y, 
-                                         sugarBelt.transform.position.z), 3);
-            Vector3 stovePos = stoveBelt.transform.position;
+                                         sugarBelt.position.y, 
+                                         sugarBelt.position.z), 3);
+            Vector3 stovePos = stoveBelt.position;
             // The stove belt moves 7.68 world units left over the same 3 s.
             stoveBelt.DOMove(new Vector3(stovePos.x - 7.68f, stovePos.y), 3);
         }
@@ -122,7 +122,7 @@ namespace CandyRing
 		private void ResetItems()
 		{
 
-			foreach (Transform item in itemsParent.transform)
+			foreach (Transform item in itemsParent)
 			{
 				ShowItem(item);
 			}
@@ -255,7 +255,7 @@ namespace CandyRing
                         EnableTouchAndCollider(drag.gameObject);
                     });
                     // Reparenting keeps the lemon here after the plate it sat on leaves the scene.
-                    drag.gameObject.transform.parent = this.gameObject.transform;
+                    drag.gameObject.transform.parent = transform;
                     ExitScene(plate, Direction.Right);
                     DisableDragAndCollider(drag.gameObject);
                     
@@ -285,7 +285,7 @@ namespace CandyRing
                             SetMenuItem(MenuUI.Ingredient.glucose_syrup100ml);
 
                             ShowNextButton();
-                        });;
+                        });
                     });
 
                     // Dragging turns off at once, so the bottle cannot be dragged again while the
@@ -301,7 +301,7 @@ namespace CandyRing
         {
             UIManager.instance.LockScreen();
 
-            GameObject itemBox = sugarBelt.Find("ItemBox").gameObject as GameObject;
+            GameObject itemBox = sugarBelt.Find("ItemBox").gameObject;
             // The box is pushed 3072 to the right of where it stands, off the screen; screen input
             // stays locked until the move ends.
             itemBox.transform.DOLocalMoveX(itemBox.transform.localPosition.x + 3072, 1).OnComplete(()=>{
@@ -347,8 +347,8 @@ namespace CandyRing
                     FingerScript.doMoveFinger(finger.transform, lemon.transform.position, lemon.transform.position + new Vector3(0, -1, 0), 1.4f);
                 });
 
-                Vector3 boxPos = glucoseSyrup.transform.position;
-                glucoseSyrup.transform.DOMove(new Vector3(2, boxPos.y, 0), enterTime).OnComplete(()=>{
+                Vector3 syrupPos = glucoseSyrup.transform.position;
+                glucoseSyrup.transform.DOMove(new Vector3(2, syrupPos.y, 0), enterTime).OnComplete(()=>{
                     
                 });
             });

@@ -149,9 +149,7 @@ namespace CandyRing
                 Mix(mixture, mixStep, sugarPath, sugarExtension);
             }
 
-            // The divisor matches maxMixTime. If maxMixTime changes, this value must change too or
-            // the bar will not reach full at the end.
-            proccessBar.SetProccess(mixTime / 8f);
+            proccessBar.SetProccess(mixTime / maxMixTime);
         }
 
         public void OnAgitatorOn()

@@ -96,9 +96,7 @@ namespace CandyRing
                     srch = go.AddComponent<ScrollRectItemClickHandle>();
                 }
 
-                Transform popCanvas;
-                popCanvas = GameObject.Find("Canvas/ShopCanvas").transform;
-                srch.popCanvas = popCanvas.transform;
+                srch.popCanvas = GameObject.Find("Canvas/ShopCanvas").transform;
 
                 srch.OnClick = OnClickItem;
                 srch.OnUnlock = OnUnlock;
@@ -166,8 +164,7 @@ namespace CandyRing
             {
                 HideNextButton();
                 clickedItem.transform.Find("Background/Checkmark").gameObject.SetActive(false);
-                ScrollRectItemClickHandle srch = clickedItem.GetComponent<ScrollRectItemClickHandle>();
-                srch.clicked = true;
+                clickedItem.GetComponent<ScrollRectItemClickHandle>().clicked = true;
             }
         }
 

@@ -90,9 +90,9 @@ namespace CandyRing
             RectTransformUtility.ScreenPointToWorldPointInRectangle(
             sugarBelt.GetComponent<RectTransform>(), new Vector2(-Screen.width, 0),
             Camera.main, out targetPos);
-            sugarBelt.DOMove(new Vector3(targetPos.x, sugarBelt.transform.position.y, sugarBelt.transform.position.z), 3f);
+            sugarBelt.DOMove(new Vector3(targetPos.x, sugarBelt.position.y, sugarBelt.position.z), 3f);
 
-            Vector3 pos = stoveBelt.transform.position;
+            Vector3 pos = stoveBelt.position;
             // The stove belt slides left by a fixed 7.68 world units.
             stoveBelt.DOMove(new Vector3(pos.x - 7.68f, pos.y), 3f);
         }
@@ -104,7 +104,7 @@ namespace CandyRing
 
         void ResetItems()
         {
-            foreach (Transform item in itemsParent.transform)
+            foreach (Transform item in itemsParent)
             {
                 ShowItem(item);
             }
@@ -130,8 +130,8 @@ namespace CandyRing
                             "Kids Laughing 2.mp3", "Wow! You are so talented.mp3", "Well done.mp3", "Fabulous.mp3", "Good.mp3"};
             AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetVoiceOverPath(soundName, true));
 
-            int newIndex = int.Parse(itemObj.name);
-            Debug.Log("color index: " + newIndex);
+            int ringIndex = int.Parse(itemObj.name);
+            Debug.Log("color index: " + ringIndex);
             ring.SetActive(true);
             ring.transform.position = itemObj.transform.position;
             ring.transform.Find("Icon").GetComponent<DynamicAsset>().url = "1candy_ring_cut/6/" + ringName + ".png";
@@ -207,20 +207,20 @@ namespace CandyRing
                 });
         }
 
-        void InsertRing(GameObject ring)
+        void InsertRing(GameObject cellRing)
         {
-            ring.transform.GetComponent<DynamicAsset>().url = "1candy_ring_cut/6/ring_down/" + ringName + ".png";
-            ring.transform.GetComponent<SpriteRenderer>().enabled = true;
+            cellRing.transform.GetComponent<DynamicAsset>().url = "1candy_ring_cut/6/ring_down/" + ringName + ".png";
+            cellRing.transform.GetComponent<SpriteRenderer>().enabled = true;
             // This turns off the parent collider of the filled cell, so that cell cannot take a
             // second topper.
-            ring.GetComponentInParent<BoxCollider2D>().enabled = false;
+            cellRing.GetComponentInParent<BoxCollider2D>().enabled = false;
             UIManager.instance.UnlockScreen();
         }
 
-        bool RingInserted(GameObject water)
+        bool RingInserted(GameObject cellRing)
         {
             // A cell counts as filled once its ring sprite renderer has been enabled.
-            return (water.transform.GetComponent<SpriteRenderer>().enabled);
+            return (cellRing.transform.GetComponent<SpriteRenderer>().enabled);
         }
 
         bool AllRingInserted()

@@ -51,9 +51,9 @@ namespace CandyRing
                 waterInBowl[i].GetComponent<DynamicAsset>().url = url;
                 // The material index is i + 1, so the resources must be numbered from 1 up to
                 // waterInBowl.Length for this mold.
-                Material rend = (Material)Resources.Load("image/1candy_ring_cut/5/mold" + gameInstance.iceMoldName + "_" + (i + 1));
-                waterInBowl[i].GetComponent<SpriteRenderer>().material = rend;
-                waterInBowl[i].GetComponent<SpriteMask>().maskMaterials[0] = rend;
+                Material mat = (Material)Resources.Load("image/1candy_ring_cut/5/mold" + gameInstance.iceMoldName + "_" + (i + 1));
+                waterInBowl[i].GetComponent<SpriteRenderer>().material = mat;
+                waterInBowl[i].GetComponent<SpriteMask>().maskMaterials[0] = mat;
             }
 
             for (int i = 0; i < rings.Length; i++)

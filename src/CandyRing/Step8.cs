@@ -27,9 +27,9 @@ namespace CandyRing
             for (int i = 0; i < waterInMold.Length; i++)
             {
                 waterInMold[i].GetComponent<DynamicAsset>().url = url;
-                Material rend = (Material)Resources.Load("image/1candy_ring_cut/5/mold" + gameInstance.iceMoldName + "_" + (i + 1));
-                waterInMold[i].GetComponent<SpriteRenderer>().material = rend;
-                waterInMold[i].GetComponent<SpriteMask>().maskMaterials[0] = rend;
+                Material mat = (Material)Resources.Load("image/1candy_ring_cut/5/mold" + gameInstance.iceMoldName + "_" + (i + 1));
+                waterInMold[i].GetComponent<SpriteRenderer>().material = mat;
+                waterInMold[i].GetComponent<SpriteMask>().maskMaterials[0] = mat;
             }
 
             for (int i = 0; i < rings.Length; i++)

@@ -76,12 +76,12 @@ namespace CandyRing
 
         public void ShowTapEat()
         {
-            tapEat.transform.localScale = Vector3.zero;
+            tapEat.localScale = Vector3.zero;
             tapEat.gameObject.SetActive(true);
             // Pops the prompt in after 0.5 s, holds it for 1 s, then shrinks and deactivates it.
-            tapEat.transform.DOScale(Vector3.one, 0.5f).SetEase(Ease.OutBack).OnComplete(delegate ()
+            tapEat.DOScale(Vector3.one, 0.5f).SetEase(Ease.OutBack).OnComplete(delegate ()
             {
-                tapEat.transform.DOScale(Vector3.zero, 0.5f).SetEase(Ease.InBack).OnComplete(delegate ()
+                tapEat.DOScale(Vector3.zero, 0.5f).SetEase(Ease.InBack).OnComplete(delegate ()
                 {
                     tapEat.gameObject.SetActive(false);
                 }).SetDelay(1);
@@ -94,9 +94,9 @@ namespace CandyRing
         }
         public void ShowEatAgain()
         {
-            eatAgain.transform.localScale = Vector3.zero;
+            eatAgain.localScale = Vector3.zero;
             eatAgain.gameObject.SetActive(true);
-            eatAgain.transform.DOScale(Vector3.one, 0.5f).SetDelay(0.2f);
+            eatAgain.DOScale(Vector3.one, 0.5f).SetDelay(0.2f);
         }
 
         private void ResetTapEat()

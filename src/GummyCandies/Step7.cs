@@ -146,7 +146,8 @@ namespace GummyCandies
         }
         protected override void OnClickItem(GameObject clickedItem)
         {
-            int rightIndex = int.Parse(clickedItem.name);
+            int index = int.Parse(clickedItem.name);
+            int rightIndex = index;
             // A mould is taken only when fully shown and its rights are granted; otherwise the
             // tick and Next button are cleared.
             if (FullVisible(clickedItem.transform, scrollRect) 

@@ -74,8 +74,7 @@ namespace Pretzel
                 ButtonClickHandle handle = child.transform.GetChild(0).GetChild(0).GetComponent<ButtonClickHandle>();
                 if (handle == null)
                     handle = child.transform.GetChild(0).GetChild(0).gameObject.AddComponent<ButtonClickHandle>();
-                Transform popCanvas = GameObject.Find("Canvas/ShopCanvas").transform;
-                handle.popCanvas = popCanvas.transform;
+                handle.popCanvas = GameObject.Find("Canvas/ShopCanvas").transform;
                 handle.OnClick = onClickChocolate;
                 handle.OnUnlock = OnUnlock;
                 // Item index i is the lock key for the chocolate item type, so the order of
@@ -88,7 +87,7 @@ namespace Pretzel
         {
             // Item names must be plain integers equal to their child index, because the name is
             // used both as the index and to build the image paths.
-            int pos = int.Parse(go.name);
+            int index = int.Parse(go.name);
             ScrollRect scrollBar = scrollRect.gameObject.GetComponent<ScrollRect>();
             int childCount = scrollBar.content.childCount;
             for (int i = 0; i < childCount; i++)
@@ -96,8 +95,8 @@ namespace Pretzel
                 // Every item is shown again first, so only the most recent pick stays hidden.
                 scrollBar.content.GetChild(i).gameObject.SetActive(true);
             }
-            scrollBar.content.GetChild(pos).gameObject.SetActive(false);
-            _chocolateIndex = pos;
+            scrollBar.content.GetChild(index).gameObject.SetActive(false);
+            _chocolateIndex = index;
             string[] voiceOverPaths = new string[]{
                 "Great choice.mp3",
                 "Great.mp3",
@@ -113,13 +112,13 @@ namespace Pretzel
             // Chunk images are numbered from 1, so index 0 loads "1_1.png"; the mix images below
             // use the raw index, giving "chocolate0_0.png".
             plate.GetChild(0).gameObject.GetComponent<DynamicAsset>().url = "5pretzel_cut/12-14/chunck/" + (_chocolateIndex + 1) + "_1.png";
-            chocolateInBowl.GetComponent<DynamicAsset>().url = "5pretzel_cut/12-14/mix/chocolate" + pos + "_0.png";
+            chocolateInBowl.GetComponent<DynamicAsset>().url = "5pretzel_cut/12-14/mix/chocolate" + index + "_0.png";
             plate.DOKill();
             plate.gameObject.SetActive(true);
             Vector3 dest = plate.position;
             // The plate starts at the picked item and flies to its usual spot, which looks like
             // the item moving onto the plate.
-            plate.position = scrollBar.content.GetChild(pos).position;
+            plate.position = scrollBar.content.GetChild(index).position;
             // This blocks plate taps while it flies in; Update also clears the flag after 1
             // second.
             _isClickPlate = true;

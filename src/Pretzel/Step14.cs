@@ -104,7 +104,7 @@ namespace Pretzel
 
         public void OnSprinkleClick(GameObject go)
         {
-            int pos = int.Parse(go.name);
+            int id = int.Parse(go.name);
             AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetSoundPath("Click button.mp3"));
             string[] voiceOverPaths = new string[]{
                 "Great choice.mp3",
@@ -118,15 +118,15 @@ namespace Pretzel
             };
             AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetVoiceOverPath(voiceOverPaths));
 
-            // Item names start at 1 while child indices start at 0, hence pos - 1; the id itself
+            // Item names start at 1 while child indices start at 0, hence id - 1; the id itself
             // stays 1-based for the image path.
-            OnshowClick(scrollForSprinkle.GetComponent<ScrollRect>(), pos - 1);
-            _decorateId = pos;
+            OnshowClick(scrollForSprinkle.GetComponent<ScrollRect>(), id - 1);
+            _decorateId = id;
         }
 
         public void OnCandyClick(GameObject go)
         {
-            int pos = int.Parse(go.name);
+            int id = int.Parse(go.name);
             AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetSoundPath("Click button.mp3"));
             string[] voiceOverPaths = new string[]{
                 "Great choice.mp3",
@@ -139,8 +139,8 @@ namespace Pretzel
                 "Good.mp3"
             };
             AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetVoiceOverPath(voiceOverPaths));
-            OnshowClick(scrollForCandy.GetComponent<ScrollRect>(), pos - 1);
-            _decorateId = pos;
+            OnshowClick(scrollForCandy.GetComponent<ScrollRect>(), id - 1);
+            _decorateId = id;
         }
         public void OnUnlock(GameObject go)
         {
@@ -158,8 +158,7 @@ namespace Pretzel
                 ButtonClickHandle handle = child.transform.GetChild(0).GetChild(0).GetComponent<ButtonClickHandle>();
                 if (handle == null)
                     handle = child.transform.GetChild(0).GetChild(0).gameObject.AddComponent<ButtonClickHandle>();
-                Transform popCanvas = GameObject.Find("Canvas/ShopCanvas").transform;
-                handle.popCanvas = popCanvas.transform;
+                handle.popCanvas = GameObject.Find("Canvas/ShopCanvas").transform;
                 if (type == 0)
                 {
                     handle.OnClick = OnCandyClick;

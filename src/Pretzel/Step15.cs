@@ -20,7 +20,7 @@ namespace Pretzel
         public Button tapToEat;
         public Canvas can;
         bool _isVoicePlaying = false;
-        float _lastPlayTime;
+        float _timeSincePlay;
         float _VoiceLen;
         public Particle2DSystem ps;
 
@@ -37,7 +37,6 @@ namespace Pretzel
         }
         public void Init()
         {
-            float wid = Native2dScreenUtil.GetScreenWidth();
             // Uses the same size formula as Step14's capture, but the height uses the y scale;
             // with uniform scale it matches the captured texture.
             painter.canvasWidth = Mathf.CeilToInt(100 * Native2dScreenUtil.GetScreenWidth() / (100 * can.transform.localScale.x));
@@ -103,10 +102,10 @@ namespace Pretzel
             // which stops sounds stacking on fast taps.
             if (_isVoicePlaying)
             {
-                _lastPlayTime += Time.deltaTime;
-                if (_lastPlayTime >= _VoiceLen)
+                _timeSincePlay += Time.deltaTime;
+                if (_timeSincePlay >= _VoiceLen)
                 {
-                    _lastPlayTime = 0;
+                    _timeSincePlay = 0;
                     _isVoicePlaying = false;
                 }
             }
@@ -128,8 +127,7 @@ namespace Pretzel
                 // A particle prefab is loaded and made for every tap; this code never destroys it.
                 GameObject go = GameObject.Instantiate(Resources.Load<GameObject>("Particle/Prefab/Bit"));
                 go.transform.SetParent(transform);
-                Vector3 pos = new Vector3(Camera.main.ScreenToWorldPoint(Input.mousePosition).x, Camera.main.ScreenToWorldPoint(Input.mousePosition).y, 0);
-                go.transform.position = pos;
+                go.transform.position = new Vector3(Camera.main.ScreenToWorldPoint(Input.mousePosition).x, Camera.main.ScreenToWorldPoint(Input.mousePosition).y, 0);
                 go.GetComponent<Particle2DSystem>().Play();
             }
 

@@ -103,12 +103,12 @@ namespace RockCandy
             // Input stays locked while the belt moves and is unlocked only when the tween
             // completes.
             UIManager.instance.LockScreen();
-            sugarBelt.DOMove(new Vector3(hidePos.x, sugarBelt.transform.position.y, sugarBelt.transform.position.z),
+            sugarBelt.DOMove(new Vector3(hidePos.x, sugarBelt.position.y, sugarBelt.position.z),
                 3f, false).OnComplete(()=> { itemsParent.GetComponent<GridLayoutGroup>().enabled = false;
                     UIManager.instance.UnlockScreen();
                 });
 
-            Vector3 end = stoveBelt.transform.position;
+            Vector3 end = stoveBelt.position;
             // The stove belt keeps its own x offset of 7.68 world units and drops z to zero, so it
             // is not tied to screen width like the sugar belt.
             stoveBelt.DOMove(new Vector3(end.x - 7.68f, end.y), 3f, false);
@@ -123,7 +123,7 @@ namespace RockCandy
             {
                 // Showing every item first brings back any box hidden by an earlier pick, so only
                 // the latest choice stays hidden.
-                go.gameObject.SetActive(true);
+                go.SetActive(true);
             }
             // 然后把当前选项隐藏
             itemObj.SetActive(false);
@@ -233,12 +233,12 @@ namespace RockCandy
                     // 0.5 and drop 2 gives 1.0.
                     lemonDropNumber++;
                     AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetSoundPath("Water drop.mp3"));
-                    GameObject drop0 = lemon.transform.Find("drop").gameObject;
+                    GameObject dropTemplate = lemon.transform.Find("drop").gameObject;
                     // A clone of the hidden template drop is animated, so the template stays in
                     // place for the next tap.
-                    GameObject drop = GameObject.Instantiate(drop0);
+                    GameObject drop = GameObject.Instantiate(dropTemplate);
                     drop.GetComponent<SpriteRenderer>().enabled = true;
-                    drop.transform.position = drop0.transform.position;
+                    drop.transform.position = dropTemplate.transform.position;
                     drop.transform.DOMove(lemonInPot.transform.position, 1f, false).OnComplete(() =>
                     {
                         lemonInPot.GetComponent<SpriteRenderer>().enabled = true;
@@ -289,7 +289,7 @@ namespace RockCandy
 
                     // Reparenting to the step keeps the lemon in place when the plate it sat on
                     // exits.
-                    drag.gameObject.transform.parent = this.gameObject.transform;
+                    drag.gameObject.transform.parent = transform;
                     this.ExitScene(plate, Direction.Right);
 
                     DisableDragAndCollider(drag.gameObject);
@@ -345,7 +345,7 @@ namespace RockCandy
         {
             // The sugar name is stored on the root RockCandy so steps 4 and 6 can build their
             // asset paths from it.
-            this.gameObject.transform.root.GetComponent<RockCandy>().sugarName = sugarName;
+            transform.root.GetComponent<RockCandy>().sugarName = sugarName;
         }
         protected override void OnNextButtonClick()
         {

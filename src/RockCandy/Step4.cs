@@ -21,9 +21,8 @@ namespace RockCandy
         
         private void Start()
         {
-            string sugarName = this.gameObject.transform.root.GetComponent<RockCandy>().sugarName;
-            var pipeAsset = waterInPipe.GetComponent<DynamicAsset>();
-            pipeAsset.url = "2rock_candy_cut/4/pipe"+sugarName+".png";
+            string sugarName = transform.root.GetComponent<RockCandy>().sugarName;
+            waterInPipe.GetComponent<DynamicAsset>().url = "2rock_candy_cut/4/pipe"+sugarName+".png";
             waterInBottle.GetComponent<DynamicAsset>().url = "2rock_candy_cut/4/cup/"+sugarName+".png";
             // The tap animation uses two frames, 0 and 1, so path must hold at least two entries.
             for (int i = 0; i < 2; i++)

@@ -89,8 +89,7 @@ namespace RockCandy
                 {
                     click = item.transform.GetChild(0).GetChild(0).gameObject.AddComponent<ButtonClickHandle>();
                 }
-                Transform tr = GameObject.Find("Canvas/ShopCanvas").transform;
-                click.popCanvas = tr.transform;
+                click.popCanvas = GameObject.Find("Canvas/ShopCanvas").transform;
                 click.OnClick = OnClickStick;
                 click.OnUnlock = OnUnlock;
                 click.InitLock(ItemType.eRockCandyStick, i, true, LockType.eVideoLock);
@@ -134,7 +133,7 @@ namespace RockCandy
 
         protected override void OnNextButtonClick()
         {
-            this.gameObject.transform.root.GetComponent<RockCandy>().stickName = _stickName;
+            transform.root.GetComponent<RockCandy>().stickName = _stickName;
             GoStep(6);
         }
     }

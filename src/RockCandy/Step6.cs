@@ -21,7 +21,7 @@ namespace RockCandy
         public Transform hourGlassPos;
         public GameObject rockCandy;
         public Particle2DSystem ps;
-        private int _nextButtonClickTime = 0;
+        private int _nextButtonClickCount = 0;
         private bool _isFinished = false;
 
         private void Start()
@@ -29,9 +29,9 @@ namespace RockCandy
             base.Start();
             // The stick and sugar names come from the values stored on root RockCandy by steps 2
             // and 5.
-            stick.GetComponent<DynamicAsset>().url = "2rock_candy_cut/5/stick/stick"+this.gameObject.transform.root.GetComponent<RockCandy>().stickName+".png";
-            sugarInBottle.GetComponent<DynamicAsset>().url = "2rock_candy_cut/4/cup/"+this.gameObject.transform.root.GetComponent<RockCandy>().sugarName + ".png";
-            rockCandy.GetComponent<DynamicAsset>().url = "2rock_candy_cut/6-9/rock_candy/"+this.gameObject.transform.root.GetComponent<RockCandy>().sugarName + ".png";
+            stick.GetComponent<DynamicAsset>().url = "2rock_candy_cut/5/stick/stick"+transform.root.GetComponent<RockCandy>().stickName+".png";
+            sugarInBottle.GetComponent<DynamicAsset>().url = "2rock_candy_cut/4/cup/"+transform.root.GetComponent<RockCandy>().sugarName + ".png";
+            rockCandy.GetComponent<DynamicAsset>().url = "2rock_candy_cut/6-9/rock_candy/"+transform.root.GetComponent<RockCandy>().sugarName + ".png";
             AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetSoundPath("Robot.mp3"));
             belt.DOMoveX(belt.position.x - 7.5f, 5f, false).OnComplete(() =>
             {
@@ -73,13 +73,13 @@ namespace RockCandy
         protected override void OnNextButtonClick()
         {
             // The first press starts the hourglass, and the later press jumps to step 8.
-            if (_nextButtonClickTime > 0)
+            if (_nextButtonClickCount > 0)
             {
                 GoStep(8);
             }
-            else if(_nextButtonClickTime == 0)
+            else if(_nextButtonClickCount == 0)
             {
-                _nextButtonClickTime++;
+                _nextButtonClickCount++;
                 hourGlass.gameObject.SetActive(true);
                 AudioManager.Instance.PlaySoundEffect(AudioPathManager.Instance.GetSoundPath("Robot.mp3"));
                 AudioManager.Instance.PlaySoundEffect(
