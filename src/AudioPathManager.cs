@@ -57,9 +57,7 @@ public class AudioPathManager {
 		// The integer overload of Random.Range excludes the upper bound, so any index is valid; an
 		// empty array throws.
 		int randowIdx = Random.Range (0, filenames.Length);
-		string filename = filenames [randowIdx];
-
-		return filename;
+		return filenames [randowIdx];
 	}
 
 	/// <summary>

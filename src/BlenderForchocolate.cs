@@ -21,7 +21,7 @@ public class BlenderForchocolate : MonoBehaviour
 
 	SpriteDrag _drag;
 
-	bool _isPlayingVoice = false;
+	bool _hasPlayedVoice = false;
 
 	// Use this for initialization
 	void Start ()
@@ -57,8 +57,8 @@ public class BlenderForchocolate : MonoBehaviour
 					AudioManager.Instance.PlayMusic (AudioPathManager.Instance.GetSoundPath ("Liquid mixing.mp3"));
 
 					// The stirring prompt plays once per blender, not on each new hover.
-					if (!_isPlayingVoice) {
-						_isPlayingVoice = true;
+					if (!_hasPlayedVoice) {
+						_hasPlayedVoice = true;
 						AudioManager.Instance.PlaySoundEffect (AudioPathManager.Instance.GetVoiceOverPath ("Keep stirring until its even.mp3"));
 					}
 				}

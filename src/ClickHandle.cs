@@ -93,11 +93,11 @@ public abstract class ClickHandle : MonoBehaviour
             lockPrefab = Resources.Load<GameObject>("Prefabs/Lock");
         }
 
-        RectTransform lock_prefab = Object.Instantiate(lockPrefab).GetComponent<RectTransform>();
-        lock_prefab.name = lockName;
-        lock_prefab.SetParent(transform);
-        lock_prefab.localScale = Vector3.one;
-        lock_prefab.anchoredPosition = new Vector2(0, 10);
+        RectTransform lockRect = Object.Instantiate(lockPrefab).GetComponent<RectTransform>();
+        lockRect.name = lockName;
+        lockRect.SetParent(transform);
+        lockRect.localScale = Vector3.one;
+        lockRect.anchoredPosition = new Vector2(0, 10);
     }
 
     public virtual void ShowLock(string lockPrfab)
@@ -112,10 +112,10 @@ public abstract class ClickHandle : MonoBehaviour
         // reloads the default.
         ClickHandle.lockPrefab = Resources.Load<GameObject>(lockPrfab);
 
-        RectTransform lock_prefab = GameObject.Instantiate(ClickHandle.lockPrefab).GetComponent<RectTransform>();
-        lock_prefab.name = lockName;
-        lock_prefab.SetParent(transform);
-        lock_prefab.localScale = Vector3.one;
+        RectTransform lockRect = GameObject.Instantiate(ClickHandle.lockPrefab).GetComponent<RectTransform>();
+        lockRect.name = lockName;
+        lockRect.SetParent(transform);
+        lockRect.localScale = Vector3.one;
 
         ClickHandle.lockPrefab = null;
     }
@@ -134,7 +134,7 @@ public abstract class ClickHandle : MonoBehaviour
         Transform lockObj = transform.Find(lockName);
         if (lockObj != null)
         {
-            lockObj.transform.localScale = scale;
+            lockObj.localScale = scale;
         }
     }
 
@@ -158,7 +158,7 @@ public abstract class ClickHandle : MonoBehaviour
 
             if (OnClick != null && clicked)
             {
-                OnClick(transform.gameObject);
+                OnClick(gameObject);
                 clicked = false;
             }
         }

@@ -26,7 +26,7 @@ public class DragAndScale : MonoBehaviour
     public static bool usefull = true;
 
     public static RectTransform dragRect;
-    private Vector3[] v4 = new Vector3[4];
+    private Vector3[] corners = new Vector3[4];
 
     void Awake()
     {
@@ -109,10 +109,10 @@ public class DragAndScale : MonoBehaviour
             Vector3 clickPos = renderCamera.ScreenToWorldPoint(Input.mousePosition);
             if (dragRect != null)
             {
-                dragRect.GetWorldCorners(v4);
+                dragRect.GetWorldCorners(corners);
                 // Presses outside the dragRect corners are ignored; 0 is bottom-left and 2 is
                 // top-right.
-                if (clickPos.x <= v4[0].x || clickPos.x >= v4[2].x || clickPos.y <= v4[0].y || clickPos.y >= v4[2].y)
+                if (clickPos.x <= corners[0].x || clickPos.x >= corners[2].x || clickPos.y <= corners[0].y || clickPos.y >= corners[2].y)
                 {
                     return;
                 }
@@ -121,10 +121,10 @@ public class DragAndScale : MonoBehaviour
 
             lastPosition = Input.mousePosition;
             // Zero-length ray picks the collider under the pointer.
-            RaycastHit2D item = Physics2D.Raycast(renderCamera.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
-            if (item.collider != null)
+            RaycastHit2D hit = Physics2D.Raycast(renderCamera.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
+            if (hit.collider != null)
             {
-                Selected(item.collider.transform);
+                Selected(hit.collider.transform);
             }
         }
 
@@ -157,9 +157,9 @@ public class DragAndScale : MonoBehaviour
                 Vector3 hitPosition = renderCamera.ScreenToWorldPoint(Input.mousePosition);
                 if (dragRect != null)
                 {
-                    dragRect.GetWorldCorners(v4);
+                    dragRect.GetWorldCorners(corners);
 
-                    if (hitPosition.x > v4[0].x && hitPosition.x < v4[2].x && hitPosition.y > v4[0].y && hitPosition.y < v4[2].y)
+                    if (hitPosition.x > corners[0].x && hitPosition.x < corners[2].x && hitPosition.y > corners[0].y && hitPosition.y < corners[2].y)
                     {
                         hitPosition -= distanceXYZ;
                         target.position = hitPosition + posZ;
@@ -178,11 +178,11 @@ public class DragAndScale : MonoBehaviour
             }
             else
             {
-                float mouseSpeed = Vector3.Distance(lastPosition, Input.mousePosition);
+                float dragDistance = Vector3.Distance(lastPosition, Input.mousePosition);
                 // Dragging starts only once the pointer moves further than dragSensitivity pixels
                 // from where it was pressed.
                 if (lastPosition.magnitude > 2
-                       && mouseSpeed > dragSensitivity)
+                       && dragDistance > dragSensitivity)
                 {
                     dragable = true;
                 }
@@ -237,17 +237,17 @@ public class DragAndScale : MonoBehaviour
                 // Compares the finger-to-finger vector now with that vector moved by this frame's
                 // deltas.
                 Vector2 currentDirction = Input.touches[1].position - Input.touches[0].position;
-                Vector2 directionDelta = (Input.touches[1].position + Input.touches[1].deltaPosition)
+                Vector2 nextDirection = (Input.touches[1].position + Input.touches[1].deltaPosition)
                         - (Input.touches[0].position + Input.touches[0].deltaPosition);
-                if (!directionDelta.Equals(Vector2.zero))
+                if (!nextDirection.Equals(Vector2.zero))
                 {
                     float angle = GetAngle(new Vector3(currentDirction.x,
-                        currentDirction.y, 0), new Vector3(directionDelta.x,
-                        directionDelta.y, 0));
+                        currentDirction.y, 0), new Vector3(nextDirection.x,
+                        nextDirection.y, 0));
 
                     Debug.Log("angle: " + angle);
 
-                    target.transform.Rotate(new Vector3(0, 0, angle));
+                    target.Rotate(new Vector3(0, 0, angle));
                 }
             }
         }
@@ -264,8 +264,7 @@ public class DragAndScale : MonoBehaviour
         float angle = Vector3.Angle(a, b);
         float sign = Mathf.Sign(Vector3.Dot(axis.normalized,
                 Vector3.Cross(a.normalized, b.normalized)));
-        float signed_angle = angle * sign;
-        return signed_angle;
+        return angle * sign;
     }
 
 

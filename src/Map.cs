@@ -109,9 +109,7 @@ public class Map : MonoBehaviour
 		// child must carry a ButtonClickHandle, or this throws.
 		foreach ( Transform child in itemsParent.transform)
 		{
-			GameObject obj = child.gameObject;
-			ButtonClickHandle sprite = child.transform.GetComponent<ButtonClickHandle>();
-			sprite.OnClick = null;
+			child.GetComponent<ButtonClickHandle>().OnClick = null;
 		}
 	}
 
@@ -146,7 +144,7 @@ public class Map : MonoBehaviour
 		// .transform throw.
 		Transform canvasTransform = GameObject.Find("Canvas/ShopCanvas").transform;
 		
-		buttonClickHandle.popCanvas = canvasTransform.transform;
+		buttonClickHandle.popCanvas = canvasTransform;
 		
 		buttonClickHandle.OnClick = OnBtnClick;
 	}
@@ -169,9 +167,9 @@ public class Map : MonoBehaviour
 	/// Bounces the button, then loads the scene after waitTime. The loading starts on schedule
 	/// whether or not the jump has finished.
 	/// </summary>
-	private void BtnAction(UnityEngine.GameObject btnObj, string toSceneName, float waitTime)
+	private void BtnAction(GameObject btnObj, string toSceneName, float waitTime)
     {
-        btnObj.transform.DOJump(btnObj.gameObject.transform.position, 1, 2, 0.5f)
+        btnObj.transform.DOJump(btnObj.transform.position, 1, 2, 0.5f)
             .OnComplete(() =>
             {
             });

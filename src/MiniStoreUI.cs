@@ -54,15 +54,14 @@ public class MiniStoreUI : StoreUI
             {
                 shoppingPrefab = Resources.Load<GameObject>("Prefabs/MainStore");
             }
-            var go = Instantiate(shoppingPrefab) as GameObject;
+            var go = Instantiate(shoppingPrefab);
             go.transform.SetParent(transform.parent);
             go.transform.localScale = Vector3.one;
             // Offsets of ±2000 stretch the panel well past the canvas so it covers the whole
             // screen.
             go.transform.GetComponent<RectTransform>().offsetMin = new Vector2(-2000, -2000);
             go.transform.GetComponent<RectTransform>().offsetMax = new Vector2(2000, 2000);
-            MainStoreUI ui = go.GetComponent<MainStoreUI>();
-            if (ui == null)
+            if (go.GetComponent<MainStoreUI>() == null)
             {
                 go.AddComponent<MainStoreUI>();
             }
