@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using CR = CandyRing;
 
-/// <summary>J4: the candy ring recipe played with the pointer, from Step1 to the Map.</summary>
+/// <summary>The candy ring recipe played with the pointer, from Step1 to the Map.</summary>
 public class CandyRingTests : Play
 {
     /// <summary>The typed commands of one playthrough, a segment a step, each ending before Next.</summary>

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using CB = ChocolateBar;
 
-/// <summary>The chocolate bar factory (J7), played with the pointer through the player's commands.</summary>
+/// <summary>The chocolate bar factory, played with the pointer through the player's commands.</summary>
 public class ChocolateBarTests : Play
 {
     const string Next = "tap Canvas/NextBtn";

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The components a scene attaches and no script calls (J11), each in the small scene it needs,
+/// The components a scene attaches and no script calls, each in the small scene it needs,
 /// played through its own input path.
 /// </summary>
 public class ComponentTests : Play

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using P = Pretzel;
 
-/// <summary>J8: the pretzel recipe from the root Step1 to Step15, played with the pointer.</summary>
+/// <summary>The pretzel recipe from the root Step1 to Step15, played with the pointer.</summary>
 public class PretzelTests : Play
 {
     Transform root;
@@ -14,7 +14,7 @@ public class PretzelTests : Play
         root = GameObject.Find("Pretzel").transform;
     }
 
-    T S<T>(int n) where T : Component => root.Find("Step" + n).GetComponent<T>();
+    T Step<T>(int n) where T : Component => root.Find("Step" + n).GetComponent<T>();
 
     /// <summary>Leaves Step1 for step n at once, as GoStep would.</summary>
     void Enter(int n)
@@ -54,9 +54,9 @@ public class PretzelTests : Play
         Assert.Equal(1, UIManager.instance.playCount);
 
         Do("wait 5.5", "tap Pretzel/Step1/playBtn", "wait 4.2");
-        var s2 = S<P.Step2>(2);
+        var s2 = Step<P.Step2>(2);
         Assert.True(s2.gameObject.activeSelf);
-        Assert.False(S<Step1>(1).cake.activeInHierarchy);
+        Assert.False(Step<Step1>(1).cake.activeInHierarchy);
         foreach (string item in new[] { "salt", "sugar", "yeast" })
         {
             Assert.False(NextShown);
@@ -67,25 +67,25 @@ public class PretzelTests : Play
 
         Do("tap Canvas/NextBtn", "wait 1.1", "down Pretzel/Step3/flops/spoon", "move Pretzel/Step3/flops/flour",
             "move Pretzel/Step3/griddle", "wait 0.6", "up", "tap Pretzel/Step3/griddle", "wait 0.9", "tap Pretzel/Step3/griddle", "wait 1.1");
-        var s3 = S<P.Step3>(3);
+        var s3 = Step<P.Step3>(3);
         Assert.True(s3.spoon.isFinished);
         Assert.Equal(1, s3.flopInBowl.color.a, 3);
         Assert.Equal(0, s3.flopOnGriddle.color.a, 3);
         Assert.True(Ticked(MenuUI.Ingredient.flour300g) && NextShown);
 
         Do("tap Canvas/NextBtn", "wait 0.6", "down Pretzel/Step4/waterPipe", "move Pretzel/Step4/bowl", "up", "wait 2.6");
-        Assert.Equal(1, S<P.Step4>(4).waterInBottle.GetComponent<SpriteRenderer>().color.a);
+        Assert.Equal(1, Step<P.Step4>(4).waterInBottle.GetComponent<SpriteRenderer>().color.a);
         Assert.True(Ticked(MenuUI.Ingredient.water200ml) && NextShown);
 
         Do("tap Canvas/NextBtn", "wait 1.1", "down Pretzel/Step5/spoon", "move Pretzel/Step5/bowl", "wait 8.2", "up", "wait 0.2");
-        var s5 = S<P.Step5>(5);
+        var s5 = Step<P.Step5>(5);
         Assert.Equal("image/5pretzel_cut/4/batter0_4", Pic(s5.asset));
         Assert.False(s5.waterinBowl.gameObject.activeSelf);
         Assert.True(NextShown);
 
         // The rolling pin: 3.4 s over the dough turns it; it is picked up again and rolls on to 10.2 s.
         Do("tap Canvas/NextBtn", "down Pretzel/Step6/tools/stick", "move Pretzel/Step6/flop", "wait 4.2", "up");
-        var s6 = S<P.Step6>(6);
+        var s6 = Step<P.Step6>(6);
         Assert.Equal("image/bg_cut/bg3", Pic(s6.bg));
         Assert.Equal(90, s6.stick.transform.eulerAngles.z, 1);
         Assert.Equal("image/5pretzel_cut/6/dough_original3", Pic(s6.stick.flour.transform));
@@ -97,7 +97,7 @@ public class PretzelTests : Play
 
         Do("tap Canvas/NextBtn", "wait 0.6");
         Assert.Equal("image/bg_cut/bg2", Pic(s6.bg));
-        var machine = S<P.Step7>(7).GetComponentInChildren<CuttingMachine>();
+        var machine = Step<P.Step7>(7).GetComponentInChildren<CuttingMachine>();
         float[] doughY = machine.doughs.Select(d => d.position.y).ToArray();
         for (int line = 1; line <= 3; line++)
         {
@@ -113,7 +113,7 @@ public class PretzelTests : Play
 
         Do("tap Canvas/NextBtn", "wait 0.6", "down Pretzel/Step8/armLeft", "move Pretzel/Step8/circleLeft", "wait 0.6", "up",
             "down Pretzel/Step8/armRight", "move Pretzel/Step8/circleRight", "wait 0.6", "up");
-        var s8 = S<P.Step8>(8);
+        var s8 = Step<P.Step8>(8);
         foreach (var arm in s8.GetComponentsInChildren<armForFlour>())
         {
             Assert.False(arm.circleCol.gameObject.activeSelf);
@@ -125,23 +125,23 @@ public class PretzelTests : Play
         Assert.True(NextShown);
 
         Do("tap Canvas/NextBtn", "tap Pretzel/Step9/dough", "tap Pretzel/Step9/dough", "tap Pretzel/Step9/dough", "tap Pretzel/Step9/dough");
-        Assert.Equal("image/5pretzel_cut/9/fold4", Pic(S<P.Step9>(9).flour));
+        Assert.Equal("image/5pretzel_cut/9/fold4", Pic(Step<P.Step9>(9).flour));
         Assert.True(NextShown);
 
         Do("tap Canvas/NextBtn", "wait 0.6", "down Pretzel/Step10/tools/brush", "move Pretzel/Step10/pretzel");
-        Assert.True(S<P.Step10>(10).GetComponent<Animation>().isPlaying);
+        Assert.True(Step<P.Step10>(10).GetComponent<Animation>().isPlaying);
         Do("wait 2.1", "up");
         Assert.True(NextShown);
 
         Do("tap Canvas/NextBtn", "wait 0.6", "tap Pretzel/Step11/Oven", "wait 1.1", "tap Pretzel/Step11/banner/btnTemperature",
             "wait 1.1", "tap Pretzel/Step11/banner/btnTime", "wait 7");
-        var s11 = S<P.Step11>(11);
+        var s11 = Step<P.Step11>(11);
         Assert.Equal("image/5pretzel_cut/11/pretzel1", Pic(s11.assetFlour));
         Assert.Equal(1.3f, s11.plate.localScale.x, 3);
         Assert.True(NextShown);
 
         Do("tap Canvas/NextBtn", "wait 4.2", "tap Pretzel/Step12/Canvas/belt/scroll/content/item0/box/0", "wait 0.6");
-        var s12 = S<P.Step12>(12);
+        var s12 = Step<P.Step12>(12);
         Assert.Equal("image/5pretzel_cut/12-14/chunck/1_1", Pic(s12.plate.GetChild(0)));
         Do("tap Pretzel/Step12/plate", "wait 1.1", "tap Pretzel/Step12/plate", "wait 1.1", "tap Pretzel/Step12/plate", "wait 1.1");
         Assert.Equal("image/5pretzel_cut/12-14/chunck/1_4", Pic(s12.plate.GetChild(0)));
@@ -158,14 +158,14 @@ public class PretzelTests : Play
         Assert.True(NextShown);
 
         Do("tap Canvas/NextBtn", "down Pretzel/Step13/tools/pretzel", "move Pretzel/Step13/chocolateInBowl", "wait 1.6", "up");
-        var s13 = S<P.Step13>(13);
+        var s13 = Step<P.Step13>(13);
         Assert.Equal("image/5pretzel_cut/12-14/mixture/chocolate0_mixture", Pic(s13.assetChocolateInBowl));
         Assert.Equal("image/5pretzel_cut/12-14/pretzel/0", Pic(s13.assetChocolateOnFlour));
         Assert.True(NextShown);
 
         Do("tap Canvas/NextBtn");
         Do(Sprinkle1AndCandy1);
-        var s14 = S<P.Step14>(14);
+        var s14 = Step<P.Step14>(14);
         Assert.Equal("image/5pretzel_cut/14.1-15/0", Pic(s14.flour));
         Assert.Equal(new[] { "image/5pretzel_cut/14.1-15/sprinkles/sprinkles1", "image/5pretzel_cut/14.1-15/candy/candy1" },
             s14.parent.Cast<Transform>().Select(Pic));
@@ -173,7 +173,7 @@ public class PretzelTests : Play
         Assert.True(Ticked(MenuUI.Ingredient.sprinkles30g) && Ticked(MenuUI.Ingredient.candies30g));
 
         Do("tap Canvas/NextBtn", "wait 0.6");
-        var s15 = S<P.Step15>(15);
+        var s15 = Step<P.Step15>(15);
         Assert.True(s15.gameObject.activeSelf);
         // The photo camera sees the pretzel's layer only: the placeholder pretzel is white, the rest black.
         Assert.Equal(new Vector2(1024, 768), new Vector2(game.tex.width, game.tex.height));
@@ -196,7 +196,7 @@ public class PretzelTests : Play
     {
         Open();
         Enter(3);
-        var s3 = S<P.Step3>(3);
+        var s3 = Step<P.Step3>(3);
         Do("wait 1.1", "tap Pretzel/Step3/griddle", "wait 0.9");
         Assert.Equal(0, s3.flopInBowl.color.a);
         // An empty spoon over the griddle drops nothing; it fills at the flour first.
@@ -212,7 +212,7 @@ public class PretzelTests : Play
 
         Open();
         Enter(5);
-        var s5 = S<P.Step5>(5);
+        var s5 = Step<P.Step5>(5);
         // Stirring time runs only while the spoon is in the bowl: 3 s in, 3 s out, 5.2 s in.
         Do("wait 1.1", "down Pretzel/Step5/spoon", "move Pretzel/Step5/bowl", "wait 3", "move Pretzel/Step5/bowl 0 3", "wait 3");
         Assert.Equal("image/5pretzel_cut/4/batter0_1", Pic(s5.asset));
@@ -231,7 +231,7 @@ public class PretzelTests : Play
     {
         Open();
         Enter(12);
-        var s12 = S<P.Step12>(12);
+        var s12 = Step<P.Step12>(12);
         var content = s12.scrollRect.GetComponent<UnityEngine.UI.ScrollRect>().content;
         // Odd items carry the lock; the third flavour (index 2) is free.
         Assert.Equal(new[] { false, true, false, true }, content.Cast<Transform>().Select(i => i.Find("box/" + i.GetSiblingIndex() + "/[LOCK]") != null));
@@ -247,7 +247,7 @@ public class PretzelTests : Play
 
         Open();
         Enter(14);
-        var s14 = S<P.Step14>(14);
+        var s14 = Step<P.Step14>(14);
         Assert.NotNull(GameObject.Find("Pretzel/Step14/Canvas/candies/content/item1/highlight/2/[LOCK]"));
         // A tap on the pretzel before an item is picked places nothing.
         Do("tap Pretzel/Step14/Canvas/btnSprinkle", "wait 2.1", "tap Pretzel/Step14/pretzel");
@@ -267,7 +267,7 @@ public class PretzelTests : Play
         Enter(14);
         Do(Sprinkle1AndCandy1);
         Do("tap Canvas/NextBtn", "wait 0.6");
-        var s15 = S<P.Step15>(15);
+        var s15 = Step<P.Step15>(15);
         Do(Bites);
         Assert.True(s15.checker.Progress >= 0.8f);
         Assert.Equal(0, s15.painter.GetComponent<SpriteRenderer>().sprite.texture.GetPixel(512, 434).a);

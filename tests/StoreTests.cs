@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J9 and J10: the candy ring's locked sugar boxes and rings, the mini store they open and the main
+/// The candy ring's locked sugar boxes and rings, the mini store they open and the main
 /// store behind it. Billing answers unpaid and no ad is shown; only the tests report a watched ad,
 /// a purchase or a restore.
 /// </summary>

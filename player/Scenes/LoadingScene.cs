@@ -12,13 +12,13 @@ public static class LoadingScene
     {
         Scenes.MainCamera();
         RectTransform canvas = Scenes.Canvas();
-        var loading = Scenes.Make("Loading", canvas, Vector3.zero, typeof(RectTransform), typeof(loading)).GetComponent<loading>();
-        loading.animPop = Frames("Pop", canvas, new Vector2(0, 0), "pop", 6, true);
-        loading.animSmog = Frames("Smog", canvas, new Vector2(0, -100), "smog", 10, false);
-        loading.imgCake = Scenes.Ui("Cake", canvas, new Vector2(0, 50), new Vector2(300, 300)).GetComponent<Image>();
-        loading.imgCake.sprite = Resources.Load<Sprite>("image/loading/cake");
-        loading.imgCake.gameObject.SetActive(false);
-        loading.animLetter = Enumerable.Range(0, 9)
+        var intro = Scenes.Make("Loading", canvas, Vector3.zero, typeof(RectTransform), typeof(loading)).GetComponent<loading>();
+        intro.animPop = Frames("Pop", canvas, new Vector2(0, 0), "pop", 6, true);
+        intro.animSmog = Frames("Smog", canvas, new Vector2(0, -100), "smog", 10, false);
+        intro.imgCake = Scenes.Ui("Cake", canvas, new Vector2(0, 50), new Vector2(300, 300)).GetComponent<Image>();
+        intro.imgCake.sprite = Resources.Load<Sprite>("image/loading/cake");
+        intro.imgCake.gameObject.SetActive(false);
+        intro.animLetter = Enumerable.Range(0, 9)
             .Select(i => Frames("Letter" + i, canvas, new Vector2(-320 + 80 * i, -250), "letter" + i + "_", 3, true)).ToArray();
     }
 

@@ -12,17 +12,16 @@ public static class RockCandyScene
 {
     public static void Build()
     {
-        GameObject root = Scenes.Factory("RockCandy", typeof(RC.RockCandy), MenuUI.Ingredient.sugar400g,
-            MenuUI.Ingredient.lemon2drops, MenuUI.Ingredient.water400ml, MenuUI.Ingredient.stickx1);
-        Transform r = root.transform;
-        Step1(r);
-        Step2(r);
-        Step3(r);
-        Step4(r);
-        Step5(r);
-        Step6(r);
-        Step8(r);
-        Step9(r);
+        Transform root = Scenes.Factory("RockCandy", typeof(RC.RockCandy), MenuUI.Ingredient.sugar400g,
+            MenuUI.Ingredient.lemon2drops, MenuUI.Ingredient.water400ml, MenuUI.Ingredient.stickx1).transform;
+        Step1(root);
+        Step2(root);
+        Step3(root);
+        Step4(root);
+        Step5(root);
+        Step6(root);
+        Step8(root);
+        Step9(root);
     }
 
     static GameObject Sprite(string name, Transform parent, float x, float y, float w = 0, float h = 0) =>

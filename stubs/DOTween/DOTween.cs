@@ -131,9 +131,9 @@ namespace DG.Tweening
                 if (killed) return;
                 if (i.callback != null) { if (i.at > played && i.at <= now) i.callback(); continue; }
                 if (i.tween == null || now < i.at) continue;
-                float target = Math.Min(now - i.at, i.tween.Total);
-                float dt = target - i.local;
-                if (dt > 0 || !i.tween.started) { i.local = target; i.tween.Advance(Math.Max(0, dt) + (target >= i.tween.Total ? 1e-3f : 0)); }
+                float localNow = Math.Min(now - i.at, i.tween.Total);
+                float dt = localNow - i.local;
+                if (dt > 0 || !i.tween.started) { i.local = localNow; i.tween.Advance(Math.Max(0, dt) + (localNow >= i.tween.Total ? 1e-3f : 0)); }
             }
             played = now;
         }

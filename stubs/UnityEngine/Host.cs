@@ -151,8 +151,7 @@ namespace UnityEngine
             {
                 if (mb.destroyed || mb.started || !mb.awoken || !mb.isActiveAndEnabled) continue;
                 mb.started = true;
-                object r = Call(mb, "Start", null);
-                if (r is IEnumerator e) StartCoroutine(mb, e);
+                if (Call(mb, "Start", null) is IEnumerator e) StartCoroutine(mb, e);
             }
             Physics2D.Step();
             Input.SendMouseEvents();

@@ -327,17 +327,17 @@ namespace UnityEngine.UI
         public SliderEvent onValueChanged = new SliderEvent();
         public float minValue = 0, maxValue = 1;
         public bool wholeNumbers;
-        float v;
+        float currentValue;
         public float value
         {
-            get => v;
+            get => currentValue;
             set
             {
-                float n = Mathf.Clamp(value, minValue, maxValue);
-                if (wholeNumbers) n = Mathf.RoundToInt(n);
-                if (n == v) return;
-                v = n;
-                onValueChanged.Invoke(v);
+                float clamped = Mathf.Clamp(value, minValue, maxValue);
+                if (wholeNumbers) clamped = Mathf.RoundToInt(clamped);
+                if (clamped == currentValue) return;
+                currentValue = clamped;
+                onValueChanged.Invoke(currentValue);
             }
         }
     }
