@@ -173,10 +173,10 @@ public class ScreenCaptureRect : MonoBehaviour
                 // prevents it from compounding on repeated captures.
                 if (!scaleOnce)
                 {
-                    Vector3 scale = (item).transform.localScale;
+                    Vector3 scale = item.transform.localScale;
                     scale.x *= Native2dScreenUtil.GetScreenWidth() *100 / Screen.width;
                     scale.y *= Native2dScreenUtil.GetScreenHeight()*100 / Screen.height;
-                    (item).transform.localScale = scale;
+                    item.transform.localScale = scale;
                 }
             }
         }
@@ -186,10 +186,10 @@ public class ScreenCaptureRect : MonoBehaviour
             outPutSprite.sprite = sprite;
             if (!scaleOnce)
             {
-                Vector3 scale = (outPutSprite).transform.localScale;
+                Vector3 scale = outPutSprite.transform.localScale;
                 scale.x *= Native2dScreenUtil.GetScreenWidth()*100 / Screen.width;
                 scale.y *= Native2dScreenUtil.GetScreenHeight()*100 / Screen.height;
-                (outPutSprite).transform.localScale = scale;
+                outPutSprite.transform.localScale = scale;
             }
         }
         if (outPutPainters != null)
@@ -199,10 +199,10 @@ public class ScreenCaptureRect : MonoBehaviour
                 item.sourceTexture = t2d;
                 if (!scaleOnce)
                 {
-                    Vector3 scale = (item).transform.localScale;
+                    Vector3 scale = item.transform.localScale;
                     scale.x *= Native2dScreenUtil.GetScreenWidth()*100 / Screen.width;
                     scale.y *= Native2dScreenUtil.GetScreenHeight()*100 / Screen.height;
-                    (item).transform.localScale = scale;
+                    item.transform.localScale = scale;
                 }
             }
         }
@@ -211,10 +211,10 @@ public class ScreenCaptureRect : MonoBehaviour
             outPutPainter.sourceTexture = t2d;
             if (!scaleOnce)
             {
-                Vector3 scale = (outPutPainter).transform.localScale;
+                Vector3 scale = outPutPainter.transform.localScale;
                 scale.x *= Native2dScreenUtil.GetScreenWidth()*100 / Screen.width;
                 scale.y *= Native2dScreenUtil.GetScreenHeight()*100 / Screen.height;
-                (outPutPainter).transform.localScale = scale;
+                outPutPainter.transform.localScale = scale;
             }
         }
 

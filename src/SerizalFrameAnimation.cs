@@ -15,7 +15,7 @@ public class SerizalFrameAnimation : MonoBehaviour
     private bool _isPlay = false;
 
     //每帧间隔的帧数
-    public int interval = 0x00000001;
+    public int interval = 1;
     private int _count = 0;
 
     void Awake()
@@ -60,7 +60,7 @@ public class SerizalFrameAnimation : MonoBehaviour
     {
         if (!_isFinished && _isPlay)
         {
-            if (_count % interval == 0x0)
+            if (_count % interval == 0)
             {
                 _count = 0;
                 _img.overrideSprite = sprites[_curIndex];
